@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class MediumPackInAppHandler : RespectInAppHandler
+{
+	protected override void Success ()
+	{
+		// The amount is clamped by SetRespect, so a player near the cap loses the overflow.
+		GameStats.SetRespect(GameStats.GetRespect() + CustomeBalance.scoreMediumCoins);
+		RespectReview(CustomeBalance.scoreMediumCoins);
+
+		base.Success();
+	}
+}

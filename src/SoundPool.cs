@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Bar pool with no behaviour of its own.
+/// </summary>
+public class SoundPool : BarPool
+{
+
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Empty component.
+/// </summary>
+public class TestDataBase : MonoBehaviour{
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}

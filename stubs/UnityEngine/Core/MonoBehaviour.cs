@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.MonoBehaviour.
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+    }
+}

@@ -312,4 +312,170 @@ public class Analytics
         EventManager.LogEvent("Purchase_Success", eventParameters);
     }
     #endregion
+    #region Panels and offers
+
+    /// <summary>
+    /// The three-argument form reports how the tutorial level ended.
+    /// </summary>
+    public static void TutorialEnd(string result, string stars, string points)
+    {
+        Dictionary<string, string> eventParameters = new Dictionary<string, string>();
+        eventParameters.Add("Result", result);
+        eventParameters.Add("Stars", stars);
+        eventParameters.Add("Points", points);
+        EventManager.LogEvent("TutorialEnd", eventParameters);
+    }
+
+    public static void FreeRun_Start()
+    {
+        EventManager.LogEvent("FreeRun_Start");
+    }
+
+    public static void Menu_Choose_Level()
+    {
+        EventManager.LogEvent("Menu_Choose_Level");
+    }
+
+    public static void Menu_Unlock_Stage(int stage)
+    {
+        Dictionary<string, string> eventParameters = new Dictionary<string, string>();
+        eventParameters.Add("Stage", stage.ToString());
+        EventManager.LogEvent("Menu_Unlock_Stage", eventParameters);
+    }
+
+    public static void Menu_Offer()
+    {
+        EventManager.LogEvent("Menu_Offer");
+    }
+
+    public static void CharacterScreen_Show()
+    {
+        EventManager.LogEvent("CharacterScreen_Show");
+    }
+
+    public static void Open_Shop(string callFrom)
+    {
+        Dictionary<string, string> eventParameters = new Dictionary<string, string>();
+        eventParameters.Add("callFrom", callFrom);
+        EventManager.LogEvent("Open_Shop", eventParameters);
+    }
+
+    public static void OpenAddTimePanel()
+    {
+        EventManager.LogEvent("OpenAddTimePanel");
+    }
+
+    public static void CloseAddTimePanel()
+    {
+        EventManager.LogEvent("CloseAddTimePanel");
+    }
+
+    public static void OpenCrossPanel()
+    {
+        EventManager.LogEvent("OpenCrossPanel");
+    }
+
+    public static void CloseCrossPanel()
+    {
+        EventManager.LogEvent("CloseCrossPanel");
+    }
+
+    public static void BuyAdsForRespect()
+    {
+        EventManager.LogEvent("BuyAdsForRespect");
+    }
+
+    public static void OpenTryCharacter(string characterName, bool free)
+    {
+        Dictionary<string, string> eventParameters = new Dictionary<string, string>();
+        eventParameters.Add("Character", characterName);
+        eventParameters.Add("Free", free.ToString());
+        EventManager.LogEvent("OpenTryCharacter", eventParameters);
+    }
+
+    public static void CloseTryCharacter(string characterName, bool free)
+    {
+        Dictionary<string, string> eventParameters = new Dictionary<string, string>();
+        eventParameters.Add("Character", characterName);
+        eventParameters.Add("Free", free.ToString());
+        EventManager.LogEvent("CloseTryCharacter", eventParameters);
+    }
+
+    public static void BuyTryCharacter(string characterName, bool free)
+    {
+        Dictionary<string, string> eventParameters = new Dictionary<string, string>();
+        eventParameters.Add("Character", characterName);
+        eventParameters.Add("Free", free.ToString());
+        EventManager.LogEvent("BuyTryCharacter", eventParameters);
+    }
+
+    public static void BeggarShow(string beggar)
+    {
+        Dictionary<string, string> eventParameters = new Dictionary<string, string>();
+        eventParameters.Add("Beggar", beggar);
+        EventManager.LogEvent("BeggarShow", eventParameters);
+    }
+
+    public static void BeggarCancel(string beggar)
+    {
+        Dictionary<string, string> eventParameters = new Dictionary<string, string>();
+        eventParameters.Add("Beggar", beggar);
+        EventManager.LogEvent("BeggarCancel", eventParameters);
+    }
+
+    public static void BeggarTapBuy()
+    {
+        EventManager.LogEvent("BeggarTapBuy");
+    }
+
+    public static void OfferShow(string offer)
+    {
+        Dictionary<string, string> eventParameters = new Dictionary<string, string>();
+        eventParameters.Add("Offer", offer);
+        EventManager.LogEvent("OfferShow", eventParameters);
+    }
+
+    public static void OfferClose(string offer)
+    {
+        Dictionary<string, string> eventParameters = new Dictionary<string, string>();
+        eventParameters.Add("Offer", offer);
+        EventManager.LogEvent("OfferClose", eventParameters);
+    }
+
+    public static void WelcomeOfferShow()
+    {
+        EventManager.LogEvent("WelcomeOfferShow");
+    }
+
+    public static void WelcomeOfferCancel()
+    {
+        EventManager.LogEvent("WelcomeOfferCancel");
+    }
+
+    public static void WelcomeOfferTapBuy()
+    {
+        EventManager.LogEvent("WelcomeOfferTapBuy");
+    }
+
+    public static void BlackFridayOfferShow(string screen)
+    {
+        Dictionary<string, string> eventParameters = new Dictionary<string, string>();
+        eventParameters.Add("Screen", screen);
+        EventManager.LogEvent("BlackFridayOfferShow", eventParameters);
+    }
+
+    public static void BlackFridayOfferCancel(string screen)
+    {
+        Dictionary<string, string> eventParameters = new Dictionary<string, string>();
+        eventParameters.Add("Screen", screen);
+        EventManager.LogEvent("BlackFridayOfferCancel", eventParameters);
+    }
+
+    public static void BlackFridayOfferTapBuy(string screen)
+    {
+        Dictionary<string, string> eventParameters = new Dictionary<string, string>();
+        eventParameters.Add("Screen", screen);
+        EventManager.LogEvent("BlackFridayOfferTapBuy", eventParameters);
+    }
+    #endregion
 }

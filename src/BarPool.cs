@@ -98,6 +98,23 @@ public class BarPool : MonoBehaviour
     }
 
     /// <summary>
+    /// Pool id 0, as BonusPanel lays its bars out.
+    /// </summary>
+    public void CreateBar(GameObject Prefab, Vector3 newPosition)
+    {
+        CreateBar(0, Prefab, newPosition);
+    }
+
+    /// <summary>
+    /// Hands out a free element of pool id (or a new one made from the prefab) and returns it.
+    /// </summary>
+    public GameObject GetPoolElement(GameObject Prefab, int id)
+    {
+        CreateElement(Prefab, id);
+        return Bar;
+    }
+
+    /// <summary>
     /// Hook for subclasses. It does nothing here.
     /// </summary>
     public virtual void ChangeBar()

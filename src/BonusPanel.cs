@@ -137,12 +137,12 @@ public class BonusPanel : BasePanel
 
     private void Subscribe()
     {
-        GameStats.ReviewRespectInformationEvent += RespectEvent;
+        RespectInAppHandler.ReviewRespectInformationEvent += RespectEvent;
     }
 
     private void Unsubscribe()
     {
-        GameStats.ReviewRespectInformationEvent -= RespectEvent;
+        RespectInAppHandler.ReviewRespectInformationEvent -= RespectEvent;
     }
 
     #region Buttons
@@ -187,7 +187,7 @@ public class BonusPanel : BasePanel
     private void RespectReview()
     {
         string respect = GameStats.GetRespect().ToString("00000000");
-        respectPanelInfo.respectCount.text = GameStats.RespectTextFormat(respect);
+        respectPanelInfo.respectCount.text = GameStats.RescpectTextFormat(respect);
         respectPanelInfo.alert.SetActive(false);
     }
 

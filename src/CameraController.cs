@@ -696,7 +696,7 @@ public class CameraController : MonoBehaviour
     /// </summary>
     void ActivateCamera_DeathMode(Character.Identification ident, bool death, Transform hips)
     {
-        if (ident != Character.Identification.PLAYER)
+        if (ident != Character.Identification.Player)
         {
             return;
         }

@@ -24,6 +24,13 @@ public class Character: MonoBehaviour
         Clinging,
         Airborne,
         Action,
-        Dead
+        Dead,
+        Climb,
+        Dive,
+        Flip,
+        Jump,
+        JumpDown,
+        JumpUp,
+        Slide
     }
 }

@@ -11,4 +11,9 @@ public class ComboPool : BarPool
         CreateElement(Prefab, id);
         ChangeBar();
     }
+
+    public GameObject GetPoolElement(GameObject Prefab)
+    {
+        return GetPoolElement(Prefab, 0);
+    }
 }

@@ -68,12 +68,12 @@ public class CrossPanel : BasePanel
 
     private void Subscribe()
     {
-        GameStats.ReviewRespectInformationEvent += RespectEvent;
+        RespectInAppHandler.ReviewRespectInformationEvent += RespectEvent;
     }
 
     private void Unsubscribe()
     {
-        GameStats.ReviewRespectInformationEvent -= RespectEvent;
+        RespectInAppHandler.ReviewRespectInformationEvent -= RespectEvent;
     }
 
     #region Buttons
@@ -88,7 +88,7 @@ public class CrossPanel : BasePanel
     private void RespectReview()
     {
         string respect = GameStats.GetRespect().ToString("00000000");
-        respectPanelInfo.respectCount.text = GameStats.RespectTextFormat(respect);
+        respectPanelInfo.respectCount.text = GameStats.RescpectTextFormat(respect);
         respectPanelInfo.alert.SetActive(false);
     }
 

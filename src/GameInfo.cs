@@ -13,6 +13,10 @@ public class StageSettings
     /// </summary>
     public List<PriceSettings> priceInfo = new List<PriceSettings>();
     public List<ModeSettings> modeInfo = new List<ModeSettings>();
+    /// <summary>
+    /// Respect paid to unlock the stage; the remote config may replace it.
+    /// </summary>
+    public int respectPrice;
 }
 
 [Serializable]
@@ -36,6 +40,7 @@ public class ModeSettings
     public TimerSettings timerSettings;
     public ScoreSettings scoreSettings;
     public PointSettings pointSettings;
+    public EnemySettings enemySettings;
 }
 
 [Serializable]
@@ -48,6 +53,12 @@ public class TimerSettings
     /// </summary>
     public float addTimeFromCheckpoint;
     public float addTimeFromTricks;
+    /// <summary>
+    /// Seconds the add-time panel gives.
+    /// </summary>
+    public float addTimeFromAddTimePanel;
+
+    public bool active { get { return timer; } set { timer = value; } }
 }
 
 [Serializable]
@@ -55,6 +66,16 @@ public class ScoreSettings
 {
     public bool score;
     public float scoreForWin;
+    /// <summary>
+    /// Points for one trick, before the combo multiplier and the character's trick bonus.
+    /// </summary>
+    public float scoreForAdded;
+    /// <summary>
+    /// Seconds a combo multiplier lasts.
+    /// </summary>
+    public float timeForMultiply;
+
+    public bool active { get { return score; } set { score = value; } }
 }
 
 [Serializable]
@@ -62,6 +83,8 @@ public class PointSettings
 {
     public bool point;
     public float pointForWin;
+
+    public bool active { get { return point; } set { point = value; } }
 }
 
 
@@ -72,6 +95,12 @@ public class CharacterSettings
     public Characters characterType;
     public List<PriceSettings> priceInfo = new List<PriceSettings>();
     public List<CharacteristicSettings> characteristicinfo = new List<CharacteristicSettings>();
+    public GameObject prefab;
+    /// <summary>
+    /// Voice lines played on a won or a lost level.
+    /// </summary>
+    public List<AudioClip> positivePhrase = new List<AudioClip>();
+    public List<AudioClip> negativePhrase = new List<AudioClip>();
 }
 
 [Serializable]
@@ -93,6 +122,10 @@ public class DataSettings
     public CharacterData type;
     public string name;
     public int maxLevel;
+    /// <summary>
+    /// The characteristic's value at each level, from level 0.
+    /// </summary>
+    public List<float> valueForLevel = new List<float>();
 }
 
 [Serializable]
@@ -118,5 +151,14 @@ public class GameInfo : ScriptableObject
 
     public List<DataSettings> dataInfo = new List<DataSettings>();
     public List<SkinsSettings> skinInfo = new List<SkinsSettings>();
+
+    public List<GameModeSettings> gameModeInfo = new List<GameModeSettings>();
+    public List<EnemyInfoSettings> enemyInfo = new List<EnemyInfoSettings>();
+    public List<StarSettings> starInfo = new List<StarSettings>();
+
+    /// <summary>
+    /// A paid build: nothing is sold in it.
+    /// </summary>
+    public bool paid;
     #endregion
 }

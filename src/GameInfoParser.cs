@@ -325,4 +325,291 @@ public class GameInfoParser : MonoBehaviour {
 		}
 	}
 	//________________________________________________________________________________________________
+
+	//Result of the last level, kept for the result screen
+	//________________________________________________________________________________________________
+	private bool currentWin;
+	private int currentStar;
+
+	public void SetCurrentWin (bool win) {
+		currentWin = win;
+	}
+
+	public bool GetCurrentWin () {
+		return currentWin;
+	}
+
+	public void SetCurrentStar (int star) {
+		currentStar = star;
+	}
+
+	public int GetCurrentStar () {
+		return currentStar;
+	}
+	//________________________________________________________________________________________________
+
+	//Methods for getting Mode
+	//________________________________________________________________________________________________
+	/// <summary>
+	/// The rules of a mission level, or of the location's free run.
+	/// </summary>
+	public ModeSettings modeSettings (bool freeRun, int location, int stage, int level) {
+		if (freeRun) {
+			return gameInfo.locationInfo[location].freeRunInfo;
+		}
+		return gameInfo.locationInfo[location].stageInfo[stage].modeInfo[level];
+	}
+
+	/// <summary>
+	/// The same rules in the form the UIManager panels read.
+	/// </summary>
+	public LevelsInfo LevelInfo (bool freeRun, int location, int stage, int level) {
+		ModeSettings mode = modeSettings(freeRun, location, stage, level);
+		LevelsInfo levelsInfo = ScriptableObject.CreateInstance<LevelsInfo>();
+		levelsInfo.gameMode = mode.locationName;
+		levelsInfo.timerSettings = mode.timerSettings;
+		levelsInfo.pointSettings = mode.pointSettings;
+		levelsInfo.enemySettings = mode.enemySettings;
+		return levelsInfo;
+	}
+
+	/// <summary>
+	/// The entry of gameModeInfo for the level's GameMode; null when there is none.
+	/// </summary>
+	private GameModeSettings GetGameModeSettings (int location, int stage, int level) {
+		GameMode gameMode = gameInfo.locationInfo[location].stageInfo[stage].modeInfo[level].locationName;
+		for (int i = 0 ; i < gameInfo.gameModeInfo.Count ; i ++) {
+			if (gameInfo.gameModeInfo[i].gameModeType == gameMode) {
+				return gameInfo.gameModeInfo[i];
+			}
+		}
+		return null;
+	}
+
+	public string GetModeName (int location, int stage, int level) {
+		return GetGameModeSettings(location, stage, level).name;
+	}
+
+	public string GetModeDiscription (int location, int stage, int level) {
+		return GetGameModeSettings(location, stage, level).discription;
+	}
+
+	public Sprite GetModeIcon (int location, int stage, int level) {
+		return GetGameModeSettings(location, stage, level).icon;
+	}
+
+	public Sprite GetModeBigIcon (int location, int stage, int level) {
+		return GetGameModeSettings(location, stage, level).bigIcon;
+	}
+
+	public Color GetModeColor (int location, int stage, int level) {
+		return GetGameModeSettings(location, stage, level).backgroundColor;
+	}
+
+	/// <summary>
+	/// Respect for finishing the level with that many stars: starToRespect[star], the last entry
+	/// for more stars than listed, 0 with an empty list.
+	/// </summary>
+	public int GetModeRespect (int location, int stage, int level, int star) {
+		List<int> respect = GetGameModeSettings(location, stage, level).starToRespect;
+		if (respect.Count == 0) {
+			return 0;
+		}
+		return respect[Mathf.Clamp(star, 0, respect.Count - 1)];
+	}
+
+	public bool selectableLocation (int location) {
+		return location == GameStats.GetLocation();
+	}
+
+	public GameObject GetEnemyPrefab (Characters character) {
+		for (int i = 0 ; i < gameInfo.enemyInfo.Count ; i ++) {
+			if (gameInfo.enemyInfo[i].characterType == character) {
+				return gameInfo.enemyInfo[i].prefab;
+			}
+		}
+		return null;
+	}
+	//________________________________________________________________________________________________
+
+	//Stars for a won level
+	//________________________________________________________________________________________________
+	/// <summary>
+	/// The most stars of any starInfo entry whose percent the result reaches, 0 if none.
+	/// </summary>
+	private int StarForPercent (float percent) {
+		int star = 0;
+		for (int i = 0 ; i < gameInfo.starInfo.Count ; i ++) {
+			if (percent >= gameInfo.starInfo[i].percent && gameInfo.starInfo[i].numberOfStar > star) {
+				star = gameInfo.starInfo[i].numberOfStar;
+			}
+		}
+		return star;
+	}
+
+	/// <summary>
+	/// The share of the target that is left or reached: with 30 of 60 seconds left the result is
+	/// 50 percent.
+	/// </summary>
+	public int starForWinFromTime (float value, float maxValue) {
+		return StarForPercent(value / maxValue * 100f);
+	}
+
+	public int starForWinFromCheckPoint (float checkPoint, float maxCheckPoint) {
+		return StarForPercent(checkPoint / maxCheckPoint * 100f);
+	}
+
+	/// <summary>
+	/// The lead over the rival as a share of the player's checkpoints: 10 against 5 is 50 percent.
+	/// </summary>
+	public int starForWinFromEnemy (float checkPoint, float enemyCheckPoint) {
+		return StarForPercent((checkPoint - enemyCheckPoint) / checkPoint * 100f);
+	}
+
+	//Number of stars collected in every location
+	public int GetStar () {
+		int stars = 0;
+		for (int i = 0 ; i < gameInfo.locationInfo.Count ; i ++) {
+			stars += GetStarFromLocation(i);
+		}
+		return stars;
+	}
+	//________________________________________________________________________________________________
+
+	//Stage prices
+	//________________________________________________________________________________________________
+	public int GetStagePrice (int location, int stage) {
+		return gameInfo.locationInfo[location].stageInfo[stage].respectPrice;
+	}
+
+	/// <summary>
+	/// Stars needed to open the stage: its Star price, the last one if several, else 0.
+	/// </summary>
+	public int GetStageStarPrice (int location, int stage) {
+		int price = 0;
+		for (int i = 0 ; i < gameInfo.locationInfo[location].stageInfo[stage].priceInfo.Count ; i ++) {
+			if (gameInfo.locationInfo[location].stageInfo[stage].priceInfo[i].currencyType == Currency.Star) {
+				price = gameInfo.locationInfo[location].stageInfo[stage].priceInfo[i].price;
+			}
+		}
+		return price;
+	}
+
+	public string GetStageStringPriceRespect (int location, int stage) {
+		return "respect " + GetStagePrice(location, stage);
+	}
+
+	public string GetStageStringPriceStar (int location, int stage) {
+		return "star " + GetStageStarPrice(location, stage);
+	}
+
+	public bool CanBoughtStage (int location, int stage) {
+		return !GameStats.GetBoughtStage(location, stage) && GameStats.GetRespect() >= GetStagePrice(location, stage);
+	}
+	//________________________________________________________________________________________________
+
+	//Characters and skins for sale
+	//________________________________________________________________________________________________
+	/// <summary>
+	/// True when the respect balance pays for a character not owned, or for a skin not owned of an
+	/// owned character.
+	/// </summary>
+	public bool CanBoughtSkinOrCharacter () {
+		for (int i = 0 ; i < gameInfo.characterInfo.Count ; i ++) {
+			if (!GameStats.GetBoughtCharacter(i) && GameStats.GetRespect() >= GetCharacterPrice(i)) {
+				return true;
+			}
+		}
+		for (int i = 0 ; i < gameInfo.skinInfo.Count ; i ++) {
+			int character = (int)gameInfo.skinInfo[i].characterType;
+			int skin = (int)gameInfo.skinInfo[i].skinType;
+			if (GameStats.GetBoughtCharacter(character) && !GameStats.GetBoughtSkin(character, skin) && GameStats.GetRespect() >= GetSkinPrice(gameInfo.skinInfo[i].characterType, gameInfo.skinInfo[i].skinType)) {
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public List<int> NotBoughtCharacter () {
+		List<int> characters = new List<int>();
+		for (int i = 0 ; i < gameInfo.characterInfo.Count ; i ++) {
+			if (!GameStats.GetBoughtCharacter(i)) {
+				characters.Add(i);
+			}
+		}
+		return characters;
+	}
+
+	/// <summary>
+	/// The character the try-character panel offers: the one the stored "CharacterForTry" counter
+	/// points at among those not owned; 0 when every character is owned.
+	/// </summary>
+	public int nextNotBoughtCharacter () {
+		List<int> characters = NotBoughtCharacter();
+		if (characters.Count == 0) {
+			return 0;
+		}
+		return characters[Mathf.Clamp(PlayerPrefs.GetInt("CharacterForTry", 0), 0, characters.Count - 1)];
+	}
+
+	/// <summary>
+	/// Sets the Reward price of the skin, adding one when it has none.
+	/// </summary>
+	public void SetSkinPrice (Characters character, Skins skin, int price) {
+		for (int i = 0 ; i < gameInfo.skinInfo.Count ; i ++) {
+			if(gameInfo.skinInfo[i].characterType == character && gameInfo.skinInfo[i].skinType == skin) {
+				bool found = false;
+				for (int j = 0 ; j < gameInfo.skinInfo[i].priceInfo.Count ; j ++) {
+					if(gameInfo.skinInfo[i].priceInfo[j].currencyType == Currency.Reward) {
+						gameInfo.skinInfo[i].priceInfo[j].price = price;
+						found = true;
+					}
+				}
+				if (!found) {
+					PriceSettings priceSettings = new PriceSettings();
+					priceSettings.currencyType = Currency.Reward;
+					priceSettings.price = price;
+					gameInfo.skinInfo[i].priceInfo.Add(priceSettings);
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// The characteristic's level: the upgraded one once GameStats has it, else the configured one.
+	/// </summary>
+	public int GetCharacteristicInfo (Characters character, CharacterData characterData) {
+		int level = 0;
+		CharacterSettings characterSettings = GetCharacterInfo(character);
+		if (characterSettings != null) {
+			for (int i = 0 ; i < characterSettings.characteristicinfo.Count ; i ++) {
+				if (characterSettings.characteristicinfo[i].type == characterData) {
+					level = characterSettings.characteristicinfo[i].level;
+				}
+			}
+		}
+		return GameStats.GetUpdateData((int)character, characterData, level);
+	}
+
+	/// <summary>
+	/// The characteristic's value at the character's level, from dataInfo's valueForLevel; the
+	/// last value past the end, 0 when none is listed.
+	/// </summary>
+	public float GetCharacteristicInfoData (Characters character, CharacterData characterData) {
+		int level = GetCharacteristicInfo(character, characterData);
+		for (int i = 0 ; i < gameInfo.dataInfo.Count ; i ++) {
+			if (gameInfo.dataInfo[i].type == characterData && gameInfo.dataInfo[i].valueForLevel.Count > 0) {
+				return gameInfo.dataInfo[i].valueForLevel[Mathf.Clamp(level, 0, gameInfo.dataInfo[i].valueForLevel.Count - 1)];
+			}
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// Digits grouped by thousands with spaces: 12000 gives "12 000".
+	/// </summary>
+	public string CurrencyFormat (int value) {
+		return value.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture).Replace(',', ' ');
+	}
+	//________________________________________________________________________________________________
 }

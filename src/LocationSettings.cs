@@ -15,4 +15,9 @@ public class LocationSettings
     /// Starts as an empty list, so new instances never hold null.
     /// </summary>
     public List<StageSettings> stageInfo = new List<StageSettings>();
+
+    /// <summary>
+    /// The rules of the location's free run.
+    /// </summary>
+    public ModeSettings freeRunInfo;
 }

@@ -14,7 +14,7 @@ public class MoneyObject : PurchaseObject {
     public override void OnReview() {
         // Any ID in purchaseIDForSuccess counting as bought shows the success sign, even when
         // purchaseID itself differs.
-        if (!GameStats.purchaseSuccess(this.purchaseIDForSuccess)) {
+        if (!GameStats.PurchaseSuccess(this.purchaseIDForSuccess)) {
             if (GenericSingletonClass<StoreManager>.Instance != null) {
                 if (GenericSingletonClass<StoreManager>.Instance.isInitialized) {
                     // Only reached once the store is initialized, because before that there is no
@@ -63,7 +63,7 @@ public class MoneyObject : PurchaseObject {
         if (AudioManager.Instance) {
             AudioManager.Instance.PlayTap();
         }
-        if (!GameStats.purchaseSuccess(this.purchaseIDForSuccess)) {
+        if (!GameStats.PurchaseSuccess(this.purchaseIDForSuccess)) {
             if (GenericSingletonClass<StoreManager>.Instance != null) {
                 // With an existing but uninitialized store, the tap only plays the sound and no
                 // panel opens.

@@ -78,12 +78,12 @@ public class OptionsPanel : BasePanel
 
     void Subscribe()
     {
-        GameStats.ReviewRespectInformationEvent += RespectEvent;
+        RespectInAppHandler.ReviewRespectInformationEvent += RespectEvent;
     }
 
     void Unsubscribe()
     {
-        GameStats.ReviewRespectInformationEvent -= RespectEvent;
+        RespectInAppHandler.ReviewRespectInformationEvent -= RespectEvent;
     }
 
     public void CloseSettingsScreen()
@@ -97,7 +97,7 @@ public class OptionsPanel : BasePanel
         // Pads to eight digits before formatting, so 1234 becomes "00001234".
         string text = GameStats.GetRespect().ToString("00000000");
 
-        respectPanelInfo.respectCount.text = GameStats.RespectTextFormat(text);
+        respectPanelInfo.respectCount.text = GameStats.RescpectTextFormat(text);
         respectPanelInfo.alert.SetActive(false);
     }
 

@@ -74,7 +74,7 @@ public class ProfileInformationSubPanel : UIManager.SubPanel
 		int profileLevel = GameStats.GetProfileLevel();
 		int profileExperience = GameStats.GetProfileExp();
 		// Experience needed for the current level, used as the denominator below.
-		int cariableExperience = GameInfoParser.instance.TotalExperience(profileLevel);
+		int cariableExperience = GameStats.TotalExperience(profileLevel);
 		if (avatar != null)
 		{
 			avatar.sprite = GameInfoParser.instance.GetSkinIcon((Characters)character, (Skins)skin);

@@ -45,7 +45,7 @@ public class PurchaseButton : MonoBehaviour {
 
     public void OnReview() {
         if (purchaseType == PurchaseType.money) {
-            if (!GameStats.purchaseSuccess(this.purchaseIDForSuccess)) {
+            if (!GameStats.PurchaseSuccess(this.purchaseIDForSuccess)) {
                 if (GenericSingletonClass<StoreManager>.Instance != null) {
                     if (GenericSingletonClass<StoreManager>.Instance.isInitialized) {
                         this.purchasePrice.text = GenericSingletonClass<StoreManager>.Instance.purchasePrice(this.purchaseID);
@@ -117,7 +117,7 @@ public class PurchaseButton : MonoBehaviour {
             if (AudioManager.Instance) {
                 AudioManager.Instance.PlayTap();
             }
-            if (!GameStats.purchaseSuccess(this.purchaseIDForSuccess)) {
+            if (!GameStats.PurchaseSuccess(this.purchaseIDForSuccess)) {
                 if (GenericSingletonClass<StoreManager>.Instance != null) {
                     if (GenericSingletonClass<StoreManager>.Instance.isInitialized) {
                         GenericSingletonClass<InternetManager>.Instance.InternetRequest(Buy, CallNoInternet);

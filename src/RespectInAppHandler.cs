@@ -8,7 +8,7 @@ public class RespectInAppHandler : InAppHandler
 	public delegate void ReviewRespectInformationDelegate (int money);
 	public static event ReviewRespectInformationDelegate ReviewRespectInformationEvent;
 
-	protected void RespectReview (int money)
+	public static void RespectReview (int money)
 	{
 		if (ReviewRespectInformationEvent != null) {
 			ReviewRespectInformationEvent(money);

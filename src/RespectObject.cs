@@ -16,7 +16,7 @@ public class RespectObject : PurchaseObject {
         string text = Localizator.Localize("[OnXminute]");
         text = text.Replace("#", string.Empty + forbiddenTimeSpan.Minutes);
         respectText.text = text;
-        if (!GameStats.purchaseSuccess(this.purchaseIDForSuccess)) {
+        if (!GameStats.PurchaseSuccess(this.purchaseIDForSuccess)) {
             purchasePrice.text = "respect " + GenericSingletonClass<BalancerManager>.Instance.adsSettings.adsRespectPrice;
             purchaseButton.SetActive(true);
             successSign.SetActive(false);
@@ -35,7 +35,7 @@ public class RespectObject : PurchaseObject {
             if (AudioManager.Instance) {
                 AudioManager.Instance.PlayTap();
             }
-            if (!GameStats.purchaseSuccess(this.purchaseIDForSuccess)) {
+            if (!GameStats.PurchaseSuccess(this.purchaseIDForSuccess)) {
                 // Enough points buy right away. Otherwise, if the store is initialized, the shop
                 // opens to sell more; if not, the no-internet panel opens.
                 if (GameStats.GetRespect() >= GenericSingletonClass<BalancerManager>.Instance.adsSettings.adsRespectPrice) {

@@ -30,7 +30,7 @@ public class RespectPointSubPanel : UIManager.SubPanel
 		string respect = GameStats.GetRespect().ToString("00000000");
 		if (respectCount != null)
 		{
-			respectCount.text = GameStats.RespectTextFormat(respect);
+			respectCount.text = GameStats.RescpectTextFormat(respect);
 		}
 	}
 	private void RespectEvent(int money)
@@ -72,7 +72,7 @@ public class RespectPointSubPanel : UIManager.SubPanel
 	protected override void SubscribePanel()
 	{
 		base.SubscribePanel();
-		GameStats.ReviewRespectInformationEvent += RespectEvent;
+		RespectInAppHandler.ReviewRespectInformationEvent += RespectEvent;
         if (shopButton != null)
         {
             shopButton.onClick.AddListener(OpenShopScreen);
@@ -81,7 +81,7 @@ public class RespectPointSubPanel : UIManager.SubPanel
 	protected override void UnsubscribePanel()
 	{
 		base.UnsubscribePanel();
-		GameStats.ReviewRespectInformationEvent -= RespectEvent;
+		RespectInAppHandler.ReviewRespectInformationEvent -= RespectEvent;
         if (shopButton != null)
         {
             shopButton.onClick.RemoveAllListeners();

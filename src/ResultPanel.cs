@@ -114,7 +114,7 @@ public class ResultPanel : BasePanel
         // The value is padded to 8 digits before RespectTextFormat gets it, so 1234 becomes
         // "00001234". Values longer than 8 digits are not cut.
         string money = GameStats.GetRespect().ToString("00000000");
-        respectPanelInfo.respectCount.text = GameStats.RespectTextFormat(money);
+        respectPanelInfo.respectCount.text = GameStats.RescpectTextFormat(money);
         respectPanelInfo.alert.SetActive(false);
         resultCommonPanel.loseAlert.SetActive(GameInfoParser.instance.CanBoughtSkinOrCharacter());
         resultCommonPanel.winAlert.SetActive(GameInfoParser.instance.CanBoughtSkinOrCharacter());
@@ -299,11 +299,11 @@ public class ResultPanel : BasePanel
 
     private void Subscribe()
     {
-        GameStats.ReviewRespectInformationEvent += RespectEvent;
+        RespectInAppHandler.ReviewRespectInformationEvent += RespectEvent;
     }
     private void Unsubscribe()
     {
-        GameStats.ReviewRespectInformationEvent -= RespectEvent;
+        RespectInAppHandler.ReviewRespectInformationEvent -= RespectEvent;
     }    
 
     private void RespectEvent(int money)

@@ -73,12 +73,12 @@ public class ShopPanel : BasePanel {
 
     void Subscribe()
     {
-        GameStats.ReviewRespectInformationEvent += RespectEvent;
+        RespectInAppHandler.ReviewRespectInformationEvent += RespectEvent;
     }
 
     void Unsubscribe()
     {
-        GameStats.ReviewRespectInformationEvent -= RespectEvent;
+        RespectInAppHandler.ReviewRespectInformationEvent -= RespectEvent;
     }
 
     public void CloseShopScreen()
@@ -92,7 +92,7 @@ public class ShopPanel : BasePanel {
     {
         // Pads the points to eight digits before formatting, so 42 becomes "00000042".
         string score = GameStats.GetRespect().ToString("00000000");
-        respectPanelInfo.respectCount.text = GameStats.RespectTextFormat(score);
+        respectPanelInfo.respectCount.text = GameStats.RescpectTextFormat(score);
         respectPanelInfo.alert.SetActive(false);
     }
 

@@ -68,7 +68,7 @@ public class StageInfoPanel : MonoBehaviour
 		// bought. Otherwise the unlock block is shown as well.
 		if (GameStats.GetBoughtStage(location, stage) || GameInfoParser.instance.GetStar() >= GameInfoParser.instance.GetStageStarPrice(location, stage))
 		{
-			GameStats.SetBoughtStage(location, stage, isbought: true);
+			GameStats.SetBoughtStage(location, stage, bought: true);
 			oldStage.SetActive(value: true);
 			newStage.SetActive(value: false);
 		}
@@ -103,7 +103,7 @@ public class StageInfoPanel : MonoBehaviour
 		// 0. Every info panel is then refreshed. With too little respect, the shop opens instead.
 		if (GameStats.GetRespect() >= GameInfoParser.instance.GetStagePrice(GameStats.GetLocation(), currentStage))
 		{
-			GameStats.SetBoughtStage(GameStats.GetLocation(), currentStage, isbought: true);
+			GameStats.SetBoughtStage(GameStats.GetLocation(), currentStage, bought: true);
 			Analytics.Menu_Unlock_Stage(currentStage);
 			GameStats.SetRespect(GameStats.GetRespect() - GameInfoParser.instance.GetStagePrice(GameStats.GetLocation(), currentStage));
 			GameStats.RespectReview(-GameInfoParser.instance.GetStagePrice(GameStats.GetLocation(), currentStage));

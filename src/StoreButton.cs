@@ -27,7 +27,7 @@ public class StoreButton : MonoBehaviour {
     /// fired by the event.
     /// </summary>
     private void ReviewEvent() {
-        if (!GameStats.purchaseSuccess(this.purchaseIDForSuccess)) {
+        if (!GameStats.PurchaseSuccess(this.purchaseIDForSuccess)) {
             price.text = GenericSingletonClass<StoreManager>.Instance.purchasePrice(purchaseID);
             boughtSuccess.SetActive(false);
         } else {

@@ -160,7 +160,7 @@ public class TryCharacterPanel : BasePanel
             string tryForSoft = Localizator.Localize("[TryPaid]");
             // Puts the price text in place of the "#" in the localized paid-try line, after
             // turning any "respect" in the price into "#".
-            string characterCostString = GameInfoParser.instance.GetCharacterStringPrice((Characters)character) + string.Empty;
+            string characterCostString = GameInfoParser.instance.GetCharacterStringPrice(character) + string.Empty;
             characterCostString = characterCostString.Replace("respect", "#");
             tryForSoft = tryForSoft.Replace("#", characterCostString);
             tryText.text = tryForSoft;
@@ -280,7 +280,7 @@ public class TryCharacterPanel : BasePanel
         // Zero-pads to eight digits before formatting, for example 1234 becomes "00001234".
         string string0 = GameStats.GetRespect().ToString("00000000");
 
-        respectPanelInfo.respectCount.text = GameStats.RespectTextFormat(string0);
+        respectPanelInfo.respectCount.text = GameStats.RescpectTextFormat(string0);
         respectPanelInfo.alert.SetActive(false);
     }
 
@@ -304,12 +304,12 @@ public class TryCharacterPanel : BasePanel
 
     private void Subscribe()
     {
-        GameStats.ReviewRespectInformationEvent += RespectEvent;
+        RespectInAppHandler.ReviewRespectInformationEvent += RespectEvent;
     }
 
     private void Unsubscribe()
     {
-        GameStats.ReviewRespectInformationEvent -= RespectEvent;
+        RespectInAppHandler.ReviewRespectInformationEvent -= RespectEvent;
     }
 
     #endregion

@@ -1,0 +1,7 @@
+/// <summary>
+/// Non-consumable ids passed to CustomeIAP.BuyRequest.
+/// </summary>
+public enum Purchases
+{
+    NoAds
+}

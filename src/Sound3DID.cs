@@ -1,0 +1,4 @@
+public enum Sound3DID
+{
+    sound1
+}

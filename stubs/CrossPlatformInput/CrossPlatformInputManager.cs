@@ -1,0 +1,34 @@
+// Stand-in for UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager: keeps virtual axes set by on-screen controls; other axes come from Input.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UnityStandardAssets.CrossPlatformInput
+{
+    public static class CrossPlatformInputManager
+    {
+        static readonly Dictionary<string, VirtualAxis> axes = new Dictionary<string, VirtualAxis>();
+
+        public class VirtualAxis
+        {
+            public string name { get; private set; }
+            float value;
+            public VirtualAxis(string name) { this.name = name; }
+            public void Update(float value) { this.value = value; }
+            public float GetValue => value;
+            public void Remove() => UnRegisterVirtualAxis(name);
+        }
+
+        public static bool AxisExists(string name) => axes.ContainsKey(name);
+        public static void RegisterVirtualAxis(VirtualAxis axis) => axes[axis.name] = axis;
+        public static void UnRegisterVirtualAxis(string name) => axes.Remove(name);
+
+        // An axis set before anyone registered it becomes a virtual axis.
+        public static void SetAxis(string name, float value)
+        {
+            if (!axes.TryGetValue(name, out var axis)) RegisterVirtualAxis(axis = new VirtualAxis(name));
+            axis.Update(value);
+        }
+
+        public static float GetAxis(string name) => axes.TryGetValue(name, out var axis) ? axis.GetValue : Input.GetAxis(name);
+    }
+}

@@ -1,0 +1,41 @@
+// Stand-in for UnityEngine.Material and Shader (the engine is not rebuilt): a material keeps the values set on it; nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+
+    public class Material : Object
+    {
+        private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+        private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
+        private readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
+
+        public Shader shader { get; set; }
+
+        public Material(Shader shader) { this.shader = shader; name = shader?.name; }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            name = source.name;
+            foreach (var kv in source.m_Floats) m_Floats[kv.Key] = kv.Value;
+            foreach (var kv in source.m_Colors) m_Colors[kv.Key] = kv.Value;
+            foreach (var kv in source.m_Textures) m_Textures[kv.Key] = kv.Value;
+        }
+
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+
+        public void SetFloat(string name, float value) => m_Floats[name] = value;
+        public float GetFloat(string name) => m_Floats.TryGetValue(name, out var v) ? v : 0f;
+        public void SetColor(string name, Color value) => m_Colors[name] = value;
+        public Color GetColor(string name) => m_Colors.TryGetValue(name, out var v) ? v : Color.white;
+        public void SetTexture(string name, Texture value) => m_Textures[name] = value;
+        public Texture GetTexture(string name) => m_Textures.TryGetValue(name, out var v) ? v : null;
+        public bool HasProperty(string name) => m_Floats.ContainsKey(name) || m_Colors.ContainsKey(name) || m_Textures.ContainsKey(name);
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for UnityEngine.CanvasGroup (the engine is not rebuilt): values only.
+namespace UnityEngine
+{
+    public class CanvasGroup : Behaviour
+    {
+        private float m_Alpha = 1f;
+        public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Base of every test: a fresh engine and its own persistentDataPath.</summary>
+public abstract class EngineTest : IDisposable
+{
+    protected readonly string dataPath;
+
+    protected EngineTest()
+    {
+        dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataPath);
+        EngineHost.Reset(dataPath);
+    }
+
+    /// <summary>Creates an object the way a scene would, with the given component.</summary>
+    protected static T Make<T>(string name = null, GameObject parent = null) where T : Component
+    {
+        var go = new GameObject(name ?? typeof(T).Name);
+        if (parent != null) go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset(dataPath);
+        try { Directory.Delete(dataPath, true); } catch (IOException) { }
+    }
+}

@@ -31,6 +31,7 @@ public class RespectPanelInfo
     public Text bonusRespectCount;
     public GameObject alert;
     public Animator anim;
+    public Animator plusAnim;
 }
 [System.Serializable]
 public class ProfilePanelInfo

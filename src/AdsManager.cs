@@ -6,7 +6,7 @@ using UnityEngine;
 /// Lives across scenes and holds ad timing, readiness flags and the one-shot callbacks for the
 /// current interstitial and rewarded show.
 /// </summary>
-public class AdsManager : MonoBehaviour
+public class AdsManager : GenericSingletonClass<AdsManager>
 {
     public AdsOption configSettings;
     public float m_BlockTime;
@@ -134,7 +134,7 @@ public class AdsManager : MonoBehaviour
     /// <summary>
     /// удаляем крестик для IS из видимых площадей и удаляем баннер в левом нижнем экрана для сонев и нокий
     /// </summary>
-    void InitCustomCode()
+    public void InitCustomCode()
     {
         AMEvents.Ad.EnableCross(false);
 
@@ -145,6 +145,14 @@ public class AdsManager : MonoBehaviour
         {
             AMEvents.Ad.Banner.SetBannerVisible(false);
         }
+    }
+
+    /// <summary>
+    /// Called by the loading screen on each show: refreshes the readiness flags.
+    /// </summary>
+    public void Initialize()
+    {
+        UpdateAdsStatus();
     }
 
     private void UpdateAdsStatus()
@@ -246,6 +254,10 @@ public class AdsManager : MonoBehaviour
     {
         return adsReady;
     }
+    public bool isCommercialReady()
+    {
+        return IsAdsReady();
+    }
     public bool IsRewardReady()
     {
         return rewardReady;
@@ -263,6 +275,14 @@ public class AdsManager : MonoBehaviour
     void UpdateLastTimeShow()
     {
         lastShowAdsTime = Time.realtimeSinceStartup;
+    }
+    /// <summary>
+    /// Bought ad-free time: the next ad waits the given seconds on top of the period.
+    /// </summary>
+    public void AddTimeForAllBanner(float time)
+    {
+        UpdateLastTimeShow();
+        lastShowAdsTime += time;
     }
     public void ShowUsualBeggar()
     {
@@ -341,6 +361,10 @@ public class AdsManager : MonoBehaviour
         AMEvents.Ad.RewardedVideo.Show();
         UpdateLastTimeShow();
         ActivateBlockTimed();
+    }
+    public void ShowReward(string place, Action Impression = null, Action Success = null, Action Fail = null)
+    {
+        ShowReward(Impression, Success, Fail);
     }
     public void ShowUsualAds()
     {
@@ -501,4 +525,17 @@ public class AdsOption
     public float firstStart = 30f;
     public float period = 90f;
     public bool onlyCommercial = true;
+    public bool crossAfterStoreInit;
+    public bool callOffer;
+    public float commercialOnlyDisableTime;
+    public int crossClickForClose;
+    public float timeForCloseBannerAfterCrossClick;
+    public bool crossPanelAfterCrossClick;
+    public int adsRespectPrice;
+    public float adsTimeFromBought;
+    public bool autoInappCall;
+    public bool rewardAfterPurchaseAds;
+    public bool blackFridayOffer;
+    public bool priceOnOffers;
+    public int numberOfScreenForBlackFridayOffer;
 }

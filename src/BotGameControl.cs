@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using FindingAllPaths;
+using static FindingAllPaths;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -15,11 +15,22 @@ public class ControlllerSettings : MonoBehaviour, IBeginDragHandler, IEndDragHan
     public Vector2 coefX = new Vector2(0.05f, 0.2f);
     public Vector2 coefY = new Vector2(0.05f, 0.2f);
 
+    public static ControlllerSettings Instance;
+
     private void OnEnable()
     {
+        Instance = this;
         // The offsets cancel, so sensitivity is the stored value times (coefX.y, coefY.y); with
         // 0.5 and 0.2 it is (0.1, 0.1).
         touchPad.m_sensitivity = PlayerPrefsHelper.GetFloat("sensivity_vol", 0.5f) * new Vector2(coefX.y - coefX.x + coefX.x, coefY.y - coefY.x + coefY.x);
+    }
+    public void SetSensitivityX(float value)
+    {
+        touchPad.m_sensitivity.x = value * coefX.y;
+    }
+    public void SetSensitivityY(float value)
+    {
+        touchPad.m_sensitivity.y = value * coefY.y;
     }
     public void OnBeginDrag(PointerEventData eventData)
     {

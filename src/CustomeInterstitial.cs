@@ -82,6 +82,11 @@ public class CustomeInterstitial : MonoBehaviour
         }
     }
 
+    public void Show()
+    {
+        AdsManager.instance.ShowUsualAds();
+    }
+
     public void StoryWin()
     {
     }

@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Luminosity.IO;
-using Character;
+using static Character;
 
 /// <summary>
 /// Drives one session: picks the mode from the stored "ChosenMode", spawns the player, scores
@@ -186,7 +186,7 @@ public class FREERUN_GAME : MonoBehaviour {
 	}
 
 	void CustomePause(){
-		if(GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Game){
+		if(GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Normal){
 
 		}
 	}
@@ -629,7 +629,7 @@ public class FREERUN_GAME : MonoBehaviour {
 	/// CheckpointsForOneCombo a death opens no offer here.
 	/// </summary>
 	public void ActiveLose(Character.Identification ident,  bool isDeath, Transform trans){
-		if(ident == Character.Identification.PLAYER){
+		if(ident == Character.Identification.Player){
 			isDead = true;
 			if(gameMode != FRGameMode.CheckpointsForOneCombo){
 				Invoke("TestReward", 2f);
@@ -642,7 +642,7 @@ public class FREERUN_GAME : MonoBehaviour {
 	/// reopening the window once the state has left Game.
 	/// </summary>
 	void TestReward(){
-		if(GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Game){
+		if(GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Normal){
 			// The remaining time goes to the reward window.
 			GlobalControllerFR.Instance.InitActualRewardWindow(currentTime);
 			if (FailCheck != null) FailCheck();
@@ -1403,7 +1403,7 @@ public class FREERUN_GAME : MonoBehaviour {
 	/// </summary>
 	void Update() {
 		if(PlayerPrefsHelper.GetInt("ChosenMode") == 3){//Если режим на время
-			if(!timerProgress && GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Game){
+			if(!timerProgress && GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Normal){
 				if(InputManager.GetButtonDown("Run", PlayerID.One) || InputManager.GetButtonDown("Action", PlayerID.One)){
 					BeginTimer();
 					timerProgress = true;
@@ -1465,7 +1465,7 @@ public class FREERUN_GAME : MonoBehaviour {
 	/// a loss check, and only BeginTimer restarts it.
 	/// </summary>
 	IEnumerator TimerEnum(){
-		if(GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Game){
+		if(GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Normal){
 			currentTime -=1;
 			UpdateTimer();
 			yield return new WaitForSeconds(deltaDecrementTimer);

@@ -54,7 +54,7 @@ public class GenerateJumps : StateMachineBehaviour
     private int GetMaxValue(bool isSlide)
     {
         if(isSlide)
-            return (Upgrade.tempTricksLevel + 1) / 2 + 1;
-        return (Upgrade.tempTricksLevel) / 2 + 1;
+            return (InitExpPreferences.tempTricksLevel + 1) / 2 + 1;
+        return (InitExpPreferences.tempTricksLevel) / 2 + 1;
     }
 }

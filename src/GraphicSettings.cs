@@ -154,7 +154,7 @@ public class GraphicSettings : MonoBehaviour {
     private void CounterFPS() {
         // Samples only while Auto is on and the level is running. isActive is set only by
         // ActiveAvtoGraphic.
-        if (Auto && GlobalControllerFR.Instance.State == PlayerState.AfterLaunchLevel) {
+        if (Auto && GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Normal) {
             timeleft      -= Time.deltaTime;
             if (Time.deltaTime > 0)
                 accum     += Time.timeScale / Time.deltaTime;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 
-public class InternetManager : MonoBehaviour {
+public class InternetManager : GenericSingletonClass<InternetManager> {
 
     public bool internetTest;
     private event System.Action OnSuccess;

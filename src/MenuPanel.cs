@@ -46,6 +46,13 @@ public class MenuPanel : BasePanel
         PanelManager.instance.OpenPanel(PanelID.StageScreen);
     }
 
+    public void Play()
+    {
+        GameStats.inMenu = false;
+        GameStats.fullLoading = false;
+        PanelManager.instance.OpenPanel(PanelID.LoadingScreen);
+    }
+
     private void LocationButtonInfoReview()
     {
         for (int i = 0; i < locationButtonsInfos.Count; i++)

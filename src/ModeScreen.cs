@@ -48,7 +48,7 @@ using UnityEngine.UI;
     {
 
         GenericSingletonClass<AdsManager>.Instance.ShowAds();
-        GenericSingletonClass<AdsManager>.Instance.CloseOffer();
+        GenericSingletonClass<AdsManager>.Instance.CloseBeggar();
 
         OnClose();
     }

@@ -17,7 +17,7 @@ public class OldBeggarPanel : BasePanel
     public void Close()
     {
         GenericSingletonClass<AdsManager>.Instance.ShowAds();
-        GenericSingletonClass<AdsManager>.Instance.CloseOffer();
+        GenericSingletonClass<AdsManager>.Instance.CloseBeggar();
 
         OnClose();
     }

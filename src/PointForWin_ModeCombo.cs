@@ -69,7 +69,7 @@ public class PointForWin_ModeCombo : MonoBehaviour {
 
     private void OnTriggerEnter(Collider coll)
     {
-        if (coll.CompareTag("Player") && GlobalControllerFR.Instance.State == GlobalControllerFR.GameState.Game)
+        if (coll.CompareTag("Player") && GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Normal)
         {
             // A red touch still raises CheckPoint(false) below, but keeps the component so the
             // point can turn blue later.

@@ -83,7 +83,7 @@ public class PurchaseButton : MonoBehaviour {
                     this.purchaseBackground.SetActive(false);
                 }
             }
-        } else if (purchaseType == PurchaseType.reward) {
+        } else if (purchaseType == PurchaseType.ads) {
             // A rewarded ad is tried first, then a plain ad. Either one shows the localized free
             // price.
             if (GenericSingletonClass<AdsManager>.Instance.IsRewardReady()) {

@@ -131,7 +131,7 @@ public class SkinPanelMenu : MonoBehaviour {
 
 	private void CallPurchase()
 	{
-		CustomeIAP.instance.BuyRequest(9, false);
+		CustomeIAP.instance.BuyRequest(9, false, "skins");
 	}
 
 	private void CallNoInternet()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Purchasing;
 
-public class StoreManager : MonoBehaviour, IStoreListener
+public class StoreManager : GenericSingletonClass<StoreManager>, IStoreListener
 {
     public delegate void CompletePurchaseDelegate(string idPurchase);
     public static event CompletePurchaseDelegate CompletePurchaseEvent;
@@ -14,6 +14,15 @@ public class StoreManager : MonoBehaviour, IStoreListener
 
     public delegate void PurchaseInitFailDelegate(bool fail);
     public static event PurchaseInitFailDelegate PurchaseInitFailEvent;
+    /// <summary>
+    /// The same event reached through the instance: raised with true once billing is ready, false
+    /// when it failed.
+    /// </summary>
+    public event PurchaseInitFailDelegate PurchaseInitEvent
+    {
+        add { PurchaseInitFailEvent += value; }
+        remove { PurchaseInitFailEvent -= value; }
+    }
 
     public static StoreManager instance;
 
@@ -40,6 +49,23 @@ public class StoreManager : MonoBehaviour, IStoreListener
         ConfigurationBuilder builder = ConfigurationBuilder.Instance(module);
         StoreManager.PopulateConfigurationBuilder(ref builder, catalog);
         UnityPurchasing.Initialize(this, builder);
+    }
+
+    /// <summary>
+    /// Called by the loading screen on each show; billing is started again only while no store
+    /// controller has arrived.
+    /// </summary>
+    public void Initialize()
+    {
+        if (m_Controller == null)
+        {
+            Awake();
+        }
+    }
+
+    public string purchasePrice(string purchaseID)
+    {
+        return m_Controller.products.WithID(purchaseID).metadata.localizedPriceString;
     }
 
     public static void PopulateConfigurationBuilder(ref ConfigurationBuilder builder, ProductCatalog catalog)

@@ -597,7 +597,7 @@ public class ThirdPersonCharacter : Character
 
     public void AlternativeMove(float _h, float _v, float ratio_H_to_V, float deadZone, bool crouch, bool action, bool slow, Transform m_Cam)
     {
-        if (GlobalControllerFR.Instance.State != GlobalControllerFR.GameState.Game)
+        if (GlobalControllerFR.Instance.State != GlobalControllerFR.GlobalControllerFRState.Normal)
         {
             m_Animator.SetFloat("Forward", 0);
             return;

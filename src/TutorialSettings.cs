@@ -2,12 +2,34 @@ using UnityEngine;
 
 public class TutorialSettings : MonoBehaviour
 {
+	public static TutorialSettings instance;
 	/// <summary>
 	/// Index equals the saved tutorial stage; stage 3 matches no entry, so every object is hidden.
 	/// </summary>
 	public GameObject[] stages = new GameObject[3];
 	private bool rightSwipe;
 	private bool leftSwipe;
+
+	private void Awake () {
+		instance = this;
+	}
+
+	/// <summary>
+	/// Shows or hides one stage's hint and sets the time scale; after time seconds of real time the
+	/// scale goes back to 1 (0 keeps it).
+	/// </summary>
+	public void ChangeStage (int stage, bool active, float timescale, float time) {
+		stages[stage].SetActive(active);
+		Time.timeScale = timescale;
+		if (time > 0) {
+			StartCoroutine(ResetTimeScale(time));
+		}
+	}
+
+	private System.Collections.IEnumerator ResetTimeScale (float time) {
+		yield return new WaitForSecondsRealtime(time);
+		Time.timeScale = 1f;
+	}
 
 	private void OnEnable () {
 		// Resumes the saved stage, so the tutorial continues after a restart.

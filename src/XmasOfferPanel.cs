@@ -37,7 +37,7 @@ public class XmasOfferPanel : BasePanel {
     {
         // Closing shows an ad before the offer is reported closed and the panel is closed.
         GenericSingletonClass<AdsManager>.Instance.ShowAds(null, null);
-        GenericSingletonClass<AdsManager>.Instance.CloseOffer();
+        GenericSingletonClass<AdsManager>.Instance.CloseBeggar();
         OnClose();
     }
 

@@ -47,6 +47,7 @@ namespace UnityEngine
             Platform = RuntimePlatform.LinuxPlayer;
             SystemLanguage = SystemLanguage.English;
             Focused = true; QuitRequested = false;
+            DeviceState.Reset();
             OnReset?.Invoke();
         }
 

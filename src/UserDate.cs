@@ -1,0 +1,7 @@
+/// <summary>
+/// Names of stored keys: each value's name is the PlayerPrefs key.
+/// </summary>
+public enum UserDate
+{
+    PayScores
+}

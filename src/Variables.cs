@@ -1,0 +1,6 @@
+/// <summary>
+/// Shared names that ModelManager imports with "using static"; it uses none of them yet.
+/// </summary>
+public static class Variables
+{
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Fall zone of level 2: HeroFall is raised when the hero falls.
+/// </summary>
+public class fall_level_2 : MonoBehaviour
+{
+    public delegate void HeroFallEvent();
+    public static event HeroFallEvent HeroFall = delegate { };
+}

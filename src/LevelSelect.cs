@@ -2,7 +2,7 @@
 /// The runner menu's choice: game mode, chosen hero (0 for none) and whether it is locked, and the
 /// stars and crutches the player has to unlock heroes.
 /// </summary>
-public class LevelSelect
+public static class LevelSelect
 {
     public static string GameMode;
     public static int heroRunners;

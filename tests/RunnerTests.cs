@@ -1,0 +1,164 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class RunnerTests : EngineTest
+{
+    GameObject hero, buttons;
+    EnemyControl enemy;
+
+    /// <summary>A runner race: menu, controller, hero at z 30 and, if asked, the rival at enemyZ.</summary>
+    void Race(string mode, float enemyZ = float.NaN, Action extra = null)
+    {
+        LevelSelect.GameMode = mode;
+        CustomeBalance.LevelDistance[0] = 1000;
+        EngineHost.Build(() =>
+        {
+            Make<SoundPlayer>().gameObject.AddComponent<AudioSource>();
+            Make<NGameMenu>();
+            buttons = new GameObject("buttons");
+            buttons.SetActive(false);
+            Make<GAME_CONTROLLER>().buttons = buttons;
+            hero = new GameObject("hero") { tag = "PlayerAnimator" };
+            hero.transform.position = new Vector3(0f, 0.5f, 30f);
+            hero.AddComponent<Animator>();
+            hero.AddComponent<Rigidbody>();
+            hero.AddComponent<NewBehaviourScript>();
+            hero.AddComponent<CollideControl>();
+            hero.AddComponent<Collisions>();
+            if (!float.IsNaN(enemyZ))
+            {
+                enemy = Make<EnemyControl>("enemy");
+                enemy.gameObject.AddComponent<Animator>();
+                enemy.transform.position = new Vector3(-6.1f, 0f, enemyZ);
+            }
+            extra?.Invoke();
+        });
+        EngineHost.Frame();
+    }
+
+    void Crash() => hero.SendMessage("OnCollisionEnter", new Collision(new GameObject("wall") { tag = "Block" }.AddComponent<BoxCollider>()));
+
+    static void Tap()
+    {
+        Input.SetMouseButton(0, true);
+        EngineHost.Frame();
+        Input.SetMouseButton(0, false);
+        EngineHost.Frame();
+    }
+
+    [Fact]
+    public void TapRespawnsHeroBehindCrashAndPullsRivalBack()
+    {
+        Race("Story", enemyZ: 60f);
+        Crash();
+        Assert.True(CollideControl.death);
+        Assert.True(hero.GetComponent<Rigidbody>().isKinematic);
+
+        Tap();
+        Assert.False(CollideControl.death);
+        Assert.Equal(new Vector3(0f, 0.5f, 7f), hero.transform.position);
+        Assert.False(hero.GetComponent<Rigidbody>().isKinematic);
+        Assert.True(NewBehaviourScript.animator.enabled);
+        Assert.True(buttons.activeSelf);
+        Assert.Equal(52f, enemy.transform.position.z, 1);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void CrashesRespawnAfterThreeSecondsUntilThirdLosesRun()
+    {
+        Race("Story");
+        for (int life = 1; life <= 2; life++)
+        {
+            Crash();
+            Assert.Equal(life, GAME_CONTROLLER.heartCount);
+            EngineHost.RunSeconds(2.9f);
+            Assert.True(CollideControl.death);
+            EngineHost.RunSeconds(0.2f);
+            Assert.False(CollideControl.death);
+        }
+        Crash();
+        Assert.Equal(NGameMenu.NGameMenuState.Loss, NGameMenu.Instance.State);
+        EngineHost.RunSeconds(4f);
+        Tap();
+        Assert.True(CollideControl.death);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TricksRaiseMultiplierThatDrainsAndCrashResets()
+    {
+        BonusController bonus = null;
+        Race("Runners", extra: () =>
+        {
+            bonus = Make<BonusController>();
+            bonus.bonusIndicator = Make<Image>();
+            bonus.bonusText = Make<Text>();
+            bonus.bonusStart = 1f;
+            bonus.bonusStep = 0.5f;
+            bonus.lifeTimeIndicator = 10f;
+            bonus.timeXfactor = 1f;
+            bonus.isUseTime = true;
+        });
+        bonus.BonusUp();
+        bonus.BonusUp();
+        Assert.Equal("x2", bonus.bonusText.text);
+        Assert.Equal(2f, Timefortrick.coefficient);
+
+        EngineHost.RunSeconds(1f);
+        Assert.InRange(bonus.bonusIndicator.fillAmount, 0.5f, 0.99f);
+
+        Crash();
+        Assert.Equal("x1", bonus.bonusText.text);
+        Assert.Equal(1f, Timefortrick.coefficient);
+        Assert.Equal(0f, bonus.bonusIndicator.fillAmount);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void RivalRunsAndTakesLaneFromCourseMarker()
+    {
+        Race("Story", enemyZ: 0f);
+        var hips = new GameObject("hips") { tag = "EnemyHips" }.AddComponent<BoxCollider>();
+        var left = Make<EnemyMovement>("ctrl_Left");
+        EngineHost.Frame();
+        EnemyControl.animator.Play("Run");
+        EngineHost.RunSeconds(1f);
+        Assert.InRange(EnemyControl.dist, 8, 9);
+
+        left.SendMessage("OnTriggerEnter", hips);
+        left.SendMessage("OnTriggerEnter", hips);
+        Assert.Equal(1, EnemyControl.way);
+        Assert.True(EnemyControl.animator.GetBool("strLeft"));
+        EngineHost.RunSeconds(1f);
+        Assert.False(EnemyControl.animator.GetBool("strLeft"));
+        Assert.InRange(enemy.transform.position.x, -7.5f, -7.2f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void EnergySpendsUpToMaximumAndBlockerGreysWhenFull()
+    {
+        PlayerPrefs.SetInt("Energy", LevelSelect.maxEnergy - 1);
+        EnergyBlocker blocker = null;
+        EngineHost.Build(() =>
+        {
+            blocker = Make<EnergyBlocker>();
+            blocker.gameObject.AddComponent<Image>();
+            blocker.icon = Make<Image>();
+            blocker.colorBlock = Color.grey;
+        });
+        var down = Make<EnergyDown>();
+        EngineHost.Frame();
+        Assert.Equal(Color.white, blocker.icon.color);
+
+        down.EnergyDownStep();
+        down.EnergyDownStep();
+        Assert.Equal(LevelSelect.maxEnergy, PlayerPrefs.GetInt("Energy"));
+        EngineHost.RunSeconds(1.1f);
+        Assert.Equal(Color.grey, blocker.icon.color);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}

@@ -13,6 +13,12 @@ public class CameraEffect : MonoBehaviour {
         Init();
     }
 
+    // One jolt of the main camera, up to power along each axis.
+    public static void Shake(Vector3 power)
+    {
+        Camera.main.transform.position += Vector3.Scale(Random.insideUnitSphere, power);
+    }
+
     void Init()
     {
         // Needs an object tagged Player with an Animator when Start runs.

@@ -157,7 +157,7 @@ public class ThirdPersonCharacterDynamic : Character
     /// </summary>
     void Subscribe()
     {
-        FindObstacles.ObstacleInfo += new FindObstacles.CheckObstacleEvent(ActionObstacle);
+        FindObstacles.ObstacleInfo += new FindObstacles.ObstacleInfoEvent(ActionObstacle);
         CapsuleController.CorrectForCenterOfMass += new CapsuleController.CorrectEvent(CapsuleController_CorrectForCenterOfMass);
 
         FindObstacles.ChangeCling += new FindObstacles.ClingEvent(ChangeCling);

@@ -15,11 +15,15 @@ public class TutorialSettings : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows or hides one stage's hint and sets the time scale; after time seconds of real time the
-	/// scale goes back to 1 (0 keeps it).
+	/// Shows or hides one stage's hint (like the saved stage, an index with no entry touches none) and
+	/// sets the time scale; after time seconds of real time the scale goes back to 1 (0 keeps it).
 	/// </summary>
 	public void ChangeStage (int stage, bool active, float timescale, float time) {
-		stages[stage].SetActive(active);
+		for (int i = 0 ; i < stages.Length ; i ++) {
+			if (stage == i) {
+				stages[i].SetActive(active);
+			}
+		}
 		Time.timeScale = timescale;
 		if (time > 0) {
 			StartCoroutine(ResetTimeScale(time));

@@ -1,4 +1,6 @@
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class FreeRunTests : EngineTest, System.IDisposable
@@ -20,6 +22,186 @@ public class FreeRunTests : EngineTest, System.IDisposable
         p.activeAnotherPoint = new GameObject[0];
         go.SetActive(active);
         return p;
+    }
+
+    FREERUN_GAME game;
+    GlobalControllerFR gc;
+    GameObject player;
+    int builds;
+
+    static void Set(object o, string field, object value) =>
+        o.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
+
+    static T Get<T>(object o, string field) =>
+        (T)o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
+    /// <summary>Gives every empty scene reference of c (objects, texts, images, arrays) a fresh object, as the scene would.</summary>
+    static void Fill(object c)
+    {
+        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+        {
+            if (f.GetValue(c) is object v && !(v is System.Array a && a.Length == 0)) continue;
+            var go = new GameObject(f.Name);
+            if (f.FieldType == typeof(GameObject)) f.SetValue(c, go);
+            else if (f.FieldType == typeof(Transform)) f.SetValue(c, go.transform);
+            else if (f.FieldType == typeof(Text) || f.FieldType == typeof(Image))
+            {
+                go.AddComponent<TweenAlphaCanvas>(); go.AddComponent<TweenScale>();
+                f.SetValue(c, go.AddComponent(f.FieldType));
+            }
+            else if (f.FieldType == typeof(GameObject[])) f.SetValue(c, new[] { go, new GameObject(), new GameObject(), new GameObject(), new GameObject() });
+            else if (f.FieldType == typeof(Transform[])) f.SetValue(c, new[] { go.transform, new GameObject().transform });
+            else Object.Destroy(go);
+        }
+    }
+
+    /// <summary>The free-run scene in the stored mode: services, the controller, the session and a player prefab.</summary>
+    void Session(int mode, System.Action<FREERUN_GAME> setup = null)
+    {
+        PlayerPrefsHelper.SetInt("ChosenMode", mode);
+        PlayerPrefsHelper.SetInt("RateUs", 1);
+        EngineHost.RegisterScene("menu", () => { });
+        EngineHost.RegisterScene("FREERUN", () =>
+        {
+            builds++;
+            Make<SoundPlayer>().gameObject.AddComponent<AudioSource>();
+            var ads = Make<AdsManager>(); ads.configSettings = new AdsOption(); ads.Ads = true;
+            Make<PanelManager>();
+            Make<InternetManager>().jalroLiaURL = "file://" + System.IO.Path.Combine(dataPath, "none");
+            Make<CustomeInterstitial>();
+            var go = new GameObject("controllers"); go.SetActive(false);
+            gc = go.AddComponent<GlobalControllerFR>(); Fill(gc);
+            game = go.AddComponent<FREERUN_GAME>();
+            var prefabs = new GameObject("prefabs"); prefabs.SetActive(false);
+            var hero = new GameObject("hero") { tag = "Player" };
+            hero.transform.SetParent(prefabs.transform);
+            new GameObject("rig").transform.SetParent(hero.transform);
+            hero.AddComponent<ThirdPersonUserControl>();
+            hero.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "hero" };
+            Set(game, "Characters", new[] { hero.transform });
+            game.endPoint = new GameObject("EndPoint").transform; new GameObject("view").transform.SetParent(game.endPoint);
+            new GameObject("StartCheckPoint");
+            game.whiteScreen = new GameObject("white"); game.whiteScreen.AddComponent<TweenAlphaCanvas>();
+            setup?.Invoke(game);
+            Fill(game);
+            go.SetActive(true);
+        });
+        EngineHost.LoadSceneNow("FREERUN");
+        EngineHost.Frame();
+        player = GameObject.FindGameObjectWithTag("Player");
+    }
+
+    Collider PlayerCollider => player.GetComponent<CapsuleCollider>();
+
+    void Trick(ActionEvents.Actions action)
+    {
+        var state = ScriptableObject.CreateInstance<ActionEvents>();
+        state.action = action;
+        state.OnStateEnter(player.GetComponent<Animator>(), default, 0);
+    }
+
+    [Fact]
+    public void FindCheckpointsSessionIsWonByCollectingAllAndFinalRestartsIt()
+    {
+        Session(0, g => g.checkpointForWin_FindCheckPointsMode = 2);
+        var a = MakeCheckpoint(); var b = MakeCheckpoint();
+        a.OnTriggerEnter(PlayerCollider);
+        Assert.Equal("( 01/2 )", game.checkpointText.text);
+        b.OnTriggerEnter(PlayerCollider);
+        Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Normal, gc.State);
+        EngineHost.RunSeconds(1.1f);
+        Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Win, gc.State);
+        Assert.True(gc.winFR.activeSelf);
+        Assert.Equal(500, PlayerPrefsHelper.GetInt("ExperienceForWinCommon"));
+        Assert.Equal(1, PlayerPrefsHelper.GetInt("Win_FindCheckPoints"));
+
+        game.OnToFinal_Click();
+        EngineHost.Frame();
+        Assert.Equal(2, builds);
+    }
+
+    [Fact]
+    public void ScoresSessionCountsNewTricksWithTheComboAndIsWonAtTheTarget()
+    {
+        Session(1, g =>
+        {
+            g.scoresForWin = 200; g.timeLevel_ForScores = 60;
+            g.scoreForDive = 60; g.scoreForFlip = 70;
+            g.isNeedCheckingRecurringTrick = true; g.distToIgnorTrick = 5;
+            g.gameObject.AddComponent<BonusControllerFR>();
+        });
+        Trick(ActionEvents.Actions.Dive);
+        Assert.Equal(60f, PlayerPrefsHelper.GetFloat("FR_ScoreGlobal"));
+        Trick(ActionEvents.Actions.Dive);
+        Assert.Equal(60f, PlayerPrefsHelper.GetFloat("FR_ScoreGlobal"));
+        Trick(ActionEvents.Actions.Flip);
+        Assert.Equal(200f, PlayerPrefsHelper.GetFloat("FR_ScoreGlobal"));
+        EngineHost.RunSeconds(1.1f);
+        Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Win, gc.State);
+        Assert.Equal(1, PlayerPrefsHelper.GetInt("FR_ScoresMode_Loc_0_Round"));
+        Assert.Equal(100, PlayerPrefsHelper.GetInt("ExperienceForWinCommon"));
+    }
+
+    [Fact]
+    public void TimeRunningOutOffersTheAdAndTheRewardGivesTimeBack()
+    {
+        CustomeBalance.rewardContinue = true;
+        try
+        {
+            Session(1, g => { g.scoresForWin = 1000; g.timeLevel_ForScores = 3; g.timeUpForReward_ForScores = 10; });
+            EngineHost.RunSeconds(3.5f);
+            Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Reward, gc.State);
+            Assert.True(Get<GameObject>(gc, "TimerLogo").activeSelf);
+            game.CallReward();
+            Assert.Equal(11f, Get<float>(game, "currentTime"));
+        }
+        finally { CustomeBalance.rewardContinue = false; }
+    }
+
+    [Fact]
+    public void CombosSessionIsLostWhenTimeRunsOutAndMenuLeavesIt()
+    {
+        Session(2, g => { g.timeLevel_CheckpointsForCombos = 2; g.checkpointsForWin_CheckpointsForCombos = 3; g.timeUp_CheckpointsForCombos = 2; g.incrementCombo = 1; });
+        var cp = new GameObject("combo");
+        cp.AddComponent<BoxCollider>().isTrigger = true;
+        var point = cp.AddComponent<PointForWin_ModeCombo>();
+        point.redPoint = new GameObject("red"); point.bluePoint = new GameObject("blue");
+        new GameObject("label").AddComponent<TweenScale>().transform.SetParent(cp.transform);
+        EngineHost.Frame();
+        cp.SendMessage("OnTriggerEnter", PlayerCollider);
+        Assert.Equal(1, PlayerPrefsHelper.GetInt("FR_CheckpointCurrent"));
+        Assert.Equal(1, PlayerPrefsHelper.GetInt("FR_ScoresMode_ComboToActiveCheckpoint"));
+        EngineHost.RunSeconds(5f);
+        Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Loss, gc.State);
+        Assert.True(gc.lossFR.activeSelf);
+
+        PlayerPrefsHelper.SetFloat("FR_ScoreGlobal", 40);
+        game.OnMenuButton_Click();
+        EngineHost.Frame();
+        Assert.Equal("menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal(40, PlayerPrefsHelper.GetInt("PayScores"));
+    }
+
+    [Fact]
+    public void ControllerPausesThroughSettingsSwitchesControlsAndRestarts()
+    {
+        Session(0);
+        gc.OnPauseButton_Click();
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(gc.pausePanel.activeSelf && !gc.interfacePanel.activeSelf);
+        gc.OnSettingsPanel();
+        gc.OffSettingsPanel();
+        Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Pause, gc.State);
+        gc.OnPlayBackButton_Click();
+        Assert.Equal(1f, Time.timeScale);
+
+        PlayerPrefsHelper.SetInt("ControlOption", 2);
+        gc.ChangeControl();
+        Assert.True(!gc.rightControl[0].gameObject.activeSelf && gc.rightControl[1].gameObject.activeSelf);
+
+        gc.OnRestartButton_Click();
+        EngineHost.Frame();
+        Assert.Equal(2, builds);
     }
 
     [Fact]

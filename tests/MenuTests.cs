@@ -13,7 +13,7 @@ public class MenuTests : EngineTest, IDisposable
     PanelManager manager;
     InternetManager internet;
 
-    /// <summary>The menu scene: game data (location 1: stage 0 for 10 respect or 3 stars; character 1 for 20 respect, skin 1 for 5),
+    /// <summary>The menu scene: game data (location 1: stage 0 of two levels, for 10 respect or 3 stars; character 1 for 20 respect, skin 1 for 5),
     /// the managers with the connection check pointed at a local file, and the panels the action adds.</summary>
     void Scene(Action panels)
     {
@@ -25,6 +25,7 @@ public class MenuTests : EngineTest, IDisposable
             {
                 var stage = new StageSettings { respectPrice = 10 };
                 stage.priceInfo.Add(new PriceSettings { currencyType = Currency.Star, price = 3 });
+                stage.modeInfo.Add(new ModeSettings());
                 stage.modeInfo.Add(new ModeSettings());
                 var location = new LocationSettings { name = "L" + l };
                 location.stageInfo.Add(stage);
@@ -42,8 +43,9 @@ public class MenuTests : EngineTest, IDisposable
             info.dataInfo.Add(new DataSettings { name = "Speed", maxLevel = 5 });
             info.gameModeInfo.Add(new GameModeSettings { name = "Run" });
             New<GameInfoParser>().gameInfo = info;
-            New<AdsManager>();
+            New<AdsManager>().Ads = true;
             New<StoreManager>();
+            New<AudioManager>(a => { a.masterAudioMixer = new UnityEngine.Audio.AudioMixer(); Fill(a.sound2D = ScriptableObject.CreateInstance<Sound2D>(), 0); });
             internet = New<InternetManager>();
             internet.jalroLiaURL = "file://" + Path.Combine(dataPath, "check.html");
             manager = New<PanelManager>();
@@ -54,26 +56,26 @@ public class MenuTests : EngineTest, IDisposable
         EngineHost.Frame();
     }
 
-    static T New<T>(params GameObject[] prefabs) where T : Component
+    static T New<T>(Action<T> set = null) where T : Component
     {
         var c = new GameObject(typeof(T).Name).AddComponent<T>();
-        foreach (var p in prefabs) c.GetType().GetField(p.name).SetValue(c, p);
+        set?.Invoke(c);
         Fill(c, 0);
         return c;
     }
 
-    T Add<T>(PanelID id, params GameObject[] prefabs) where T : BasePanel
+    T Add<T>(PanelID id, Action<T> set = null) where T : BasePanel
     {
-        var panel = New<T>(prefabs);
+        var panel = New<T>(set);
         panel.panelID = id;
         manager.panel.Add(panel);
         return panel;
     }
 
-    /// <summary>An inactive pooled element holding T, named after the field it goes in.</summary>
-    static GameObject Prefab<T>(string field) where T : Component
+    /// <summary>An inactive pooled element holding T.</summary>
+    static GameObject Prefab<T>() where T : Component
     {
-        var go = new GameObject(field);
+        var go = new GameObject(typeof(T).Name);
         go.SetActive(false);
         go.AddComponent<Employment>();
         Fill(go.AddComponent<T>(), 0);
@@ -84,7 +86,7 @@ public class MenuTests : EngineTest, IDisposable
     static void Fill(object target, int depth)
     {
         var owner = (target as Component)?.gameObject;
-        for (var t = target.GetType(); t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+        for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
             foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
@@ -108,12 +110,26 @@ public class MenuTests : EngineTest, IDisposable
         return go;
     }
 
+    /// <summary>The roulette: nine bars a reel, one at x = 0 when it stops; the gain reel holds 5, the loss reel x3.</summary>
+    BonusPanel Roulette() => Add<BonusPanel>(PanelID.RouletteScreen, p =>
+    {
+        p.commonBonusUpSettings = new CommonBonusUpSettings { respectBonusPrefab = Prefab<RespectBonusUpInfoPanel>(), startValue = -4, delay = 1 };
+        p.commonBonusUpSettings.bonusSettings.Add(new BonusUpSettings { value = 5, probability = 1 });
+        p.commonBonusDownSettings = new CommonBonusDownSettings { respectBonusPrefab = Prefab<RespectBonusDownInfoPanel>(), startValue = -4, delay = 1 };
+        p.commonBonusDownSettings.bonusSettings.Add(new BonusDownSettings { value = 3, probability = 1 });
+    });
+
     bool Open(PanelID id) => manager.containPanelID(id);
 
+    /// <summary>No script threw; the objects are disabled so their static event handlers are gone before the next test.</summary>
     public new void Dispose()
     {
-        foreach (var g in UnityEngine.Object.FindObjectsOfType<GameObject>()) if (g.transform.parent == null) g.SetActive(false);
-        base.Dispose();
+        try { Assert.Empty(EngineHost.Exceptions); }
+        finally
+        {
+            foreach (var g in UnityEngine.Object.FindObjectsOfType<GameObject>()) if (g.transform.parent == null) g.SetActive(false);
+            base.Dispose();
+        }
     }
 
     [Fact]
@@ -122,9 +138,9 @@ public class MenuTests : EngineTest, IDisposable
         MenuPanel menu = null;
         Scene(() =>
         {
-            menu = Add<MenuPanel>(PanelID.MenuScreen, Prefab<ModeInfoPanel>("modePrefab"));
-            Add<CharacterPanel>(PanelID.CharacterScreen, Prefab<DataInfoPanel>("dataPrefab"));
-            Add<StagePanel>(PanelID.StageScreen, Prefab<ModeInfoPanel>("modePrefab"));
+            menu = Add<MenuPanel>(PanelID.MenuScreen, p => p.modePrefab = Prefab<ModeInfoPanel>());
+            Add<CharacterPanel>(PanelID.CharacterScreen, p => p.dataPrefab = Prefab<DataInfoPanel>());
+            Add<StagePanel>(PanelID.StageScreen, p => p.modePrefab = Prefab<ModeInfoPanel>());
         });
         Assert.True(Open(PanelID.MenuScreen));
         menu.OpenCharacterScreen();
@@ -139,7 +155,7 @@ public class MenuTests : EngineTest, IDisposable
         StageInfoPanel card = null;
         Scene(() =>
         {
-            card = New<StageInfoPanel>(Prefab<LevelInfoPanel>("levelPrefab"));
+            card = New<StageInfoPanel>(p => p.levelPrefab = Prefab<LevelInfoPanel>());
             Add<ShopPanel>(PanelID.ShopScreen);
         });
         GameStats.SetLocation(1);
@@ -189,7 +205,7 @@ public class MenuTests : EngineTest, IDisposable
     public void CharacterPanelBuysWithRespectThenSelects()
     {
         CharacterPanel panel = null;
-        Scene(() => { panel = Add<CharacterPanel>(PanelID.CharacterScreen, Prefab<DataInfoPanel>("dataPrefab")); manager.startPanelID = PanelID.CharacterScreen; });
+        Scene(() => { panel = Add<CharacterPanel>(PanelID.CharacterScreen, p => p.dataPrefab = Prefab<DataInfoPanel>()); manager.startPanelID = PanelID.CharacterScreen; });
         GameStats.SetRespect(25);
         panel.SetPage(1);
         panel.characterPanelInfo.mainButton.onClick.Invoke();
@@ -219,5 +235,335 @@ public class MenuTests : EngineTest, IDisposable
         Assert.Equal(1, GameStats.GetSkin(0));
         Assert.Equal(2, GameStats.GetRespect());
         Assert.True(panel.skinPanelInfos[1].accept.activeSelf);
+    }
+
+    [Fact]
+    public void TryCharacterFreeStartsLevelPaidBuysCharacter()
+    {
+        TryCharacterPanel panel = null;
+        Scene(() =>
+        {
+            panel = Add<TryCharacterPanel>(PanelID.TryCharacterScreen, p => p.dataPrefab = Prefab<DataInfoPanel>());
+            Add<LoadingPanel>(PanelID.LoadingScreen);
+        });
+        LoadingPanel.startScene = false;
+        GameStats.inMenu = false;
+        GameStats.tryGame = BalancerManager.Instance.currentNumberOfGame();
+        manager.OpenCooperativePanel(PanelID.TryCharacterScreen);
+        panel.TryCharacter();
+        Assert.True(GameStats.tryCharacterActive);
+        Assert.Equal(1, GameStats.tryCharacter);
+        Assert.True(Open(PanelID.LoadingScreen));
+        Assert.False(GameStats.GetBoughtCharacter(1));
+
+        GameStats.tryGame = 0;
+        GameStats.SetRespect(20);
+        manager.OpenCooperativePanel(PanelID.TryCharacterScreen);
+        panel.TryCharacter();
+        Assert.True(GameStats.GetBoughtCharacter(1));
+        Assert.Equal(0, GameStats.GetRespect());
+        Assert.False(Open(PanelID.TryCharacterScreen));
+    }
+
+    [Fact]
+    public void ShopPanelShowsItsObjectsAndSellsAdFreeTimeForRespect()
+    {
+        ShopPanel shop = null;
+        MoneyObject money = null;
+        RespectObject respect = null;
+        RewardObject reward = null;
+        Scene(() =>
+        {
+            shop = Add<ShopPanel>(PanelID.ShopScreen);
+            shop.purchaseButton.Add(money = New<MoneyObject>());
+            shop.purchaseButton.Add(respect = New<RespectObject>());
+            shop.purchaseButton.Add(reward = New<RewardObject>());
+            Roulette();
+            money.purchaseID = GameStats.small_gold_packID;
+        });
+        BalancerManager.Instance.adsSettings.adsRespectPrice = 10;
+        manager.OpenCooperativePanel(PanelID.ShopScreen);
+        Assert.True(money.purchaseButton.activeSelf);
+        Assert.Equal("respect 10", respect.purchasePrice.text);
+
+        GameStats.SetRespect(12);
+        respect.TryBuy();
+        Assert.Equal(2, GameStats.GetRespect());
+        Assert.EndsWith("2", shop.respectPanelInfo.respectCount.text);
+
+        reward.OpenRouletteScreen();
+        EngineHost.RunFrames(3);
+        Assert.True(Open(PanelID.RouletteScreen));
+    }
+
+    [Fact]
+    public void PurchaseButtonBuysOnlyWhenTheStorePays()
+    {
+        PurchaseButton button = null;
+        Scene(() =>
+        {
+            button = New<PurchaseButton>();
+            button.purchaseType = PurchaseType.money;
+            button.purchaseID = "traceur1";
+            button.purchaseIDForSuccess.Add("traceur1");
+            New<Character1InAppHandler>(h => h.purchaseID = "traceur1");
+        });
+        button.OnShow();
+        button.TryBuy();
+        EngineHost.RunFrames(5);
+        Assert.False(GameStats.GetBoughtCharacter(1));
+        Assert.False(Open(PanelID.WaitingScreen));
+
+        UnityEngine.Purchasing.UnityPurchasing.TestCompleteNextPurchase();
+        button.TryBuy();
+        EngineHost.RunFrames(5);
+        Assert.True(GameStats.GetBoughtCharacter(1));
+        Assert.True(button.successSign.activeSelf);
+    }
+
+    [Fact]
+    public void StoreButtonBuysAndRestoreAsksTheStore()
+    {
+        StoreButton button = null;
+        ShopPanel shop = null;
+        Scene(() =>
+        {
+            button = New<StoreButton>();
+            button.purchaseID = button.panelID = GameStats.no_adsID;
+            button.purchaseIDForSuccess.Add(GameStats.no_adsID);
+            New<NoAdsInAppHandler>(h => h.purchaseID = GameStats.no_adsID);
+            shop = Add<ShopPanel>(PanelID.ShopScreen);
+        });
+        UnityEngine.Purchasing.UnityPurchasing.TestCompleteNextPurchase();
+        button.TryBuy();
+        EngineHost.RunFrames(5);
+        Assert.True(GameStats.GetBoughtNoAds());
+        Assert.True(button.boughtSuccess.activeSelf);
+
+        bool restored = false;
+        StoreManager.RestorePurchaseEvent += () => restored = true;
+        shop.RestorePurchase();
+        EngineHost.RunFrames(5);
+        Assert.True(restored);
+    }
+
+    [Fact]
+    public void OptionsPanelSetsSoundMusicSensitivityAndOpensPrivacy()
+    {
+        OptionsPanel options = null;
+        ControlllerSettings touch = null;
+        Scene(() =>
+        {
+            options = Add<OptionsPanel>(PanelID.SettingsScreen);
+            touch = New<ControlllerSettings>(c => c.gameObject.AddComponent<Image>());
+        });
+        manager.OpenCooperativePanel(PanelID.SettingsScreen);
+        options.OnSoundValueChange(0.25f);
+        options.OnMusicValueChange(0.5f);
+        options.OnSensivityXValueChange(1f);
+        options.OnSensivityYValueChange(0.5f);
+        Assert.Equal(0.25f, GameStats.GetSoundVolume());
+        Assert.Equal(0.5f, GameStats.GetMusicVolume());
+        Assert.Equal(1f, GameStats.GetSensitivityXVolume());
+        Assert.Equal(new Vector2(0.2f, 0.1f), touch.touchPad.m_sensitivity);
+        options.OpenURL();
+        Assert.Contains(EngineHost.Log, l => l.Contains("OpenURL"));
+    }
+
+    [Fact]
+    public void RouletteSpinsAndCollectsGainTimesLoss()
+    {
+        BonusPanel roulette = null;
+        Scene(() => roulette = Roulette());
+        manager.OpenCooperativePanel(PanelID.RouletteScreen);
+        roulette.Activate();
+        Assert.True(EngineHost.RunUntil(() => roulette.commonBonusSettings.rouletteWin.GetBool("Active"), 600));
+        roulette.Collect();
+        Assert.Equal(15, GameStats.GetRespect());
+        EngineHost.RunSeconds(2);
+        Assert.False(Open(PanelID.RouletteScreen));
+    }
+
+    [Fact]
+    public void PaidVipOfferClosesItself()
+    {
+        OldBeggarPanel offer = null;
+        Scene(() =>
+        {
+            offer = Add<OldBeggarPanel>(PanelID.OldBeggarScreen);
+            New<OfferInAppHandler>(h => h.purchaseID = GameStats.VipID);
+        });
+        manager.OpenCooperativePanel(PanelID.OldBeggarScreen);
+        offer.OnBuyButtonClick();
+        EngineHost.RunFrames(5);
+        Assert.False(GameStats.GetBoughtNoAds());
+
+        manager.OpenCooperativePanel(PanelID.OldBeggarScreen);
+        UnityEngine.Purchasing.UnityPurchasing.TestCompleteNextPurchase();
+        offer.OnBuyButtonClick();
+        EngineHost.RunFrames(5);
+        Assert.False(Open(PanelID.OldBeggarScreen));
+        Assert.True(GameStats.GetBoughtNoAds());
+        Assert.True(GameStats.GetBoughtStage(1, 0));
+    }
+
+    [Fact]
+    public void OffersShowPagesAndClose()
+    {
+        XmasOfferPanel xmas = null;
+        OfferBlackFridayPanel friday = null;
+        StartOfferBlackFridayPanel start = null;
+        CrossPanel cross = null;
+        Scene(() =>
+        {
+            xmas = Add<XmasOfferPanel>(PanelID.XmasOfferScreen);
+            friday = Add<OfferBlackFridayPanel>(PanelID.OfferBlackFriday);
+            start = Add<StartOfferBlackFridayPanel>(PanelID.StartOfferBlackFriday);
+            cross = Add<CrossPanel>(PanelID.CrossScreen);
+        });
+        manager.OpenCooperativePanel(PanelID.XmasOfferScreen);
+        EngineHost.RunSeconds(3);
+        Assert.InRange(xmas.Pages[1].transform.localPosition.x, 1f, 2499f);
+        Assert.True(xmas.Pages[0].transform.localPosition.x < 0);
+        xmas.Close();
+        Assert.False(Open(PanelID.XmasOfferScreen));
+
+        manager.OpenCooperativePanel(PanelID.StartOfferBlackFriday);
+        start.ShowBlackFridayPanel();
+        Assert.False(Open(PanelID.StartOfferBlackFriday));
+        Assert.True(Open(PanelID.OfferBlackFriday));
+        friday.Close();
+        Assert.True(GameStats.GetFirstShowOfferOfBlackFriday());
+
+        manager.OpenCooperativePanel(PanelID.CrossScreen);
+        Assert.Equal(0f, Time.timeScale);
+        cross.CloseCrossScreen();
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void ConnectionCheckShowsWaitingThenNoInternet()
+    {
+        ShopPanel shop = null;
+        Scene(() => shop = Add<ShopPanel>(PanelID.ShopScreen));
+        internet.jalroLiaURL += ".missing";
+        shop.RestorePurchase();
+        Assert.True(Open(PanelID.WaitingScreen));
+        EngineHost.RunFrames(5);
+        Assert.False(Open(PanelID.WaitingScreen));
+        Assert.True(Open(PanelID.NoInternetScreen));
+        ((NoInternetPanel)manager.panel[1]).Close();
+        Assert.False(Open(PanelID.NoInternetScreen));
+
+        EngineHost.InternetReachability = NetworkReachability.NotReachable;
+        internet.InternetRequest(() => Assert.Fail("no connection"), () => manager.OpenCooperativePanel(PanelID.NoInternetScreen));
+        Assert.True(Open(PanelID.NoInternetScreen));
+    }
+
+    [Fact]
+    public void ExitPanelClosesOrQuits()
+    {
+        ExitPanel exit = null;
+        Scene(() => exit = Add<ExitPanel>(PanelID.ExitScreen));
+        manager.OpenCooperativePanel(PanelID.ExitScreen);
+        exit.Close();
+        Assert.False(Open(PanelID.ExitScreen));
+        exit.Exit();
+        Assert.True(EngineHost.QuitRequested);
+    }
+
+    [Fact]
+    public void MenuPlayStartsSelectedLevel()
+    {
+        MenuPanel menu = null;
+        bool built = false;
+        EngineHost.RegisterScene("Game1", () => built = true);
+        Scene(() =>
+        {
+            menu = Add<MenuPanel>(PanelID.MenuScreen, p => p.modePrefab = Prefab<ModeInfoPanel>());
+            Add<LoadingPanel>(PanelID.LoadingScreen);
+        });
+        LoadingPanel.startScene = false;
+        GameStats.inMenu = true;
+        GameStats.SetLocation(1);
+        menu.Play();
+        Assert.True(Open(PanelID.LoadingScreen));
+        EngineHost.RunFrames(2);
+        Assert.True(built);
+        Assert.Equal("Game1", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void OldShopOffersBuyThroughCustomeIAP()
+    {
+        BeggarPanel beggar = null;
+        int money = 0;
+        ButtonInapp.BuyMoneyCheck += () => money++;
+        Scene(() =>
+        {
+            New<UnityIAPShop>();
+            New<CustomeIAP>();
+            Add<BigMoneyPackPanel>(PanelID.BigPackMoneyScreen);
+            beggar = Add<BeggarPanel>(PanelID.BeggarScreen);
+        });
+        manager.OpenCooperativePanel(PanelID.BigPackMoneyScreen);
+        EngineHost.RunSeconds(2);
+        Assert.Equal(0, money);
+        Assert.Equal(0, PlayerPrefsHelper.GetInt("NoAds", 0));
+
+        manager.OpenCooperativePanel(PanelID.BeggarScreen);
+        UnityEngine.Purchasing.UnityPurchasing.TestCompleteNextPurchase();
+        beggar.OnBuyButtonClick();
+        EngineHost.RunFrames(5);
+        Assert.False(Open(PanelID.BeggarScreen));
+        Assert.Equal(1, PlayerPrefsHelper.GetInt("NoAds", 0));
+    }
+
+    [Fact]
+    public void StartOfferGrantsSkinsAndPausingPanelsRestoreTime()
+    {
+        Scene(() =>
+        {
+            Add<StartOfferPanel>(PanelID.StartOfferScreen);
+            New<StartOfferInAppHandler>();
+            Add<PurchaseSuccessPanel>(PanelID.PurchaseSuccessScreen);
+            Add<NextRoundPanel>(PanelID.NextRoundScreen);
+        });
+        manager.OpenCooperativePanel(PanelID.StartOfferScreen);
+        UnityEngine.Purchasing.UnityPurchasing.TestCompleteNextPurchase();
+        ((StartOfferPanel)manager.panel[2]).OnBuyButtonClick();
+        EngineHost.RunFrames(5);
+        Assert.True(GameStats.GetBoughtSkin(0, 2));
+        Assert.False(Open(PanelID.StartOfferScreen));
+
+        manager.OpenCooperativePanel(PanelID.PurchaseSuccessScreen);
+        manager.OpenCooperativePanel(PanelID.NextRoundScreen);
+        Assert.Equal(0f, Time.timeScale);
+        manager.ClosePanel(PanelID.NextRoundScreen);
+        manager.ClosePanel(PanelID.PurchaseSuccessScreen);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void LockedLevelsAndStagesKeepThePlayedLevel()
+    {
+        LevelInfoPanel level = null;
+        Scene(() => { level = New<LevelInfoPanel>(); Add<ShopPanel>(PanelID.ShopScreen); });
+        GameStats.SetLocation(1);
+        level.ShowLevel(1, 0, 1);
+        GameStats.SetRespect(9);
+        StoreManager.Instance.isInitialized = false;
+        level.Select();
+        Assert.False(GameStats.GetBoughtStage(1, 0));
+        Assert.True(Open(PanelID.NoInternetScreen));
+
+        GameStats.SetRespect(10);
+        level.Select();
+        Assert.True(GameStats.GetBoughtStage(1, 0));
+        Assert.Equal(0, GameStats.GetRespect());
+
+        level.Select();
+        Assert.Equal(1, GameStats.GetSelectLevel(1));
+        Assert.Equal(0, GameStats.GetLevel(1));
     }
 }

@@ -71,6 +71,8 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            // As at quit: scripts get OnDisable/OnDestroy, so static subscriptions end with the run.
+            DestroyScene(g => true);
             foreach (var g in s_Objects) { g.m_Destroyed = true; foreach (var c in g.m_Components) c.m_Destroyed = true; }
             foreach (var a in s_Assets) a.m_Destroyed = true;
             s_Objects = new List<GameObject>(); s_Ticking = new List<Behaviour>(); s_EngineTicking = new List<Behaviour>();

@@ -121,6 +121,7 @@ public class GetCoinsElement : MonoBehaviour
             ActivationPeriod = CustomeBalance.GetCoinsAvailablePreiod;
             ActivationPeriodSpan = TimeSpan.FromSeconds(CustomeBalance.GetCoinsAvailablePreiod);
         }
+        ActivationPeriodSpan = TimeSpan.FromSeconds(ActivationPeriod);
         CoinsText.text = Coins.ToString();
     }
 

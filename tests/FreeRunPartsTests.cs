@@ -23,14 +23,14 @@ public class FreeRunPartsTests : EngineTest, System.IDisposable
     }
 
     /// <summary>A character as the prefabs hold it: the rig as first child.</summary>
-    static GameObject Hero(string name, bool active = true)
+    static GameObject Hero(string name)
     {
         var hero = new GameObject(name);
         hero.SetActive(false);
         new GameObject("rig").transform.SetParent(hero.transform);
         hero.AddComponent<ThirdPersonUserControl>();
         hero.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "hero" };
-        hero.SetActive(active);
+        hero.SetActive(true);
         return hero;
     }
 
@@ -101,5 +101,88 @@ public class FreeRunPartsTests : EngineTest, System.IDisposable
             Assert.Equal(new[] { (int)Character.State.Flip, (int)Character.State.Dive }, seen);
         }
         finally { ThirdPersonCharacter.ActionStateChanged -= onAction; }
+    }
+
+    [Fact]
+    public void CameraFollowsThePlayerBehindItsHips()
+    {
+        CameraController cam = null;
+        Transform hero = null;
+        EngineHost.Build(() =>
+        {
+            var h = new GameObject("hero") { tag = "Player" };
+            var rig = new GameObject("rig"); rig.transform.SetParent(h.transform);
+            new GameObject("hips").transform.SetParent(rig.transform);
+            rig.transform.GetChild(0).localPosition = new Vector3(0, 1, 0);
+            var helper = new GameObject("Helper_1"); helper.transform.SetParent(h.transform); helper.transform.localPosition = new Vector3(0, 2, -4);
+            h.AddComponent<ThirdPersonUserControl>();
+            h.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "hero" };
+            hero = h.transform;
+            new GameObject("Helper_2");
+            cam = Make<CameraController>("camera");
+            cam.tag = "MainCamera";
+            cam.ignorTags = new string[0];
+        });
+        EngineHost.RunSeconds(3);
+        Assert.True(Vector3.Distance(new Vector3(0, 1, -4), cam.transform.position) < 0.1f);
+
+        hero.position = new Vector3(10, 0, 0);
+        EngineHost.RunSeconds(3);
+        Assert.True(Vector3.Distance(new Vector3(10, 1, -4), cam.transform.position) < 0.1f);
+    }
+
+    [Fact]
+    public void StartWindowHoldsTheGameWaitingUntilEscapeClosesIt()
+    {
+        var gcHost = new GameObject("gc"); gcHost.SetActive(false);
+        GlobalControllerFR.Instance = gcHost.AddComponent<GlobalControllerFR>();
+        int closed = 0;
+        StartWindow.CloseStartWindowEvent onClose = () => closed++;
+        StartWindow.CheckCloseStartWindow += onClose;
+        try
+        {
+            var window = Make<StartWindow>();
+            Assert.Equal(0f, Time.timeScale);
+            EngineHost.Frame();
+            Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Waiting, GlobalControllerFR.Instance.State);
+            Input.SetKey(KeyCode.Escape, true);
+            EngineHost.Frame();
+            Assert.Equal(1, closed);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(window.gameObject.activeSelf);
+
+            PlayerPrefsHelper.SetInt("ChosenMode", 1);
+            PlayerPrefsHelper.SetInt("FR_ScoresMode_Round", 2);
+            Time.timeScale = 1;
+            Assert.False(Make<StartWindow>().gameObject.activeSelf);
+            Assert.Equal(1f, Time.timeScale);
+        }
+        finally { StartWindow.CheckCloseStartWindow -= onClose; }
+    }
+
+    [Fact]
+    public void CheckpointPopupsShowTheCountInTurnFromThePlayersScreenPoint()
+    {
+        CheckpointAnimation popups = null;
+        EngineHost.Build(() =>
+        {
+            popups = Make<CheckpointAnimation>();
+            popups.globalCamera = Make<Camera>("camera");
+            popups.playerTransform = new GameObject("hips").transform;
+            popups.playerTransform.position = new Vector3(1, 0, 5);
+            for (int i = 0; i < 2; i++)
+            {
+                var slot = Make<Text>("slot" + i);
+                slot.gameObject.AddComponent<Animator>();
+                popups.scoreTransform.Add(slot.transform);
+            }
+        });
+        PlayerPrefsHelper.SetInt("FR_CheckpointCurrent", 3);
+        popups.ShowCheckpoint();
+        popups.ShowCheckpoint();
+        popups.ShowCheckpoint();
+        Assert.Equal(1, popups.scoreTextNumber);
+        Assert.StartsWith("3 ", popups.scoreTransform[1].GetComponent<Text>().text);
+        Assert.Equal(popups.globalCamera.WorldToScreenPoint(new Vector3(1, 0, 5)), popups.scoreTransform[0].position);
     }
 }

@@ -122,7 +122,7 @@ public class StoreManager : GenericSingletonClass<StoreManager>, IStoreListener
 
         AdsManager.instance.DisableAd();
 
-        InternetManager.Waiting(true);
+        InternetManager.Waiting(false);
 
         Analytics.Purchase_Success(e.purchasedProduct.definition.id, currentPanelID);
 

@@ -121,12 +121,13 @@ public class MenuTests : EngineTest, IDisposable
 
     bool Open(PanelID id) => manager.containPanelID(id);
 
-    /// <summary>No script threw; the objects are disabled so their static event handlers are gone before the next test.</summary>
+    /// <summary>No script threw; open panels are hidden and objects disabled so their static event handlers are gone before the next test.</summary>
     public new void Dispose()
     {
         try { Assert.Empty(EngineHost.Exceptions); }
         finally
         {
+            if (manager != null) foreach (var p in manager.currentPanel) p.OnHide();
             foreach (var g in UnityEngine.Object.FindObjectsOfType<GameObject>()) if (g.transform.parent == null) g.SetActive(false);
             base.Dispose();
         }
@@ -319,6 +320,8 @@ public class MenuTests : EngineTest, IDisposable
         EngineHost.RunFrames(5);
         Assert.True(GameStats.GetBoughtCharacter(1));
         Assert.True(button.successSign.activeSelf);
+        Assert.False(Open(PanelID.WaitingScreen));
+        button.OnHide();
     }
 
     [Fact]

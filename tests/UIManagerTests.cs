@@ -134,6 +134,7 @@ public class UIManagerTests : EngineTest
         Assert.True(reward.purchaseButton.activeSelf);
         reward.OpenRouletteScreen();
         Assert.True(screens.containPanelID(PanelID.RouletteScreen));
+        screens.ClosePanel(PanelID.RouletteScreen);
         ui.ClosePanel(typeof(UIManager.Panel));
     }
 

@@ -25,6 +25,10 @@ public abstract class EngineTest : IDisposable
         return go.AddComponent<T>();
     }
 
+    /// <summary>Sets a private inspector field, as a scene file does.</summary>
+    protected static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
+
     public void Dispose()
     {
         EngineHost.Reset(dataPath);

@@ -17,8 +17,6 @@ public class FreeRunMenuPartsTests : EngineTest, System.IDisposable
         base.Dispose();
     }
 
-    static void Set(object o, string field, object value) =>
-        o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
 
     static T With<T>(string name = "x", GameObject parent = null) where T : Component
     {
@@ -30,14 +28,7 @@ public class FreeRunMenuPartsTests : EngineTest, System.IDisposable
     /// <summary>Ads with rewarded videos ready, internet check against a local file, sounds, panels and the store.</summary>
     void MakeServices()
     {
-        string page = Path.Combine(dataPath, "check.html");
-        File.WriteAllText(page, "ok");
-        var ads = Make<AdsManager>();
-        ads.configSettings = new AdsOption();
-        ads.Ads = true;
-        Make<InternetManager>().jalroLiaURL = "file://" + page;
-        Make<SoundPlayer>();
-        Make<PanelManager>();
+        FreeRunMenuTests.MakeServices(dataPath);
         Make<UnityIAPShop>().onProductPurchased = new UnityIAPShop.UnityPurchaseEvent();
         Make<CustomeIAP>();
     }

@@ -32,8 +32,6 @@ public class FreeRunMenuTests : EngineTest, System.IDisposable
         return iap;
     }
 
-    static void Set(object o, string field, object value) =>
-        o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
 
     static GameObject With<T>(string name = "x") where T : Component
     {
@@ -43,7 +41,7 @@ public class FreeRunMenuTests : EngineTest, System.IDisposable
     }
 
     /// <summary>Ads (rewarded videos ready), internet check against a local file, sounds and panels.</summary>
-    void MakeServices()
+    internal static void MakeServices(string dataPath)
     {
         string page = Path.Combine(dataPath, "check.html");
         File.WriteAllText(page, "ok");
@@ -61,7 +59,7 @@ public class FreeRunMenuTests : EngineTest, System.IDisposable
         ChooseFRMode mode = null;
         EngineHost.Build(() =>
         {
-            MakeServices();
+            MakeServices(dataPath);
             mode = Make<ChooseFRMode>("1");
             mode.gameObject.AddComponent<TweenColorCanvas>();
             mode.lockedObject = With<Image>();
@@ -89,7 +87,7 @@ public class FreeRunMenuTests : EngineTest, System.IDisposable
         CharacterChoose ch = null;
         EngineHost.Build(() =>
         {
-            MakeServices();
+            MakeServices(dataPath);
             Make<UnityIAPShop>().onProductPurchased = new UnityIAPShop.UnityPurchaseEvent();
             Make<CustomeIAP>();
             ch = Make<CharacterChoose>("1");
@@ -158,7 +156,7 @@ public class FreeRunMenuTests : EngineTest, System.IDisposable
         RoulettePanel panel = null;
         EngineHost.Build(() =>
         {
-            MakeServices();
+            MakeServices(dataPath);
             panel = Make<RoulettePanel>();
             panel.winframe = Make<TweenScale>();
             panel.winScoreWindow = Make<TweenScale>();

@@ -29,8 +29,6 @@ public class FreeRunTests : EngineTest, System.IDisposable
     GameObject player;
     int builds;
 
-    static void Set(object o, string field, object value) =>
-        o.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
 
     static T Get<T>(object o, string field) =>
         (T)o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);

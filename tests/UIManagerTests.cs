@@ -20,8 +20,6 @@ public class UIManagerTests : EngineTest
         return go.AddComponent<T>();
     }
 
-    static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 
     /// <summary>The template's scene: both panel managers, the waiting screen, ads, sound and the internet check.</summary>
     void Scene()

@@ -230,12 +230,12 @@ public class AdsManager : GenericSingletonClass<AdsManager>
         }
     }
     /// <summary>
-    /// All three must pass: an interstitial ready, ads not disabled, and the period elapsed since
+    /// All must pass: an interstitial ready and not blocked, ads not disabled, and the period elapsed since
     /// the last show.
     /// </summary>
     public bool CanBeggarShow()
     {
-        if (!IsAdsReady())
+        if (!IsAdsReady() || blockInterstitial)
         {
             return false;
         }

@@ -16,6 +16,8 @@ public class PausePanel : BasePanel
     public override void OnHide()
     {
         base.OnHide();
+        // GamePanel stops time when it opens the pause; leaving it lets the game go on.
+        Time.timeScale = 1;
     }
 
     public override void Back()

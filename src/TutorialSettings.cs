@@ -19,14 +19,15 @@ public class TutorialSettings : MonoBehaviour
 	/// sets the time scale; after time seconds of real time the scale goes back to 1 (0 keeps it).
 	/// </summary>
 	public void ChangeStage (int stage, bool active, float timescale, float time) {
+		// The speed changes only with the hint shown or hidden, so repeated calls keep a speed a panel set.
 		for (int i = 0 ; i < stages.Length ; i ++) {
-			if (stage == i) {
+			if (stage == i && stages[i].activeSelf != active) {
 				stages[i].SetActive(active);
+				Time.timeScale = timescale;
+				if (time > 0) {
+					StartCoroutine(ResetTimeScale(time));
+				}
 			}
-		}
-		Time.timeScale = timescale;
-		if (time > 0) {
-			StartCoroutine(ResetTimeScale(time));
 		}
 	}
 

@@ -59,11 +59,18 @@ public class LevelTests : EngineTest
         Assert.Single(manager.activeCheckPoints());
     }
 
-    /// <summary>A runner as the character prefab holds it: body, animator, observer, abilities, jump.</summary>
     private PlayerController MakePlayer(out Character character, out JumpController jump)
     {
         MakeLevel();
         new GameObject("Desktop").AddComponent<DesktopManager>();
+        var controller = Runner(out character);
+        jump = (JumpController)controller.HighAnimationControllers[0];
+        return controller;
+    }
+
+    /// <summary>A runner as the character prefab holds it: body, animator, observer, abilities, a jump (high) and a slide (low).</summary>
+    private static PlayerController Runner(out Character character)
+    {
         var body = new GameObject("Player") { tag = "Player" };
         body.SetActive(false);
         body.AddComponent<Rigidbody>();
@@ -84,19 +91,27 @@ public class LevelTests : EngineTest
         move.playerObjectObserver = observer;
         var crouch = body.AddComponent<CrouchController>();
         crouch.playerObjectObserver = observer;
-        jump = body.AddComponent<JumpController>();
-        jump.playerObjectObserver = observer;
-        jump.AnimationParameters = new AnimationParameters();
-        jump.AnimationParameters.items.Add(new AnimationParameters.Item { AnimationTypeStart = CharacterState.States.Jump });
-        jump.AnimationParameter = "Jump";
         var controller = body.AddComponent<PlayerController>();
         controller.playerObjectObserver = observer;
         controller.moveAbility = move;
         controller.crouchController = crouch;
-        controller.HighAnimationControllers = new BaseAnimation[] { jump };
-        controller.LowAnimationControllers = new BaseAnimation[0];
+        controller.HighAnimationControllers = new BaseAnimation[] { Trick(observer, "Jump") };
+        controller.LowAnimationControllers = new BaseAnimation[] { Trick(observer, "Slide") };
         body.SetActive(true);
         return controller;
+    }
+
+    /// <summary>A move on its own child object (its name names the trick), played in the animator state of that name.</summary>
+    private static JumpController Trick(PlayerObjectObserver observer, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(observer.transform, false);
+        var trick = child.AddComponent<JumpController>();
+        trick.playerObjectObserver = observer;
+        trick.AnimationParameters = new AnimationParameters();
+        trick.AnimationParameters.items.Add(new AnimationParameters.Item { AnimationTypeStart = CharacterState.States.Jump });
+        trick.AnimationParameter = trick.AnimatorStateName = name;
+        return trick;
     }
 
     /// <summary>Ground under the feet, as the physics engine reports it before a frame.</summary>
@@ -134,6 +149,8 @@ public class LevelTests : EngineTest
     private GamePanel game;
     private ResultPanel result;
     private TriggerCheckPoint point;
+    private AddTimePanel addTime;
+    private PausePanel pause;
 
     /// <summary>A Game scene: two timed one-checkpoint levels (10 s; stars at 0/50/90 % of time left, respect 10 per star),
     /// the level's managers, its checkpoint and the panels, GamePanel first.</summary>
@@ -147,7 +164,7 @@ public class LevelTests : EngineTest
             info.locationInfo[0].stageInfo[0].modeInfo.Add(info.locationInfo[0].stageInfo[0].modeInfo[0]);
             manager.locationCheckPointManager[0].stageCheckPointManager[0].levelCheckPointManager.Add(new LevelCheckPointManager());
             for (int s = 1; s <= 3; s++) info.starInfo.Add(new StarSettings { numberOfStar = s, percent = new[] { 0, 50, 90 }[s - 1] });
-            info.gameModeInfo.Add(new GameModeSettings { gameModeType = GameMode.CheckpointRun, starToRespect = new List<int> { 0, 10, 20, 30 } });
+            info.gameModeInfo.Add(new GameModeSettings { name = "Run", gameModeType = GameMode.CheckpointRun, starToRespect = new List<int> { 0, 10, 20, 30 } });
             info.characterInfo[0].positivePhrase.Add(null);
             info.characterInfo[0].negativePhrase.Add(null);
             point = checkPoints.transform.GetChild(0).gameObject.AddComponent<TriggerCheckPoint>();
@@ -155,19 +172,28 @@ public class LevelTests : EngineTest
             Fill(manager, manager.gameObject, 0);
             Add<AudioManager>(default).Music = new MusicSnapshoter[0];
             New<DesktopManager>();
-            New<AdsManager>();
+            Add<AdsManager>(default).Ads = true;
             New<InternetManager>().jalroLiaURL = "file://" + Path.Combine(dataPath, "check.html");
             panels = New<PanelManager>();
             panels.startPanelID = PanelID.GameScreen;
             game = Add<GamePanel>(PanelID.GameScreen);
             result = Add<ResultPanel>(PanelID.ResultScreen);
-            Add<AddTimePanel>(PanelID.AddTimeScreen);
-            Add<PausePanel>(PanelID.PauseScreen);
-            Add<BasePanel>(PanelID.LoadingScreen);
+            addTime = Add<AddTimePanel>(PanelID.AddTimeScreen);
+            pause = Add<PausePanel>(PanelID.PauseScreen);
+            Add<LoadingPanel>(PanelID.LoadingScreen);
             New<TutorialSettings>().stages = new GameObject[4];
             Fill(TutorialSettings.FindObjectOfType<TutorialSettings>(), null, 0);
             manager.gameObject.SetActive(true);
         });
+        LoadingPanel.startScene = false;
+    }
+
+    /// <summary>The intro is over and the runner goes forward, which starts the timer.</summary>
+    private static void Run()
+    {
+        EngineHost.RunSeconds(2);
+        ModelManager.CallEndStartGameEvent();
+        Input.SetAxis("Vertical", 1);
     }
 
     private static T New<T>() where T : Component => new GameObject(typeof(T).Name).AddComponent<T>();
@@ -240,9 +266,7 @@ public class LevelTests : EngineTest
         EngineHost.Frame();
         Assert.True(panels.containPanelID(PanelID.GameScreen));
         Assert.Equal("2", game.allCheckPoint.text);
-        EngineHost.RunSeconds(2);
-        ModelManager.CallEndStartGameEvent();
-        Input.SetAxis("Vertical", 1);
+        Run();
         EngineHost.RunSeconds(0.5f);
         Collect();
         EngineHost.Frame();
@@ -270,19 +294,167 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void TimerRunningOutLosesWithHalfTheExperienceAndNoRespect()
+    public void TimerRunningOutAndMoreTimeRefusedLosesWithHalfTheExperienceAndNoRespect()
     {
         GameStats.SetTutorialComplete(true);
         Scene();
-        EngineHost.RunSeconds(2);
-        ModelManager.CallEndStartGameEvent();
-        Input.SetAxis("Vertical", 1);
+        Run();
         EngineHost.RunSeconds(10.5f);
+        Assert.True(panels.containPanelID(PanelID.AddTimeScreen));
+        Assert.Equal(0f, Time.timeScale);
+        addTime.Close();
+        Assert.Equal(1f, Time.timeScale);
+        EngineHost.RunSeconds(1);
         Assert.False(panels.containPanelID(PanelID.ResultScreen));
-        EngineHost.RunSeconds(2);
+        EngineHost.RunSeconds(1.5f);
         Assert.True(panels.containPanelID(PanelID.ResultScreen));
         Assert.Equal(0, GameStats.GetRespect());
         Assert.Equal(50, GameStats.GetProfileExp());
         Assert.False(GameStats.GetAvailableLevel(0, 0, 1));
+    }
+
+    [Fact]
+    public void MoreTimeByAdAddsItsSecondsAndTheGameGoesOn()
+    {
+        GameStats.SetTutorialComplete(true);
+        Scene();
+        Run();
+        EngineHost.RunSeconds(10.5f);
+        Assert.True(panels.containPanelID(PanelID.AddTimeScreen));
+        addTime.CallReward();
+        Assert.False(panels.containPanelID(PanelID.AddTimeScreen));
+        Assert.Equal(1f, Time.timeScale);
+        EngineHost.RunSeconds(3.5f);
+        Assert.StartsWith("01:", game.timerPanelInfo.timerText.text);
+        EngineHost.RunSeconds(3.4f);
+        Assert.False(panels.containPanelID(PanelID.ResultScreen));
+        EngineHost.RunSeconds(0.2f);
+        Assert.True(panels.containPanelID(PanelID.ResultScreen));
+        Assert.False(GameInfoParser.instance.GetCurrentWin());
+    }
+
+    [Fact]
+    public void PauseStopsTheTimerAndBackResumesIt()
+    {
+        GameStats.SetTutorialComplete(true);
+        Scene();
+        Run();
+        game.OpenPauseScreen();
+        Assert.True(panels.containPanelID(PanelID.PauseScreen));
+        EngineHost.RunSeconds(12);
+        Assert.False(panels.containPanelID(PanelID.AddTimeScreen));
+        Input.SetKey(KeyCode.Escape, true);
+        EngineHost.Frame();
+        Input.SetKey(KeyCode.Escape, false);
+        Assert.False(panels.containPanelID(PanelID.PauseScreen));
+        EngineHost.RunSeconds(10.5f);
+        Assert.True(panels.containPanelID(PanelID.AddTimeScreen));
+    }
+
+    [Theory]
+    [InlineData(false, "Game0")]
+    [InlineData(true, "Menu")]
+    public void ResultRestartReloadsTheLevelAndMenuLoadsTheMenu(bool menu, string scene)
+    {
+        GameStats.SetTutorialComplete(true);
+        EngineHost.RegisterScene(scene, () => { });
+        Scene();
+        Run();
+        ModelManager.CallLoseEvent();
+        EngineHost.RunSeconds(2.5f);
+        Action button = menu ? result.OpenMenuScreen : result.RestartGame;
+        button();
+        Assert.Equal(menu, GameStats.inMenu);
+        Assert.True(panels.containPanelID(PanelID.LoadingScreen));
+        EngineHost.RunFrames(2);
+        Assert.Equal(scene, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void TutorialStagesFollowInputATriggerSlowsTimeForAHintAndTheWinCompletesIt()
+    {
+        Scene();
+        var stages = TutorialSettings.instance.stages;
+        EngineHost.Frame();
+        Assert.True(stages[0].activeSelf);
+        foreach (var look in new[] { 1f, -1f }) { Input.SetAxis("LookHorizontal", look); EngineHost.Frame(); }
+        Input.SetAxis("LookHorizontal", 0);
+        Assert.True(stages[1].activeSelf && !stages[0].activeSelf);
+        Input.SetButton("Run", true);
+        EngineHost.Frame();
+        Assert.True(stages[2].activeSelf && !stages[1].activeSelf);
+        Input.SetButton("Action", true);
+        EngineHost.Frame();
+        Assert.Equal(3, PlayerPrefsHelper.GetInt("TutorialStage", 0));
+
+        var zone = New<TutorialNextStage>();
+        zone.stage = 1; zone.active = true; zone.currentTimescale = 0.25f; zone.time = 1;
+        zone.SendMessage("OnTriggerEnter", new GameObject("Body") { tag = "Player" }.AddComponent<CapsuleCollider>());
+        Assert.True(stages[1].activeSelf);
+        Assert.Equal(0.25f, Time.timeScale);
+        EngineHost.RunSeconds(1.1f);
+        Assert.Equal(1f, Time.timeScale);
+
+        Run();
+        Collect();
+        EngineHost.RunSeconds(0.1f);
+        Assert.True(GameStats.GetTutorialComplete());
+    }
+
+    [Fact]
+    public void TricksScoreWithARisingComboAndTheTargetScoreWins()
+    {
+        GameStats.SetTutorialComplete(true);
+        Scene();
+        var mode = info.locationInfo[0].stageInfo[0].modeInfo[0];
+        mode.locationName = GameMode.ComboRace;
+        mode.pointSettings.point = false;
+        mode.scoreSettings = new ScoreSettings { score = true, scoreForWin = 30, scoreForAdded = 10, timeForMultiply = 5 };
+        info.dataInfo.Add(new DataSettings { type = CharacterData.Tricks, valueForLevel = { 1 } });
+        var anim = Runner(out var character).playerObjectObserver.characterAnimator;
+        Run();
+        Ground(character);
+        EngineHost.Frame();
+        foreach (var (button, state) in new[] { ("Jump", "Jump"), ("Crouch", "Slide") })
+        {
+            anim.Play("Grounded");
+            Input.SetButton(button, true);
+            Ground(character);
+            EngineHost.Frame();
+            Input.SetButton(button, false);
+            anim.Play(state);
+            Ground(character);
+            EngineHost.Frame();
+            Assert.Equal(button == "Jump" ? "x1" : "x2", game.scorePanelInfo.multiplyScoreText.text);
+        }
+        EngineHost.RunSeconds(0.1f);
+        Assert.Equal("30/30", game.scorePanelInfo.scoreText.text);
+        Assert.True(GameInfoParser.instance.GetCurrentWin());
+    }
+
+    [Fact]
+    public void TheIntroPoseHoldsTheTimerUntilItsStateIsLeft()
+    {
+        GameStats.SetTutorialComplete(true);
+        Scene();
+        var observer = Runner(out _).playerObjectObserver;
+        var pose = new GameObject("Intro");
+        pose.SetActive(false);
+        pose.transform.SetParent(observer.transform, false);
+        observer.animationOverridesController = pose.AddComponent<AnimationOverridesController>();
+        observer.animationOverridesController.animator = observer.characterAnimator;
+        var start = pose.AddComponent<StartState>();
+        start.playerObjectObserver = observer;
+        start.animationClips = new[] { new AnimationClip() };
+        typeof(StateController).GetField("animatorStateName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(start, "Start");
+        Set(start, "animationParameter", "Start");
+        pose.SetActive(true);
+        Input.SetAxis("Vertical", 1);
+        EngineHost.RunSeconds(3);
+        Assert.True(observer.characterAnimator.GetBool("Start"));
+        Assert.Equal("10:00", game.timerPanelInfo.timerText.text);
+        foreach (var state in new[] { "Start", "Grounded" }) { observer.characterAnimator.Play(state); EngineHost.Frame(); }
+        EngineHost.RunSeconds(1.5f);
+        Assert.StartsWith("08:", game.timerPanelInfo.timerText.text);
     }
 }

@@ -1234,6 +1234,8 @@ public class FREERUN_GAME : MonoBehaviour {
 				saveScores = true;
 				return;
 		}
+		// Leaving Reward closes its panel and lets the timer that Resurrect restarts tick.
+		GlobalControllerFR.Instance.OnPlayBackButton_Click();
 		Resurrect();
 	}
 

@@ -685,8 +685,8 @@ public class ThirdPersonCharacter : Character
         if (alignToObstacleHeight)
         {
             Debug.Log("Alter");
+            _transform.localPosition = Vector3.Lerp(_transform.localPosition, JumpUpPositionObject.localPosition, Time.deltaTime * alignBooster);
         }
-        _transform.localPosition = Vector3.Lerp(_transform.localPosition, JumpUpPositionObject.localPosition, Time.deltaTime * alignBooster);
 
         ScaleCapsuleForCrouching(crouch);
         if (autoCrouch)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,10 +43,10 @@ public class FreeRunTests : EngineTest, System.IDisposable
             var go = new GameObject(f.Name);
             if (f.FieldType == typeof(GameObject)) f.SetValue(c, go);
             else if (f.FieldType == typeof(Transform)) f.SetValue(c, go.transform);
-            else if (f.FieldType == typeof(Text) || f.FieldType == typeof(Image))
+            else if (f.FieldType == typeof(Text) || f.FieldType == typeof(Image) || f.FieldType == typeof(Slider) || f.FieldType == typeof(TweenColorCanvas))
             {
-                go.AddComponent<TweenAlphaCanvas>(); go.AddComponent<TweenScale>();
-                f.SetValue(c, go.AddComponent(f.FieldType));
+                go.AddComponent<TweenAlphaCanvas>(); go.AddComponent<TweenScale>(); go.AddComponent<TweenRotation>(); go.AddComponent<TweenColorCanvas>();
+                f.SetValue(c, go.GetComponent(f.FieldType) ?? go.AddComponent(f.FieldType));
             }
             else if (f.FieldType == typeof(GameObject[])) f.SetValue(c, new[] { go, new GameObject(), new GameObject(), new GameObject(), new GameObject() });
             else if (f.FieldType == typeof(Transform[])) f.SetValue(c, new[] { go.transform, new GameObject().transform });
@@ -73,7 +74,9 @@ public class FreeRunTests : EngineTest, System.IDisposable
             var prefabs = new GameObject("prefabs"); prefabs.SetActive(false);
             var hero = new GameObject("hero") { tag = "Player" };
             hero.transform.SetParent(prefabs.transform);
-            new GameObject("rig").transform.SetParent(hero.transform);
+            var rig = new GameObject("rig"); rig.transform.SetParent(hero.transform);
+            new GameObject("hips").transform.SetParent(rig.transform);
+            new GameObject("Helper_1").transform.SetParent(hero.transform);
             hero.AddComponent<ThirdPersonUserControl>();
             hero.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "hero" };
             Set(game, "Characters", new[] { hero.transform });
@@ -151,7 +154,9 @@ public class FreeRunTests : EngineTest, System.IDisposable
             Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Reward, gc.State);
             Assert.True(Get<GameObject>(gc, "TimerLogo").activeSelf);
             game.CallReward();
-            Assert.Equal(11f, Get<float>(game, "currentTime"));
+            Assert.Equal(10f, Get<float>(game, "currentTime"));
+            EngineHost.RunSeconds(1.1f);
+            Assert.Equal(9f, Get<float>(game, "currentTime"));
         }
         finally { CustomeBalance.rewardContinue = false; }
     }
@@ -276,5 +281,140 @@ public class FreeRunTests : EngineTest, System.IDisposable
             Assert.Equal(1, menu);
         }
         finally { WinPanel.LevelUpCheck -= onLevel; WinPanel.OnMenuButton_Check -= onMenu; }
+    }
+
+    /// <summary>Mode 0 with the respawn checkpoints (CheckPoinController) and one checkpoint trigger the player passed; then the player falls to death.</summary>
+    Transform DieAfterPassingACheckpoint()
+    {
+        Session(0, g =>
+        {
+            g.checkpointsForRespawn = new GameObject("respawn"); g.checkpointsForRespawn.SetActive(false);
+            var respawn = g.checkpointsForRespawn.AddComponent<CheckPoinController>();
+            respawn.currentCheckPoint = new GameObject("start").transform; respawn.timeCheckRespawn = 1;
+        });
+        var cp = Make<CheckingPoint>("checkpoint"); cp.transform.position = new Vector3(5, 0, 20);
+        cp.SendMessage("OnTriggerEnter", PlayerCollider);
+        player.transform.position = new Vector3(5, -30, 40);
+        player.GetComponent<Rigidbody>().velocity = new Vector3(0, -20, 0);
+        EngineHost.Frame();
+        player.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        return cp.transform;
+    }
+
+    [Fact]
+    public void DeathOffersTheAdWhichResurrectsAtTheLastCheckpointAndPlayGoesOn()
+    {
+        CustomeBalance.rewardContinue = true;
+        try
+        {
+            var cp = DieAfterPassingACheckpoint();
+            Assert.False(player.GetComponent<Animator>().enabled);
+            EngineHost.RunSeconds(2.1f);
+            Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Reward, gc.State);
+            Assert.True(Get<GameObject>(gc, "rewardPanel").activeSelf);
+
+            game.CallReward();
+            EngineHost.RunFrames(5);
+            Assert.Equal(cp.position, player.transform.position);
+            Assert.True(player.GetComponent<Animator>().enabled);
+            Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Normal, gc.State);
+            Assert.False(Get<GameObject>(gc, "rewardPanel").activeSelf);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+        finally { CustomeBalance.rewardContinue = false; }
+    }
+
+    [Fact]
+    public void RefusingTheOfferAfterDeathLosesAndFinalRestarts()
+    {
+        CustomeBalance.rewardContinue = true;
+        try
+        {
+            DieAfterPassingACheckpoint();
+            EngineHost.RunSeconds(2.1f);
+            gc.CloseRewardWindow();
+            Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Loss, gc.State);
+            Assert.True(gc.lossFR.activeSelf && !Get<GameObject>(gc, "rewardPanel").activeSelf);
+            Assert.False(player.GetComponent<ThirdPersonUserControl>().enabled);
+            Make<WinPanel>().OnToFinal_Click();
+            EngineHost.Frame();
+            Assert.Equal(2, builds);
+        }
+        finally { CustomeBalance.rewardContinue = false; }
+    }
+
+    [Fact]
+    public void OneComboSessionMovesThroughItsTracksAndTheLastTrackWins()
+    {
+        CustomeBalance.timeMode.Clear();
+        PlayerPrefsHelper.SetInt("FirstStart", 1);
+        PlayerPrefsHelper.SetInt("FR_ModeCheckpointForOneCombo_Round", 1);
+        var tracks = new GameObject[3];
+        Session(3, g =>
+        {
+            g.checkpointsForWin_CheckpointsForOneCombo = 1;
+            for (int i = 0; i < 3; i++)
+            {
+                tracks[i] = new GameObject("track" + i);
+                new GameObject("start") { tag = "CheckPoint" }.transform.SetParent(tracks[i].transform);
+                tracks[i].transform.GetChild(0).position = new Vector3(100 * i, 0, 0);
+                var cp = new GameObject("cp"); cp.transform.SetParent(tracks[i].transform);
+                cp.AddComponent<BoxCollider>().isTrigger = true; cp.AddComponent<PointForWin_ModeCheckpointsForCombo>();
+            }
+            g.tracks = tracks;
+        });
+        Assert.True(tracks[1].activeSelf && !tracks[0].activeSelf && !tracks[2].activeSelf);
+        tracks[1].transform.GetChild(1).SendMessage("OnTriggerEnter", PlayerCollider);
+        EngineHost.RunSeconds(0.6f);
+        Assert.True(!tracks[1].activeSelf && tracks[2].activeSelf);
+        Assert.Equal(new Vector3(200, 0, 0), player.transform.position);
+        Assert.Equal("( 00/1 )", game.checkpointText.text);
+
+        tracks[2].transform.GetChild(1).SendMessage("OnTriggerEnter", PlayerCollider);
+        EngineHost.RunSeconds(1.1f);
+        Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Win, gc.State);
+        Assert.Equal(1, PlayerPrefsHelper.GetInt("Win_CheckpointsForOneCombo"));
+        Assert.Equal(500, PlayerPrefsHelper.GetInt("ExperienceForWinCommon"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void BotRaceSendsTheBotAlongTheShippedPathsAndTwoRoundsWonWinIt()
+    {
+        PlayerPrefsHelper.SetInt("RandomBot", 2);
+        BotGameControl race = null;
+        Session(4, g =>
+        {
+            var held = new GameObject("held"); held.SetActive(false);
+            var bot = new GameObject("bot") { tag = "Enemy" }; bot.transform.SetParent(held.transform);
+            new GameObject("rig").transform.SetParent(bot.transform);
+            Set(bot.AddComponent<ThirdPersonAIControl>(), "CurrentMode", ThirdPersonAIControl.Mode.NavMeshTest2);
+            bot.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "bot" };
+            bot.AddComponent<Greeting>();
+            g.botPrefab = new List<GameObject> { bot, bot, bot };
+            g.checkPointBotPrefab = new GameObject("point").transform; g.checkPointBotPrefab.SetParent(held.transform);
+            g.checkPointBotPrefab.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            g.checkPointBotPrefab.gameObject.AddComponent<NewPointToBot>();
+            g.BotController = new GameObject("race"); g.BotController.SetActive(false);
+            race = g.BotController.AddComponent<BotGameControl>(); Fill(race); race.botMode = BotGameControl.BotMode.HardMode;
+            Set(race, "startCheckPoints", new List<GameObject> { new GameObject("CheckPoint_3") });
+            new GameObject("Helper_2");
+            var cam = Make<CameraController>("camera"); cam.tag = "MainCamera"; cam.ignorTags = new string[0];
+        });
+        EngineHost.RunSeconds(7.5f);
+        var points = Get<List<GameObject>>(race, "checkPointsNew");
+        points[3].SendMessage("OnTriggerEnter", race.aiControl.GetComponent<CapsuleCollider>());
+        Assert.Equal("1", race.textScoreBot.text);
+        Assert.Equal(new List<Vector3> { new Vector3(30, 0, 10), new Vector3(20, 0, 10) }, race.aiControl.listPoint);
+        Assert.Equal(-1f, race.aiControl.GetComponent<Animator>().GetFloat("Greeting"));
+
+        foreach (var p in points) p.SendMessage("OnTriggerEnter", PlayerCollider);
+        EngineHost.RunSeconds(8.5f);
+        foreach (var p in Get<List<GameObject>>(race, "checkPointsNew")) p.SendMessage("OnTriggerEnter", PlayerCollider);
+        EngineHost.RunSeconds(4.5f);
+        Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Win, gc.State);
+        Assert.Equal(20000f, PlayerPrefsHelper.GetFloat("FR_ScoreGlobal"));
+        Assert.Equal(400, PlayerPrefsHelper.GetInt("ExperienceForWinCommon"));
+        Assert.Empty(EngineHost.Exceptions);
     }
 }

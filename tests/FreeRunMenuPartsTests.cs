@@ -7,16 +7,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class FreeRunMenuPartsTests : EngineTest, System.IDisposable
+public class FreeRunMenuPartsTests : EngineTest
 {
-    /// <summary>Unloads the objects first, so their OnDestroy drops static subscriptions as in Unity.</summary>
-    public new void Dispose()
-    {
-        foreach (var go in Object.FindObjectsOfType<GameObject>()) Object.Destroy(go);
-        EngineHost.Frame();
-        base.Dispose();
-    }
-
 
     static T With<T>(string name = "x", GameObject parent = null) where T : Component
     {

@@ -7,16 +7,8 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-public class FreeRunMenuTests : EngineTest, System.IDisposable
+public class FreeRunMenuTests : EngineTest
 {
-    /// <summary>Unloads the objects first, so their OnDestroy drops static subscriptions as in Unity.</summary>
-    public new void Dispose()
-    {
-        foreach (var go in Object.FindObjectsOfType<GameObject>()) Object.Destroy(go);
-        EngineHost.Frame();
-        base.Dispose();
-    }
-
     /// <summary>The free-run store scene: shop, CustomeIAP and the managers it calls.</summary>
     static CustomeIAP MakeStore()
     {

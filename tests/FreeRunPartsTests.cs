@@ -6,15 +6,8 @@ using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 
-public class FreeRunPartsTests : EngineTest, System.IDisposable
+public class FreeRunPartsTests : EngineTest
 {
-    public new void Dispose()
-    {
-        foreach (var go in Object.FindObjectsOfType<GameObject>()) Object.Destroy(go);
-        EngineHost.Frame();
-        base.Dispose();
-    }
-
     static T Text<T>(string name) where T : Component
     {
         var go = new GameObject(name);

@@ -8,11 +8,8 @@ using Xunit;
 
 public class FreeRunStartTests : EngineTest, System.IDisposable
 {
-    /// <summary>Unloads the objects first, so their OnDestroy drops static subscriptions as in Unity.</summary>
     public new void Dispose()
     {
-        foreach (var go in Object.FindObjectsOfType<GameObject>()) Object.Destroy(go);
-        EngineHost.Frame();
         AdsManager.blockInterstitial = false;
         base.Dispose();
     }

@@ -4,16 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class FreeRunTests : EngineTest, System.IDisposable
+public class FreeRunTests : EngineTest
 {
-    /// <summary>Unloads the objects first, so their OnDisable drops static subscriptions as in Unity.</summary>
-    public new void Dispose()
-    {
-        foreach (var go in Object.FindObjectsOfType<GameObject>()) Object.Destroy(go);
-        EngineHost.Frame();
-        base.Dispose();
-    }
-
     static PointForWin MakeCheckpoint(bool active = true)
     {
         var go = new GameObject("cp") { tag = "Checkpoints_FindCheckPointsMode" };

@@ -200,6 +200,30 @@ public class FreeRunTests : EngineTest
     }
 
     [Fact]
+    public void WinOnlineAsksForARatingOnceThenNextLevelLoadsIt()
+    {
+        System.IO.File.WriteAllText(System.IO.Path.Combine(dataPath, "none"), "ok");
+        Session(0, g => g.checkpointForWin_FindCheckPointsMode = 1);
+        PlayerPrefsHelper.SetInt("RateUs", 0);
+        MakeCheckpoint().OnTriggerEnter(PlayerCollider);
+        EngineHost.RunSeconds(1.5f);
+        Assert.True(gc.rateUsWindow.activeSelf);
+        var star = gc.rateUsWindow.AddComponent<TweenAlphaCanvas>();
+        star.enabled = false;
+        gc.rateUsStars = new[] { star };
+        gc.NoLongerOpenRateUs(1);
+        Assert.True(star.enabled && gc.rateUsWindow.activeSelf);
+        EngineHost.RunSeconds(0.6f);
+        Assert.False(gc.rateUsWindow.activeSelf);
+        Assert.Equal(1, PlayerPrefsHelper.GetInt("RateUs"));
+
+        gc.NextLevelName = "menu";
+        gc.OnNextLevelButton_Click();
+        EngineHost.Frame();
+        Assert.Equal("menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void CheatCollectsActiveCheckpointsOneByOneOnlyInCheatMode()
     {
         var a = MakeCheckpoint(); var b = MakeCheckpoint(); MakeCheckpoint(false);

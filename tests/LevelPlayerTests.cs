@@ -161,14 +161,15 @@ public class LevelPlayerTests : EngineTest
     }
 
     [Fact]
-    public void TheVirtualCameraFollowsTheSpawnedCharacter()
+    public void TheVirtualCameraFollowsTheSpawnedCharacterAndLookInputRaisesOrLowersIt()
     {
         Level();
-        var target = manager.CharacterTransform().GetComponent<CameraLink>().follow;
-        Assert.Same(target, vcam.Follow);
-        manager.CharacterTransform().position = new Vector3(5, 0, 20);
+        Assert.Same(manager.CharacterTransform().GetComponent<CameraLink>().follow, vcam.Follow);
+        var body = vcam.GetComponent<CinemachineTransposer>();
         EngineHost.RunFrames(2);
-        Assert.True(Vector3.Distance(new Vector3(5, 2, 17), vcam.transform.position) < 0.01f);
-        Assert.True(Vector3.Dot(vcam.transform.forward, (target.position - vcam.transform.position).normalized) > 0.999f);
+        Assert.True(Vector3.Distance(new Vector3(0, 2, -3), body.m_FollowOffset) < 0.01f);
+        UnityEngine.Input.SetAxis("LookVertical", 1);
+        EngineHost.RunSeconds(1);
+        Assert.True(Vector3.Distance(new Vector3(0, 0, -3), body.m_FollowOffset) < 0.01f);
     }
 }

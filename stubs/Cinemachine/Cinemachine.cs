@@ -1,4 +1,4 @@
-// Stand-in for Cinemachine: virtual cameras keep their settings and pipeline components; each frame a virtual camera moves to its Follow target plus the transposer's offset (turned with the target's yaw) and faces its LookAt target.
+// Stand-in for Cinemachine: virtual cameras keep their settings and pipeline components; no camera is driven.
 using UnityEngine;
 
 namespace Cinemachine
@@ -23,16 +23,6 @@ namespace Cinemachine
     {
         public Transform Follow { get; set; }
         public Transform LookAt { get; set; }
-
-        private void LateUpdate()
-        {
-            if (Follow != null)
-            {
-                var body = GetCinemachineComponent(CinemachineCore.Stage.Body) as CinemachineTransposer;
-                transform.position = Follow.position + Quaternion.Euler(0f, Follow.eulerAngles.y, 0f) * (body != null ? body.m_FollowOffset : Vector3.zero);
-            }
-            if (LookAt != null && LookAt.position != transform.position) transform.rotation = Quaternion.LookRotation(LookAt.position - transform.position);
-        }
 
         public CinemachineComponentBase GetCinemachineComponent(CinemachineCore.Stage stage)
         {

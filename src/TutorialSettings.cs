@@ -15,19 +15,18 @@ public class TutorialSettings : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows or hides one stage's hint (like the saved stage, an index with no entry touches none) and
-	/// sets the time scale; after time seconds of real time the scale goes back to 1 (0 keeps it).
+	/// Shows or hides one stage's hint (like the saved stage, an index with no entry touches none). Only
+	/// when the hint is shown or hidden does it set the time scale, so repeated calls keep a speed a panel
+	/// set; after time seconds of real time the scale goes back to 1 (0 keeps it).
 	/// </summary>
 	public void ChangeStage (int stage, bool active, float timescale, float time) {
-		// The speed changes only with the hint shown or hidden, so repeated calls keep a speed a panel set.
-		for (int i = 0 ; i < stages.Length ; i ++) {
-			if (stage == i && stages[i].activeSelf != active) {
-				stages[i].SetActive(active);
-				Time.timeScale = timescale;
-				if (time > 0) {
-					StartCoroutine(ResetTimeScale(time));
-				}
-			}
+		if (stage < 0 || stage >= stages.Length || stages[stage].activeSelf == active) {
+			return;
+		}
+		stages[stage].SetActive(active);
+		Time.timeScale = timescale;
+		if (time > 0) {
+			StartCoroutine(ResetTimeScale(time));
 		}
 	}
 

@@ -29,6 +29,10 @@ public abstract class EngineTest : IDisposable
     protected static void Set(object target, string field, object value) =>
         target.GetType().GetField(field, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
 
+    /// <summary>Reads a private field.</summary>
+    protected static T Get<T>(object target, string field) =>
+        (T)target.GetType().GetField(field, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(target);
+
     public void Dispose()
     {
         EngineHost.Reset(dataPath);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
@@ -176,7 +175,7 @@ public class FreeRunMenuPartsTests : EngineTest
         el.OnRewardButtonPress();
         EngineHost.RunFrames(5);
         Assert.Equal(1, PlayerPrefsHelper.GetInt("ADSRewardCount", 0));
-        Assert.Equal("1/10", ((Text)typeof(RemoveADSForRewardElement).GetField("rewardCount", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(el)).text);
+        Assert.Equal("1/10", Get<Text>(el, "rewardCount").text);
     }
 
     [Fact]

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine;
@@ -105,7 +104,7 @@ public class FreeRunMenuTests : EngineTest
     }
 
     static bool Open(CharacterChoose ch) =>
-        ((GameObject)typeof(CharacterChoose).GetField("buttonsGroupForOpenChar", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ch)).activeSelf;
+        Get<GameObject>(ch, "buttonsGroupForOpenChar").activeSelf;
 
     [Fact]
     public void LockedCharacterIsBoughtThenStartsTheFreeRun()

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -49,8 +48,8 @@ public class FreeRunPartsTests : EngineTest
             race.checkpointsTweenColor = Text<TweenColorCanvas>("color");
             race.sliderPlayer = Make<Slider>();
             var start = new GameObject("CheckPoint_3");
-            race.GetType().GetField("startCheckPoints", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(race, new List<GameObject> { start });
-            race.GetType().GetField("pointsInScene", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(race, new GameObject("points"));
+            Set(race, "startCheckPoints", new List<GameObject> { start });
+            Set(race, "pointsInScene", new GameObject("points"));
         });
         EngineHost.Frame();
         Assert.Equal(new Vector3(0, 1, 0), race.aiControl.transform.position);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -12,17 +11,6 @@ public class FreeRunStartTests : EngineTest, System.IDisposable
     {
         AdsManager.blockInterstitial = false;
         base.Dispose();
-    }
-
-    /// <summary>Gives every widget and object field of a scene script an object of its own, as the scene file does.</summary>
-    static void Fill(Component c)
-    {
-        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
-        {
-            if (f.FieldType == typeof(GameObject)) f.SetValue(c, new GameObject(f.Name));
-            else if (f.FieldType == typeof(Transform)) f.SetValue(c, new GameObject(f.Name).transform);
-            else if (f.FieldType.Namespace == "UnityEngine.UI") f.SetValue(c, new GameObject(f.Name).AddComponent(f.FieldType));
-        }
     }
 
     static int InterstitialsShown() => EngineHost.Log.Count(l => l.EndsWith("] Ads_Imp"));
@@ -139,14 +127,14 @@ public class FreeRunStartTests : EngineTest, System.IDisposable
         EngineHost.Build(() =>
         {
             FreeRunMenuTests.MakeServices(dataPath);
-            Fill(canvas = Make<CanvasController>());
+            FreeRunTests.Fill(canvas = Make<CanvasController>());
             ads = Make<CustomeInterstitial>();
             el = Make<RemoveADSForRewardElement>("el", Make<RectTransform>("row", block).gameObject);
             Set(el, "Button", Make<Image>());
             Set(el, "rewardCount", Make<Text>());
         });
         EngineHost.Frame();
-        var timer = (GameObject)typeof(CanvasController).GetField("noAdsTimerObject", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(canvas);
+        var timer = Get<GameObject>(canvas, "noAdsTimerObject");
         Assert.False(timer.activeSelf);
         el.OnRewardButtonPress();
         EngineHost.RunFrames(5);

@@ -23,11 +23,8 @@ public class FreeRunTests : EngineTest
     int builds;
 
 
-    static T Get<T>(object o, string field) =>
-        (T)o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-
     /// <summary>Gives every empty scene reference of c (objects, texts, images, arrays) a fresh object, as the scene would.</summary>
-    static void Fill(object c)
+    internal static void Fill(object c)
     {
         foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
         {

@@ -125,6 +125,10 @@ public class AdsManager : GenericSingletonClass<AdsManager>
 
     private void CrossPurchase()
     {
+        if (configSettings.crossPanelAfterCrossClick)
+        {
+            PanelManager.instance.OpenCooperativePanel(PanelID.CrossScreen);
+        }
         if (CrossEvent != null)
         {
             CrossEvent();

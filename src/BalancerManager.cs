@@ -143,6 +143,7 @@ public class BalancerManager : GenericSingletonClass<BalancerManager>
         JSONObject balancerJson = new JSONObject(commonJson.GetField("balancer").GetField("config").ToString());
 
         InitAdsGcc(balancerJson);
+        AdsManager.Instance.configSettings = adsSettings;
         AdsManager.Instance.InitCustomCode();
         InitInAppGcc(balancerJson);
         InitRespectForGameGcc(balancerJson);
@@ -306,7 +307,15 @@ public class BalancerManager : GenericSingletonClass<BalancerManager>
 
     private void OpenCooperativeOffer()
     {
-        if (GameStats.GetNewBeggar())
+        if (ReadyXmasEvent())
+        {
+            PanelManager.instance.OpenCooperativePanel(PanelID.XmasOfferScreen);
+        }
+        else if (adsSettings.blackFridayOffer)
+        {
+            PanelManager.instance.OpenCooperativePanel(GameStats.GetFirstShowOfferOfBlackFriday() ? PanelID.OfferBlackFriday : PanelID.StartOfferBlackFriday);
+        }
+        else if (GameStats.GetNewBeggar())
         {
             PanelManager.instance.OpenCooperativePanel(PanelID.BeggarScreen);
         }

@@ -72,7 +72,7 @@ public class BeggarPanel : BasePanel {
 	}
 
 	private void CallPurchase () {
-		CustomeIAP.instance.BuyRequest((int)Purchases.NoAds, false, "beggar");
+		StoreManager.Instance.Buy(GameStats.no_adsID, "beggar");
 		Analytics.Ads_BeggarTapBuy();	
 	}
 

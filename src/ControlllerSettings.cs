@@ -20,9 +20,9 @@ public class ControlllerSettings : MonoBehaviour, IBeginDragHandler, IEndDragHan
     private void OnEnable()
     {
         Instance = this;
-        // The offsets cancel, so sensitivity is the stored value times (coefX.y, coefY.y); with
-        // 0.5 and 0.2 it is (0.1, 0.1).
-        touchPad.m_sensitivity = PlayerPrefsHelper.GetFloat("sensivity_vol", 0.5f) * new Vector2(coefX.y - coefX.x + coefX.x, coefY.y - coefY.x + coefY.x);
+        // Sensitivity is the saved X/Y value times (coefX.y, coefY.y), as SetSensitivityX/Y set it;
+        // with 0.5 and 0.2 it is (0.1, 0.1).
+        touchPad.m_sensitivity = new Vector2(GameStats.GetSensitivityXVolume() * coefX.y, GameStats.GetSensitivityYVolume() * coefY.y);
     }
     public void SetSensitivityX(float value)
     {

@@ -5,8 +5,8 @@ public class MediumPackInAppHandler : RespectInAppHandler
 	protected override void Success ()
 	{
 		// The amount is clamped by SetRespect, so a player near the cap loses the overflow.
-		GameStats.SetRespect(GameStats.GetRespect() + CustomeBalance.scoreMediumCoins);
-		RespectReview(CustomeBalance.scoreMediumCoins);
+		GameStats.SetRespect(GameStats.GetRespect() + BalancerManager.Instance.inAppSettings.mediumPackValue);
+		RespectReview(BalancerManager.Instance.inAppSettings.mediumPackValue);
 
 		base.Success();
 	}

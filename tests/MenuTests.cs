@@ -499,7 +499,6 @@ public class MenuTests : EngineTest, IDisposable
     [Fact]
     public void OldShopOffersBuyThroughCustomeIAP()
     {
-        BeggarPanel beggar = null;
         int money = 0;
         ButtonInapp.BuyMoneyCheck += () => money++;
         Scene(() =>
@@ -507,19 +506,11 @@ public class MenuTests : EngineTest, IDisposable
             New<UnityIAPShop>();
             New<CustomeIAP>();
             Add<BigMoneyPackPanel>(PanelID.BigPackMoneyScreen);
-            beggar = Add<BeggarPanel>(PanelID.BeggarScreen);
         });
         manager.OpenCooperativePanel(PanelID.BigPackMoneyScreen);
         EngineHost.RunSeconds(2);
         Assert.Equal(0, money);
         Assert.Equal(0, PlayerPrefsHelper.GetInt("NoAds", 0));
-
-        manager.OpenCooperativePanel(PanelID.BeggarScreen);
-        UnityEngine.Purchasing.UnityPurchasing.TestCompleteNextPurchase();
-        beggar.OnBuyButtonClick();
-        EngineHost.RunFrames(5);
-        Assert.False(Open(PanelID.BeggarScreen));
-        Assert.Equal(1, PlayerPrefsHelper.GetInt("NoAds", 0));
     }
 
     [Fact]
@@ -568,5 +559,98 @@ public class MenuTests : EngineTest, IDisposable
         level.Select();
         Assert.Equal(1, GameStats.GetSelectLevel(1));
         Assert.Equal(0, GameStats.GetLevel(1));
+    }
+
+    // Issue 13, items 6-10: settings and offers joined to the newest panels.
+
+    [Fact]
+    public void BalancerAdPeriodTimesInterstitials()
+    {
+        Scene(() => { });
+        string json = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "gcc_config.json"));
+        PlayerPrefs.SetString("gcc_configs", json.Replace("\"Period\": 90", "\"Period\": 45"));
+        BalancerManager.Instance.Initialize();
+        EngineHost.RunFrames(5);
+        AdsManager.Instance.ShowAds();
+        EngineHost.RunSeconds(44);
+        Assert.False(AdsManager.Instance.CanBeggarShow());
+        EngineHost.RunSeconds(2);
+        Assert.True(AdsManager.Instance.CanBeggarShow());
+    }
+
+    [Fact]
+    public void BeggarBuysNoAdsThroughTheStore()
+    {
+        Scene(() => Add<BeggarPanel>(PanelID.BeggarScreen));
+        manager.OpenCooperativePanel(PanelID.BeggarScreen);
+        ((BeggarPanel)manager.panel[2]).OnBuyButtonClick();
+        EngineHost.RunFrames(5);
+        Assert.Contains("Purchase failed: " + GameStats.no_adsID, EngineHost.Log);
+        Assert.False(internet.progress);
+        Assert.False(Open(PanelID.WaitingScreen));
+    }
+
+    [Fact]
+    public void MoneyPacksGrantWhatTheShopShows()
+    {
+        Scene(() =>
+        {
+            New<SmallPackInAppHandler>(h => h.purchaseID = GameStats.small_gold_packID);
+            New<MediumPackInAppHandler>(h => h.purchaseID = GameStats.medium_gold_packID);
+            New<LargePackInAppHandler>(h => h.purchaseID = GameStats.large_gold_packID);
+        });
+        var packs = BalancerManager.Instance.inAppSettings;
+        packs.smallPackValue = 100; packs.mediumPackValue = 200; packs.largePackValue = 400;
+        foreach (var id in new[] { GameStats.small_gold_packID, GameStats.medium_gold_packID, GameStats.large_gold_packID })
+        {
+            UnityEngine.Purchasing.UnityPurchasing.TestCompleteNextPurchase();
+            StoreManager.Instance.Buy(id, "ShopPanel");
+            EngineHost.RunFrames(5);
+        }
+        Assert.Equal(700, GameStats.GetRespect());
+    }
+
+    [Fact]
+    public void SavedSensitivityIsReadOnStart()
+    {
+        GameStats.SetSensitivityXVolume(1f);
+        GameStats.SetSensitivityYVolume(0.25f);
+        ControlllerSettings touch = null;
+        Scene(() => touch = New<ControlllerSettings>(c => c.gameObject.AddComponent<Image>()));
+        Assert.Equal(new Vector2(0.2f, 0.05f), touch.touchPad.m_sensitivity);
+    }
+
+    [Fact]
+    public void BeggarPlaceOpensXmasThenBlackFriday()
+    {
+        StartOfferBlackFridayPanel start = null;
+        Scene(() =>
+        {
+            Add<XmasOfferPanel>(PanelID.XmasOfferScreen);
+            start = Add<StartOfferBlackFridayPanel>(PanelID.StartOfferBlackFriday);
+            Add<OfferBlackFridayPanel>(PanelID.OfferBlackFriday);
+        });
+        var balancer = BalancerManager.Instance;
+        balancer.xmasEvent.startGameEvent.year = DateTime.Now.Year - 1;
+        balancer.xmasEvent.endGameEvent.year = DateTime.Now.Year + 1;
+        balancer.OpenOffer();
+        Assert.True(Open(PanelID.XmasOfferScreen));
+
+        balancer.xmasEvent = new GameEvent();
+        balancer.adsSettings.blackFridayOffer = true;
+        balancer.OpenOffer();
+        Assert.True(Open(PanelID.StartOfferBlackFriday));
+        start.Close();
+        balancer.OpenOffer();
+        Assert.True(Open(PanelID.OfferBlackFriday));
+    }
+
+    [Fact]
+    public void CrossClickOpensCrossScreen()
+    {
+        Scene(() => Add<CrossPanel>(PanelID.CrossScreen));
+        AdsManager.Instance.configSettings.crossPanelAfterCrossClick = true;
+        AMEvents.Ad.ClickCross();
+        Assert.True(Open(PanelID.CrossScreen));
     }
 }

@@ -145,6 +145,7 @@ public class CanvasController : MonoBehaviour
         ChooseFRMode.PurchaseModeCheck += ViewCoins;
         ButtonInapp.BuyMoneyCheck += ViewCoins;
         RoulettePanel.SetScore += RefreshCoins;
+        GetCoinsElement.RewardDone += RefreshCoinsDelay;
         TimeIsUp += ReCalculate;
 
         ButtonInapp.NoInetCheck += ShowNoNetPanel;
@@ -162,6 +163,7 @@ public class CanvasController : MonoBehaviour
         ChooseFRMode.PurchaseModeCheck -= ViewCoins;
         ButtonInapp.BuyMoneyCheck -= ViewCoins;
         RoulettePanel.SetScore -= RefreshCoins;
+        GetCoinsElement.RewardDone -= RefreshCoinsDelay;
         TimeIsUp -= ReCalculate;
         
         ButtonInapp.NoInetCheck -= ShowNoNetPanel;
@@ -465,6 +467,7 @@ public class CanvasController : MonoBehaviour
         PanelName.text = Localizator.Localize("[Game Mode]");
         BackToModeCheck();
         LocationIndex = locationIndex;
+        PlayerPrefsHelper.SetInt("ChosenLocation", locationIndex);
         // Every listed index opens the same mode panel; any other index keeps the location panel
         // and only changes the title and state.
         switch (locationIndex)

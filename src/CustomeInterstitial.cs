@@ -89,6 +89,9 @@ public class CustomeInterstitial : MonoBehaviour
 
     public void StoryWin()
     {
+        rnd = UnityEngine.Random.Range(0, 100);
+        if (rnd < ADSPercStoryWin)
+            Show();
     }
 
     public void StoryLose()

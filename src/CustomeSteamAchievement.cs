@@ -432,8 +432,8 @@ public class CustomeSteamAchievement : MonoBehaviour
         if (action == ActionEvents.Actions.JumpDown) //при приземлении
         {
             Debug.Log("SteamAchievement: SpeedY = " + animator.GetFloat("SpeedY"));
-            //если спидУ больше чем дедспид минус 20 процентов от дедспида (например дедспид = 2000, минус = 1600), то открываем ачивку
-            if (animator.GetFloat("SpeedY") > -(deathVelocity - deathVelocity * 0.2f))
+            //если скорость падения (-SpeedY) больше чем дедспид минус 20 процентов от дедспида (например дедспид = 2000, минус = 1600), то открываем ачивку
+            if (animator.GetFloat("SpeedY") < -(deathVelocity - deathVelocity * 0.2f))
             {
                 MySteamAchievement.UnlockAchievement("almost_died"); //открываем ачивку почти умер
             }

@@ -18,7 +18,7 @@ public class StartWindow : MonoBehaviour
                         || 
             (mode == 7 && PlayerPrefsHelper.GetInt("FR_ModeCheckpointForOneCombo_Round", 0) > 1)
                         || 
-            (mode == 1 && PlayerPrefsHelper.GetInt("FR_ScoresMode_Round", 0) != 0))
+            (mode == 1 && PlayerPrefsHelper.GetInt("FR_ScoresMode_Loc_" + PlayerPrefsHelper.GetInt("ChosenLocation", 0) + "_Round", 0) != 0))
         {           
             gameObject.SetActive(false);
         }

@@ -116,9 +116,11 @@ public class FreeRunMenuPartsTests : EngineTest
     public void FreeCoinsArePaidOnceThenTheElementWaitsForItsPeriod()
     {
         GetCoinsElement el = null;
+        CanvasController canvas = null;
         EngineHost.Build(() =>
         {
             MakeServices();
+            FreeRunTests.Fill(canvas = Make<CanvasController>());
             el = Make<GetCoinsElement>();
             Set(el, "Id", 1);
             Set(el, "Coins", 100);
@@ -128,14 +130,40 @@ public class FreeRunMenuPartsTests : EngineTest
             Set(el, "TimerLabel", Make<Text>());
             Set(el, "InfoWindow", new GameObject("info"));
             Set(el, "InfoWindowCoins", Make<Text>());
+            var next = Object.Instantiate(el);
+            Set(next, "Id", 2);
+            Set(el, "nextElement", next.transform);
         });
         EngineHost.Frame();
         el.PressRewardButton();
-        EngineHost.RunFrames(5);
+        EngineHost.RunSeconds(1.1f);
         Assert.Equal(100, PlayerPrefsHelper.GetInt("PayScores", 0));
+        Assert.Equal("100", canvas.Coins.text);
         el.PressRewardButton();
         EngineHost.RunFrames(5);
         Assert.Equal(100, PlayerPrefsHelper.GetInt("PayScores", 0));
+    }
+
+    [Fact]
+    public void LocationChosenOnTheMobileMenuIsTheOneItsModesShow()
+    {
+        PlayerPrefsHelper.SetBool("ChosenLocation_1_ChosenMode_1_UnLocked", true);
+        CanvasController canvas = null;
+        ChooseFRMode mode = null;
+        EngineHost.Build(() =>
+        {
+            MakeServices();
+            FreeRunTests.Fill(canvas = Make<CanvasController>());
+            mode = Make<ChooseFRMode>("1", canvas.PanelFreerunConstractionModes.gameObject);
+            mode.gameObject.AddComponent<TweenColorCanvas>();
+            mode.lockedObject = Make<Image>().gameObject;
+            mode.priceText = Make<Text>();
+            mode.tweenScaleLockIcon = With<Image>().GetComponent<TweenScale>();
+            mode.tweenScaleLockIcon.gameObject.AddComponent<TweenColorCanvas>();
+            Set(mode, "price", 100);
+        });
+        canvas.ShowFreerunConstraction(1);
+        Assert.False(mode.lockedObject.activeSelf);
     }
 
     [Fact]

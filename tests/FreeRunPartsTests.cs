@@ -144,7 +144,7 @@ public class FreeRunPartsTests : EngineTest
             Assert.False(window.gameObject.activeSelf);
 
             PlayerPrefsHelper.SetInt("ChosenMode", 1);
-            PlayerPrefsHelper.SetInt("FR_ScoresMode_Round", 2);
+            PlayerPrefsHelper.SetInt("FR_ScoresMode_Loc_0_Round", 2);
             Time.timeScale = 1;
             Assert.False(Make<StartWindow>().gameObject.activeSelf);
             Assert.Equal(1f, Time.timeScale);

@@ -130,6 +130,7 @@ public class FreeRunTests : EngineTest
         Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Win, gc.State);
         Assert.Equal(1, PlayerPrefsHelper.GetInt("FR_ScoresMode_Loc_0_Round"));
         Assert.Equal(100, PlayerPrefsHelper.GetInt("ExperienceForWinCommon"));
+        Assert.False(Make<StartWindow>().gameObject.activeSelf);
     }
 
     [Fact]
@@ -241,6 +242,27 @@ public class FreeRunTests : EngineTest
             Assert.True(a == null && b == null);
         }
         finally { PointForWin.CheckPoint -= onPoint; }
+    }
+
+    [Fact]
+    public void AlmostDiedUnlocksOnlyOnALandingNearTheDeathSpeed()
+    {
+        EngineHost.RegisterScene("FREERUN_GAME_UI", () => { player = Make<ThirdPersonCharacter>("hero").gameObject; player.tag = "Player"; });
+        var steam = Make<SteamAchievement>();
+        steam.gameObject.AddComponent<CustomeSteamAchievement>();
+        Object.DontDestroyOnLoad(steam.gameObject);
+        EngineHost.Frame();
+        EngineHost.LoadSceneNow("FREERUN_GAME_UI");
+        try
+        {
+            foreach (var speed in new[] { -2f, -14f })
+            {
+                player.GetComponent<Animator>().SetFloat("SpeedY", speed);
+                Trick(ActionEvents.Actions.JumpDown);
+                Assert.Equal(speed < -12.8f ? 1 : 0, PlayerPrefsHelper.GetInt("almost_died"));
+            }
+        }
+        finally { steam.SendMessage("UnSubscribeGame"); }
     }
 
     [Fact]
@@ -376,9 +398,12 @@ public class FreeRunTests : EngineTest
             }
             g.tracks = tracks;
         });
+        AdsManager.instance.configSettings.period = 0;
+        Object.FindObjectOfType<CustomeInterstitial>().ADSPercStoryWin = 100;
         Assert.True(tracks[1].activeSelf && !tracks[0].activeSelf && !tracks[2].activeSelf);
         tracks[1].transform.GetChild(1).SendMessage("OnTriggerEnter", PlayerCollider);
         EngineHost.RunSeconds(0.6f);
+        Assert.Contains(EngineHost.Log, l => l.EndsWith("] Ads_Imp"));
         Assert.True(!tracks[1].activeSelf && tracks[2].activeSelf);
         Assert.Equal(new Vector3(200, 0, 0), player.transform.position);
         Assert.Equal("( 00/1 )", game.checkpointText.text);

@@ -245,6 +245,17 @@ public class FreeRunTests : EngineTest
     }
 
     [Fact]
+    public void KeyboardTurnsThePlayerWhileTheJoystickIsOn()
+    {
+        Session(0);
+        Make<UnityStandardAssets.CrossPlatformInput.Joystick>();
+        var turn = player.transform.rotation;
+        Input.SetAxis("Horizontal", 1);
+        EngineHost.RunFrames(10);
+        Assert.NotEqual(turn, player.transform.rotation);
+    }
+
+    [Fact]
     public void AlmostDiedUnlocksOnlyOnALandingNearTheDeathSpeed()
     {
         EngineHost.RegisterScene("FREERUN_GAME_UI", () => { player = Make<ThirdPersonCharacter>("hero").gameObject; player.tag = "Player"; });

@@ -29,6 +29,7 @@ namespace UnityStandardAssets.CrossPlatformInput
             axis.Update(value);
         }
 
-        public static float GetAxis(string name) => axes.TryGetValue(name, out var axis) ? axis.GetValue : Input.GetAxis(name);
+        // A virtual axis answers while its control holds it off zero; otherwise the axis comes from Input.
+        public static float GetAxis(string name) => axes.TryGetValue(name, out var axis) && axis.GetValue != 0 ? axis.GetValue : Input.GetAxis(name);
     }
 }

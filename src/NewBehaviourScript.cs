@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The runner's hero: its animator, speed and the run's shared movement values. level is the
-/// track height the hero started at; mobU is the jump input the help-jump zones read.
+/// track height the hero started at; mobU is set by the jump input (the Jump button or an up
+/// swipe) until a respawn clears it, and the help-jump zones read it.
 /// </summary>
 public class NewBehaviourScript : MonoBehaviour
 {
@@ -25,6 +26,11 @@ public class NewBehaviourScript : MonoBehaviour
         instance = this;
         animator = GetComponent<Animator>();
         level = transform.position.y;
+    }
+
+    void Update()
+    {
+        if (Input.GetButtonDown("Jump") || (Input.touchCount > 0 && Input.touches[0].deltaPosition.y > 0)) mobU = true;
     }
 
     public void ResetMob()

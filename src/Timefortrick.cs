@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Trick scoring: ScoreChange is raised for each trick; coefficient multiplies the trick score.
+/// Trick zone: ScoreChange is raised when the hero passes through it; coefficient multiplies the
+/// trick score.
 /// </summary>
 public class Timefortrick : MonoBehaviour
 {
@@ -9,4 +10,9 @@ public class Timefortrick : MonoBehaviour
     public static event ScoreUpEvent ScoreChange = delegate { };
 
     public static float coefficient = 1f;
+
+    void OnTriggerEnter(Collider col)
+    {
+        if (col.CompareTag("Player")) ScoreChange();
+    }
 }

@@ -7,6 +7,7 @@ public class RunnerTests : EngineTest
 {
     GameObject hero, buttons;
     EnemyControl enemy;
+    BonusController bonus;
 
     /// <summary>A runner race: menu, controller, hero at z 30 and, if asked, the rival at enemyZ.</summary>
     void Race(string mode, float enemyZ = float.NaN, Action extra = null)
@@ -87,23 +88,30 @@ public class RunnerTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    /// <summary>The combo counter of a coin-combo race: x1, +0.5 a trick, 10 s to drain.</summary>
+    void Combo()
+    {
+        bonus = Make<BonusController>();
+        bonus.bonusIndicator = Make<Image>();
+        bonus.bonusText = Make<Text>();
+        bonus.bonusStart = 1f;
+        bonus.bonusStep = 0.5f;
+        bonus.lifeTimeIndicator = 10f;
+        bonus.timeXfactor = 1f;
+        bonus.isUseTime = true;
+        bonus.isbonusForCoints = true;
+    }
+
+    /// <summary>The hero's body passes through a zone.</summary>
+    static void Pass(Component zone) => zone.SendMessage("OnTriggerEnter", new GameObject("body") { tag = "Player" }.AddComponent<CapsuleCollider>());
+
     [Fact]
     public void TricksRaiseMultiplierThatDrainsAndCrashResets()
     {
-        BonusController bonus = null;
-        Race("Runners", extra: () =>
-        {
-            bonus = Make<BonusController>();
-            bonus.bonusIndicator = Make<Image>();
-            bonus.bonusText = Make<Text>();
-            bonus.bonusStart = 1f;
-            bonus.bonusStep = 0.5f;
-            bonus.lifeTimeIndicator = 10f;
-            bonus.timeXfactor = 1f;
-            bonus.isUseTime = true;
-        });
-        bonus.BonusUp();
-        bonus.BonusUp();
+        Race("Runners", extra: Combo);
+        var trick = Make<Timefortrick>();
+        Pass(trick);
+        Pass(trick);
         Assert.Equal("x2", bonus.bonusText.text);
         Assert.Equal(2f, Timefortrick.coefficient);
 
@@ -114,6 +122,35 @@ public class RunnerTests : EngineTest
         Assert.Equal("x1", bonus.bonusText.text);
         Assert.Equal(1f, Timefortrick.coefficient);
         Assert.Equal(0f, bonus.bonusIndicator.fillAmount);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void FallInLevelTwoTakesComboDown()
+    {
+        Race("Runners", extra: Combo);
+        Pass(Make<Timefortrick>());
+        Assert.Equal(1.5f, Timefortrick.coefficient);
+        Pass(Make<fall_level_2>());
+        Assert.Equal(1f, Timefortrick.coefficient);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void JumpInputOpensHelpJumpGap()
+    {
+        BoxCollider gap = null;
+        Race("Runners", extra: () =>
+        {
+            gap = Make<BoxCollider>("gap");
+            gap.gameObject.AddComponent<HelpJump_v2>();
+            gap.transform.position = new Vector3(0f, 0f, 40f);
+        });
+        EngineHost.Frame();
+        Assert.True(gap.enabled);
+        Input.SetButton("Jump", true);
+        EngineHost.RunFrames(2);
+        Assert.False(gap.enabled);
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -134,6 +134,22 @@ public class MenuTests : EngineTest, IDisposable
     }
 
     [Fact]
+    public void FirstLaunchOnlineReachesMenuWithBalancerConfig()
+    {
+        EngineHost.RegisterScene("Menu", () => { });
+        LoadingPanel.startScene = true;
+        Scene(() =>
+        {
+            manager.startPanelID = PanelID.LoadingScreen;
+            Add<LoadingPanel>(PanelID.LoadingScreen);
+        });
+        EngineHost.RunFrames(5);
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Assert.True(BalancerManager.Instance.configIsLoaded);
+        Assert.Equal("local", BalancerManager.Instance.GetConfig());
+    }
+
+    [Fact]
     public void MenuOpensCharacterAndStageScreens()
     {
         MenuPanel menu = null;

@@ -1,4 +1,5 @@
-// Stand-in for the GCC remote-config plug-in: no server is reachable, so it only reads the JSON already kept in PlayerPrefs "gcc_configs".
+// Stand-in for the GCC remote-config plug-in: asked with nothing kept in PlayerPrefs "gcc_configs", it stores the server's copy there (a JSON file, ServerCopyPath); it reads the JSON kept there.
+using System.IO;
 using System.Text.Json;
 using UnityEngine;
 
@@ -9,8 +10,13 @@ public static class GCCconfigsHandler
     public static string version_balancer_config = string.Empty;
     public static string version_congig_save = string.Empty;
 
+    // The server's copy of the config, a path the host may set; null is the shipped StreamingAssets/gcc_config.json.
+    public static string ServerCopyPath;
+
     public static void GCCConfigs()
     {
+        if (PlayerPrefs.GetString(PrefsKey, string.Empty) == string.Empty)
+            PlayerPrefs.SetString(PrefsKey, File.ReadAllText(ServerCopyPath ?? Path.Combine(Application.streamingAssetsPath, "gcc_config.json")));
         version_balancer_config = string.Empty;
         version_congig_save = string.Empty;
         if (!TryRead(out var root)) return;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The runner's prefab as its asset holds it: body, animator whose intro state leads back to the ground, observer,
-/// detectors, move and crouch abilities, controller, intro pose and camera link.
+/// detectors (the crouch detector on a child object), move and crouch abilities, controller, intro pose and camera link.
 /// </summary>
 public static class Runner
 {
@@ -26,7 +26,9 @@ public static class Runner
         observer.objectDetector.character = observer.character;
         observer.objectDetector.characterCollider = body.GetComponent<CapsuleCollider>();
         observer.wallDetector = body.AddComponent<WallDetector>();
-        observer.crouchDetector = body.AddComponent<Detector>();
+        var crouch = new GameObject("CrouchDetector");
+        crouch.transform.SetParent(body.transform, false);
+        observer.crouchDetector = crouch.AddComponent<Detector>();
         observer.animationControllerStates = body.AddComponent<AnimationControllerStates>();
         observer.animationControllerStates.playerObjectObserver = observer;
         var controller = body.AddComponent<PlayerController>();

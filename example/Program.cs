@@ -88,6 +88,17 @@ public static class Program
         menu.locationInfo.stageInfoPool = Scene.Add<StageInfoPool>(menu.gameObject, "Stages");
         Scene.Add<Button>(menu.gameObject, "PlayButton").onClick.AddListener(menu.Play);
         panels.panel.Add(menu);
+        // The stage screen: the stage bars and the stage cards, each card with its mode bar and its pool of level cards.
+        var stages = Scene.Panel<StagePanel>(PanelID.StageScreen);
+        stages.modePrefab = menu.modePrefab;
+        stages.locationInfo.stageInfoPool = Scene.Add<StageInfoPool>(stages.gameObject, "Stages");
+        stages.stageBigInfoPool = Scene.Add<StageBigInfoPool>(stages.gameObject, "StageCards");
+        var card = Scene.Prefab("StageCard", typeof(StageInfoPanel), typeof(Employment)).GetComponent<StageInfoPanel>();
+        card.modeInfo = Scene.Add<ModeInfoPanel>(card.gameObject, "Mode");
+        card.levelInfoPool = Scene.Add<LevelInfoPool>(card.gameObject, "Levels");
+        card.levelPrefab = Scene.Prefab("LevelCard", typeof(LevelInfoPanel), typeof(Employment));
+        stages.stagePrefab = card.gameObject;
+        panels.panel.Add(stages);
         panels.panel.Add(Scene.Panel<LoadingPanel>(PanelID.LoadingScreen));
         panels.panel.Add(Scene.Panel<WaitingPanel>(PanelID.WaitingScreen));
     }

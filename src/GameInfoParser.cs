@@ -89,7 +89,7 @@ public class GameInfoParser : MonoBehaviour {
 		float progressStar = 0;
 		for (int i = 0 ; i < gameInfo.locationInfo[location].stageInfo.Count ; i ++) {
 			for (int j = 0 ; j < gameInfo.locationInfo[location].stageInfo[i].modeInfo.Count ; j ++) {
-				progressStar += (float)GameStats.GetStarForLevel(location, i, j)/3;
+				progressStar += (float)GameStats.GetStarForLevel(location, i, j)/GetMaxStarFromLocation(location);
 			}
 		}
 
@@ -120,7 +120,7 @@ public class GameInfoParser : MonoBehaviour {
 	public float GetStarProgressFromStage (int location, int stage) {
 		float progressStar = 0;
 		for (int i = 0 ; i < gameInfo.locationInfo[location].stageInfo[stage].modeInfo.Count ; i ++) {
-			progressStar += (float)GameStats.GetStarForLevel(location, stage, i)/3;
+			progressStar += (float)GameStats.GetStarForLevel(location, stage, i)/GetMaxStarFromStage(location, stage);
 		}
 		return progressStar;
 	}

@@ -135,6 +135,12 @@ public class MenuPanel : BasePanel
         Unsubscribe();
     }
 
+    public override void Back()
+    {
+        base.Back();
+        PanelManager.instance.OpenCooperativePanel(PanelID.ExitScreen);
+    }
+
     /// <summary>
     /// Only the location views are refreshed; respect and profile do not change on selection.
     /// </summary>

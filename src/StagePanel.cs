@@ -12,6 +12,10 @@ public class StagePanel : BasePanel
     public LocationPanelInfo locationInfo;
     [SerializeField]
     public GameObject modePrefab;
+    [SerializeField]
+    public StageBigInfoPool stageBigInfoPool;
+    [SerializeField]
+    public GameObject stagePrefab;
 
     public override void OnShow()
     {
@@ -47,12 +51,16 @@ public class StagePanel : BasePanel
         locationInfo.icon.sprite = GameInfoParser.instance.GetLocationIcon(GameStats.GetLocation());
         locationInfo.stagesName.text = "Stages";
 
-        // Bars are cleared before rebuilding so that repeated refreshes do not stack duplicates.
+        // Bars and stage cards are cleared before rebuilding so that repeated refreshes do not
+        // stack duplicates.
         locationInfo.stageInfoPool.DestroyAllBars();
+        stageBigInfoPool.DestroyAllBars();
         for (int i = 0; i < GameInfoParser.instance.GetLocation()[GameStats.GetLocation()].stageInfo.Count; i++)
         {
             locationInfo.stageInfoPool.CreateBar(0, modePrefab);
             locationInfo.stageInfoPool.ShowInfoPanel(GameStats.GetLocation(), i);
+            stageBigInfoPool.CreateBar(0, stagePrefab);
+            stageBigInfoPool.ShowInfoPanel(GameStats.GetLocation(), i);
         }
     }
 }

@@ -73,12 +73,14 @@ public class MenuTests : EngineTest, IDisposable
     }
 
     /// <summary>An inactive pooled element holding T.</summary>
-    static GameObject Prefab<T>() where T : Component
+    static GameObject Prefab<T>(Action<T> set = null) where T : Component
     {
         var go = new GameObject(typeof(T).Name);
         go.SetActive(false);
         go.AddComponent<Employment>();
-        Fill(go.AddComponent<T>(), 0);
+        var c = go.AddComponent<T>();
+        set?.Invoke(c);
+        Fill(c, 0);
         return go;
     }
 
@@ -133,17 +135,27 @@ public class MenuTests : EngineTest, IDisposable
         }
     }
 
+    /// <summary>The stage screen: stage bars and stage cards, each card with its level cards.</summary>
+    StagePanel Stages() => Add<StagePanel>(PanelID.StageScreen, p =>
+    {
+        p.modePrefab = Prefab<ModeInfoPanel>();
+        p.stagePrefab = Prefab<StageInfoPanel>(c => c.levelPrefab = Prefab<LevelInfoPanel>());
+    });
+
     [Fact]
-    public void MenuOpensCharacterAndStageScreens()
+    public void MenuShowsStarSharesAndOpensCharacterAndStageScreens()
     {
         MenuPanel menu = null;
+        GameStats.SetStarForLevel(0, 0, 0, 3);
         Scene(() =>
         {
-            menu = Add<MenuPanel>(PanelID.MenuScreen, p => p.modePrefab = Prefab<ModeInfoPanel>());
+            menu = Add<MenuPanel>(PanelID.MenuScreen, p => { p.modePrefab = Prefab<ModeInfoPanel>(); var b = new LocationButtonInfo(); Fill(b, 0); p.locationButtonsInfos.Add(b); });
             Add<CharacterPanel>(PanelID.CharacterScreen, p => p.dataPrefab = Prefab<DataInfoPanel>());
-            Add<StagePanel>(PanelID.StageScreen, p => p.modePrefab = Prefab<ModeInfoPanel>());
+            Stages();
         });
         Assert.True(Open(PanelID.MenuScreen));
+        Assert.Equal(0.5f, menu.locationButtonsInfos[0].progress.fillAmount);
+        Assert.Equal(0.5f, menu.locationInfo.stageInfoPool.GetComponentInChildren<ModeInfoPanel>().progress.fillAmount);
         menu.OpenCharacterScreen();
         Assert.True(Open(PanelID.CharacterScreen));
         Assert.False(Open(PanelID.MenuScreen));
@@ -151,17 +163,18 @@ public class MenuTests : EngineTest, IDisposable
         Assert.True(Open(PanelID.StageScreen));
     }
 
+    /// <summary>The card of stage 0 of location 1, as the stage screen lists it.</summary>
     StageInfoPanel StageCard()
     {
-        StageInfoPanel card = null;
+        StagePanel stages = null;
         Scene(() =>
         {
-            card = New<StageInfoPanel>(p => p.levelPrefab = Prefab<LevelInfoPanel>());
+            stages = Stages();
             Add<ShopPanel>(PanelID.ShopScreen);
         });
         GameStats.SetLocation(1);
-        card.ShowStage(1, 0);
-        return card;
+        manager.OpenPanel(PanelID.StageScreen);
+        return stages.stageBigInfoPool.GetComponentInChildren<StageInfoPanel>();
     }
 
     [Fact]
@@ -191,11 +204,8 @@ public class MenuTests : EngineTest, IDisposable
     [Fact]
     public void LevelInfoPanelSelectsAvailableLevel()
     {
-        LevelInfoPanel level = null;
-        Scene(() => level = New<LevelInfoPanel>());
-        GameStats.SetLocation(1);
+        var level = StageCard().levelInfoPool.GetComponentInChildren<LevelInfoPanel>();
         GameStats.SetBoughtStage(1, 0, true);
-        level.ShowLevel(1, 0, 0);
         level.Select();
         Assert.True(GameStats.GetIsSelectedLevel(1));
         Assert.Equal(0, GameStats.GetSelectStage(1));
@@ -464,11 +474,18 @@ public class MenuTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void ExitPanelClosesOrQuits()
+    public void MenuBackKeyOpensExitPanelWhichClosesOrQuits()
     {
         ExitPanel exit = null;
-        Scene(() => exit = Add<ExitPanel>(PanelID.ExitScreen));
-        manager.OpenCooperativePanel(PanelID.ExitScreen);
+        Scene(() =>
+        {
+            Add<MenuPanel>(PanelID.MenuScreen, p => p.modePrefab = Prefab<ModeInfoPanel>());
+            exit = Add<ExitPanel>(PanelID.ExitScreen);
+        });
+        Input.SetKey(KeyCode.Escape, true);
+        EngineHost.Frame();
+        Input.SetKey(KeyCode.Escape, false);
+        Assert.True(Open(PanelID.ExitScreen));
         exit.Close();
         Assert.False(Open(PanelID.ExitScreen));
         exit.Exit();

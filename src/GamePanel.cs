@@ -195,6 +195,12 @@ public class GamePanel : BasePanel
         Unsubscribe();
     }
 
+    private void OnDestroy()
+    {
+        // A scene change destroys the panel without calling OnHide.
+        Unsubscribe();
+    }
+
     public override void Back()
     {
         base.Back();

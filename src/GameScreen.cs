@@ -294,8 +294,10 @@ public class LoadingPanel : BasePanel
     {
         AsyncOperation asyncLoad = SceneManager.LoadSceneAsync(sceneName);
         // Set before the first yield, so a second OnShow during the load will not start another
-        // scene load.
+        // scene load. The level being left no longer counts as ready, so the game screen waits
+        // for the loaded level's ModelManager.
         GameStats.fullLoading = true;
+        ModelManager.isInit = false;
         while (!asyncLoad.isDone)
         {
             // Maps scene progress into the percentLoad range; with (0, 1) and progress 0.5 the bar

@@ -11,7 +11,7 @@ public class LevelTests : EngineTest
     private GameObject startPoint, checkPoints, hero;
     private GameInfo info;
 
-    /// <summary>A one-level location: game info with one character, and a ModelManager for it.</summary>
+    /// <summary>A one-level location: game info with two characters (the second one tried), and a ModelManager for it.</summary>
     private ModelManager MakeLevel()
     {
         info = ScriptableObject.CreateInstance<GameInfo>();
@@ -24,6 +24,7 @@ public class LevelTests : EngineTest
         hero = new GameObject("Hero");
         hero.AddComponent<CameraLink>();
         info.characterInfo.Add(new CharacterSettings { prefab = hero });
+        info.characterInfo.Add(new CharacterSettings { prefab = new GameObject("Tried", typeof(CameraLink)) });
         var parserObject = new GameObject("GameInfoParser");
         parserObject.SetActive(false);
         parserObject.AddComponent<GameInfoParser>().gameInfo = info;
@@ -153,8 +154,8 @@ public class LevelTests : EngineTest
     private PausePanel pause;
 
     /// <summary>A Game scene: two timed one-checkpoint levels (10 s; stars at 0/50/90 % of time left, respect 10 per star),
-    /// the level's managers, its checkpoint and the panels, GamePanel first.</summary>
-    private void Scene()
+    /// the level's managers, its checkpoint and the panels, GamePanel first; the scene opens the start panel.</summary>
+    private void Scene(PanelID start = PanelID.GameScreen)
     {
         File.WriteAllText(Path.Combine(dataPath, "check.html"), "ok");
         EngineHost.Build(() =>
@@ -170,12 +171,14 @@ public class LevelTests : EngineTest
             point = checkPoints.transform.GetChild(0).gameObject.AddComponent<TriggerCheckPoint>();
             point.myCollider = point.GetComponent<Collider>();
             Fill(manager, manager.gameObject, 0);
-            Add<AudioManager>(default).Music = new MusicSnapshoter[0];
+            var audio = New<AudioManager>();
+            audio.Music = new MusicSnapshoter[0];
+            Fill(audio, audio.gameObject, 0);
             New<DesktopManager>();
             Add<AdsManager>(default).Ads = true;
             New<InternetManager>().jalroLiaURL = "file://" + Path.Combine(dataPath, "check.html");
             panels = New<PanelManager>();
-            panels.startPanelID = PanelID.GameScreen;
+            panels.startPanelID = start;
             game = Add<GamePanel>(PanelID.GameScreen);
             result = Add<ResultPanel>(PanelID.ResultScreen);
             addTime = Add<AddTimePanel>(PanelID.AddTimeScreen);
@@ -244,6 +247,7 @@ public class LevelTests : EngineTest
             go.AddComponent<Animator>();
             Fill(go.AddComponent<ParticleEffect>(), go, 3);
             go.AddComponent<Image>();
+            go.AddComponent<Text>();
         }
         if (type == typeof(GameObject)) return go;
         if (type == typeof(Transform)) return go.transform;
@@ -401,35 +405,92 @@ public class LevelTests : EngineTest
         Assert.True(GameStats.GetTutorialComplete());
     }
 
-    [Fact]
-    public void TricksScoreWithARisingComboAndTheTargetScoreWins()
+    /// <summary>Makes the level a combo race: 10 points a trick, 30 to win.</summary>
+    private void ScoreLevel()
     {
-        GameStats.SetTutorialComplete(true);
-        Scene();
         var mode = info.locationInfo[0].stageInfo[0].modeInfo[0];
         mode.locationName = GameMode.ComboRace;
         mode.pointSettings.point = false;
         mode.scoreSettings = new ScoreSettings { score = true, scoreForWin = 30, scoreForAdded = 10, timeForMultiply = 5 };
         info.dataInfo.Add(new DataSettings { type = CharacterData.Tricks, valueForLevel = { 1 } });
-        var anim = Runner(out var character).playerObjectObserver.characterAnimator;
+        info.gameModeInfo.Add(new GameModeSettings { name = "Combo", gameModeType = GameMode.ComboRace, starToRespect = new List<int> { 0, 10, 20, 30 } });
+    }
+
+    /// <summary>A runner on the ground running once the intro is over.</summary>
+    private static Character ScoreRun()
+    {
+        Runner(out var character);
         Run();
+        character.anim.Play("Grounded");
         Ground(character);
         EngineHost.Frame();
+        return character;
+    }
+
+    /// <summary>The button starts a move and the animator plays its state; then the runner lands (the physics ends a jump's rise) in the ground state.</summary>
+    private static void PlayTrick(Character character, string button, string state)
+    {
+        Input.SetButton(button, true);
+        Ground(character);
+        EngineHost.Frame();
+        Input.SetButton(button, false);
+        character.anim.Play(state);
+        Ground(character);
+        EngineHost.Frame();
+        character.rb.velocity = Vector3.zero;
+        character.anim.Play("Grounded");
+        Ground(character);
+        EngineHost.Frame();
+    }
+
+    [Fact]
+    public void TricksScoreWithARisingComboAndTheTargetScoreWins()
+    {
+        GameStats.SetTutorialComplete(true);
+        Scene();
+        ScoreLevel();
+        var character = ScoreRun();
         foreach (var (button, state) in new[] { ("Jump", "Jump"), ("Crouch", "Slide") })
         {
-            anim.Play("Grounded");
-            Input.SetButton(button, true);
-            Ground(character);
-            EngineHost.Frame();
-            Input.SetButton(button, false);
-            anim.Play(state);
-            Ground(character);
-            EngineHost.Frame();
+            PlayTrick(character, button, state);
             Assert.Equal(button == "Jump" ? "x1" : "x2", game.scorePanelInfo.multiplyScoreText.text);
         }
         EngineHost.RunSeconds(0.1f);
         Assert.Equal("30/30", game.scorePanelInfo.scoreText.text);
         Assert.True(GameInfoParser.instance.GetCurrentWin());
+    }
+
+    [Fact]
+    public void ATryGameSpawnsAndReportsTheTriedCharacter()
+    {
+        GameStats.SetTutorialComplete(true);
+        GameStats.tryCharacterActive = true;
+        GameStats.tryCharacter = 1;
+        Scene();
+        EngineHost.Frame();
+        GameStats.tryCharacterActive = false;
+        Assert.Equal("Tried(Clone)", ModelManager.instance.CharacterTransform().name);
+        Assert.Contains(EngineHost.Log, l => l.Contains("Level_Start") && l.Contains("Character=1"));
+    }
+
+    [Fact]
+    public void ARestartedScoreLevelOpensItsGameScreenOnceLoadedAndCountsATrickOnce()
+    {
+        GameStats.SetTutorialComplete(true);
+        EngineHost.RegisterScene("Game0", () => { Scene(PanelID.LoadingScreen); ScoreLevel(); });
+        Scene();
+        ScoreLevel();
+        Run();
+        ModelManager.CallLoseEvent();
+        // One more frame: the frame after the press then runs a fixed step in the old scene, as a load taking frames does.
+        EngineHost.RunSeconds(2.5f + 1 / 60f);
+        result.RestartGame();
+        Assert.True(EngineHost.RunUntil(() => panels.containPanelID(PanelID.GameScreen), 60));
+        Assert.Equal(2, EngineHost.Log.FindAll(l => l.Contains("Level_Start")).Count);
+        PlayTrick(ScoreRun(), "Jump", "Jump");
+        EngineHost.RunSeconds(0.1f);
+        Assert.Equal("10/30", game.scorePanelInfo.scoreText.text);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]

@@ -8,10 +8,8 @@ public class ActionEvents : StateMachineBehaviour
 {
     public enum Actions
     {
-        None,
-        Normal,
-        Running,
-        Crouch,
+        Normal = 1,
+        Crouch = 3,
         Jump,
         JumpDown,
         JumpOnTheSpot,

@@ -1,8 +1,7 @@
 /// <summary>
-/// Height of the obstacle an animation is made for.
+/// Height of the obstacle an animation is made for: Top, or the default 0 for a low one.
 /// </summary>
 public enum HeightType
 {
-    Bottom,
-    Top
+    Top = 1
 }

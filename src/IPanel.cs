@@ -1,10 +1,6 @@
 /// <summary>
-/// Show, refresh and hide calls that PanelManager makes on a screen.
+/// The screen type that BasePanel implements.
 /// </summary>
 public interface IPanel
 {
-    void OnShow();
-    void OnReview();
-    void OnHide();
-    void Back();
 }

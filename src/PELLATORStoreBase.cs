@@ -11,7 +11,6 @@ public class PELLATORStoreBase : IStoreListener
 {
     private PELLATORItemBase[] items = new PELLATORItemBase[0];
     private IStoreController controller;
-    private IExtensionProvider extensions;
     private bool ready;
     private PELLATORItemBase current;
     private Action<PELLATORItemBase> onDone;
@@ -45,14 +44,6 @@ public class PELLATORStoreBase : IStoreListener
             controller.InitiatePurchase(i.id);
     }
 
-    public void Restore(Action<bool> result)
-    {
-        if (extensions == null)
-            result(false);
-        else
-            extensions.GetExtension<IAppleExtensions>().RestoreTransactions(result);
-    }
-
     protected void Purchase(PELLATORItemBase i)
     {
         i.bought = true;
@@ -81,7 +72,6 @@ public class PELLATORStoreBase : IStoreListener
     public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
     {
         this.controller = controller;
-        this.extensions = extensions;
         foreach (var i in items)
         {
             var p = controller.products.WithID(i.id);

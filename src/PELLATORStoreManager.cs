@@ -34,9 +34,4 @@ public class PELLATORStoreManager : MonoBehaviour
     {
         store.Buy(item, done, fail);
     }
-
-    public void RestorePurchases()
-    {
-        store.Restore(result => onRestorePurchases(result));
-    }
 }

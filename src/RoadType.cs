@@ -4,8 +4,5 @@
 /// </summary>
 public enum RoadType
 {
-    CONSTRUCTION_SITE,
-    TRAINING_BASE,
-    DEPO,
     HALLOWEEN = 13
 }

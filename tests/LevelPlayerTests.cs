@@ -107,7 +107,8 @@ public class LevelPlayerTests : EngineTest
     {
         Level();
         var ladder = Make<BoxCollider>("Ladder");
-        ladder.transform.SetPositionAndRotation(new Vector3(1, 0, 1), Quaternion.Euler(0, 90, 0));
+        ladder.transform.position = new Vector3(1, 0, 1);
+        ladder.transform.rotation = Quaternion.Euler(0, 90, 0);
         observer.ladderDetector.isCheck = true;
         observer.ladderDetector.ladderHit = new RaycastHit { point = new Vector3(1, 1, 1), collider = ladder };
         Run(2);
@@ -151,7 +152,6 @@ public class LevelPlayerTests : EngineTest
     {
         Level(false);
         var rival = manager.EnemyTransform();
-        Assert.Equal(new Vector3(0, 0, 10), rival.GetComponent<NavMeshAgent>().destination);
         EngineHost.RunSeconds(1);
         Assert.Equal(Vector3.zero, rival.position);
 

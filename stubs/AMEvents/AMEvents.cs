@@ -18,9 +18,6 @@ namespace AMEvents
 
         public static void EnableCross(bool enable) => CrossEnabled = enable;
 
-        // Host API: plays the user tapping the cross on an ad.
-        public static void ClickCross() => CrossClicked?.Invoke();
-
         public static class Interstitial
         {
             public static event Action Ready, Impression, Closed, Unknown;

@@ -17,8 +17,6 @@ public class JSONObject
     public bool b;
     string m_Number;
 
-    public JSONObject() { }
-
     public JSONObject(string str, bool strict = false)
     {
         if (string.IsNullOrWhiteSpace(str)) return;
@@ -61,17 +59,12 @@ public class JSONObject
 
     public int Count => list == null ? -1 : list.Count;
 
-    public bool HasField(string name) => type == Type.OBJECT && keys.Contains(name);
-
     public JSONObject GetField(string name)
     {
         if (type != Type.OBJECT) return null;
         int i = keys.IndexOf(name);
         return i < 0 ? null : list[i];
     }
-
-    public JSONObject this[string name] => GetField(name);
-    public JSONObject this[int index] => list != null && index >= 0 && index < list.Count ? list[index] : null;
 
     public static implicit operator bool(JSONObject o) => (object)o != null;
 

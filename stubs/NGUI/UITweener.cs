@@ -16,8 +16,6 @@ public abstract class UITweener : MonoBehaviour
     float delayLeft;
     bool started;
 
-    public float tweenFactor { get => factor; set => factor = Mathf.Clamp01(value); }
-
     public void Play() => Play(true);
     public void Play(bool forward) { direction = forward ? 1f : -1f; enabled = true; }
     public void PlayForward() => Play(true);

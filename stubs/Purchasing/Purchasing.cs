@@ -32,7 +32,6 @@ namespace UnityEngine.Purchasing
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreExtension { }
@@ -80,8 +79,6 @@ namespace UnityEngine.Purchasing
         public string localizedPriceString => string.Empty;
         public string localizedTitle => string.Empty;
         public string localizedDescription => string.Empty;
-        public string isoCurrencyCode => string.Empty;
-        public decimal localizedPrice => 0m;
     }
 
     public class Product
@@ -90,7 +87,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; } = new ProductMetadata();
         public bool availableToPurchase => true;
-        public bool hasReceipt => receipt != null;
         public string receipt { get; internal set; }
         public string transactionID { get; internal set; }
     }
@@ -101,7 +97,6 @@ namespace UnityEngine.Purchasing
         internal ProductCollection(Product[] products) { m_Products = products; }
         public Product[] all => m_Products;
         public Product WithID(string id) => m_Products.FirstOrDefault(p => p.definition.id == id);
-        public Product WithStoreSpecificID(string id) => m_Products.FirstOrDefault(p => p.definition.storeSpecificId == id);
     }
 
     public class PurchaseEventArgs
@@ -197,8 +192,6 @@ namespace UnityEngine.Purchasing
                     m_Pending.Add(product);
             });
         }
-
-        public void ConfirmPendingPurchase(Product product) => m_Pending.Remove(product);
 
         public T GetExtension<T>() where T : IStoreExtension => this is T ext ? ext : default;
 

@@ -5,7 +5,6 @@ namespace UnityEngine.Purchasing.Security
 {
     public class IAPSecurityException : Exception
     {
-        public IAPSecurityException() { }
         public IAPSecurityException(string message) : base(message) { }
     }
 
@@ -29,7 +28,6 @@ namespace UnityEngine.Purchasing.Security
 
     public class CrossPlatformValidator
     {
-        public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId) { }
         public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, byte[] unityChannelPublicKey, string appBundleId) { }
 
         public IPurchaseReceipt[] Validate(string unityIAPReceipt)

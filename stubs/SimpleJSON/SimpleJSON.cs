@@ -82,7 +82,6 @@ namespace SimpleJSON
         public static implicit operator string(JSONNode d) => d == null || d.IsEmpty ? null : d.Value;
         public static implicit operator int(JSONNode d) => d == null ? 0 : d.AsInt;
         public static implicit operator float(JSONNode d) => d == null ? 0f : d.AsFloat;
-        public static implicit operator double(JSONNode d) => d == null ? 0.0 : d.AsDouble;
         public static implicit operator bool(JSONNode d) => d != null && d.AsBool;
     }
 

@@ -6,12 +6,10 @@ namespace TypeReferences
     [Serializable]
     public class ClassTypeReference
     {
-        public ClassTypeReference() { }
         public ClassTypeReference(Type type) { Type = type; }
 
         public Type Type { get; set; }
 
-        public static implicit operator Type(ClassTypeReference reference) => reference?.Type;
         public static implicit operator ClassTypeReference(Type type) => new ClassTypeReference(type);
         public override string ToString() => Type != null ? Type.FullName : "(None)";
     }

@@ -6,7 +6,6 @@ namespace UnityEngine.UI.Extensions
     public class FancyScrollView<TData> : MonoBehaviour
     {
         protected List<TData> cellData = new List<TData>();
-        public IReadOnlyList<TData> CellData => cellData;
     }
 }
 

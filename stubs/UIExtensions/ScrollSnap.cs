@@ -3,10 +3,7 @@ namespace UnityEngine.UI.Extensions
 {
     public abstract class ScrollSnapBase : MonoBehaviour
     {
-        public int StartingScreen;
         int page = -1;
-
-        public int CurrentPage => page < 0 ? StartingScreen : page;
 
         // Pages are the children of the ScrollRect's content, or of this object when there is none.
         Transform Container

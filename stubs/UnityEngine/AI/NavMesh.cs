@@ -10,12 +10,6 @@ namespace UnityEngine.AI
         public Vector3[] corners => (Vector3[])m_Corners.Clone();
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
 
-        public void ClearCorners()
-        {
-            m_Corners = new Vector3[0];
-            status = NavMeshPathStatus.PathInvalid;
-        }
-
         internal void SetStraight(Vector3 from, Vector3 to)
         {
             m_Corners = new[] { from, to };

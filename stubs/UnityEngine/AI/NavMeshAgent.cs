@@ -11,14 +11,6 @@ namespace UnityEngine.AI
         public bool hasPath { get; private set; }
         public Vector3 velocity { get; private set; }
 
-        public Vector3 destination
-        {
-            get => hasPath ? m_Destination : transform.position;
-            set => SetDestination(value);
-        }
-
-        public float remainingDistance => hasPath ? Vector3.Distance(transform.position, m_Destination) : 0f;
-
         public NavMeshPath path
         {
             get
@@ -34,12 +26,6 @@ namespace UnityEngine.AI
             m_Destination = target;
             hasPath = true;
             return true;
-        }
-
-        public void ResetPath()
-        {
-            hasPath = false;
-            velocity = Vector3.zero;
         }
 
         internal override void EngineUpdate()

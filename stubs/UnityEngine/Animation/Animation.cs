@@ -15,7 +15,6 @@ namespace UnityEngine
         public bool enabled { get; set; }
         public WrapMode wrapMode { get; set; }
         public float length => clip != null ? clip.length : 0f;
-        public float normalizedTime { get => length > 0f ? time / length : 0f; set => time = value * length; }
     }
 
     public class Animation : Behaviour
@@ -34,11 +33,6 @@ namespace UnityEngine
                     m_States.Add(s = new AnimationState { clip = clip, name = name });
                 return s;
             }
-        }
-
-        public bool isPlaying
-        {
-            get { return m_States.Exists(s => s.enabled); }
         }
 
         public bool Play()

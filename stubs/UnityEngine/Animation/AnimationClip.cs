@@ -39,7 +39,6 @@ namespace UnityEngine
     {
         private readonly Dictionary<AnimationClip, AnimationClip> m_Overrides = new Dictionary<AnimationClip, AnimationClip>();
 
-        public AnimatorOverrideController() { }
         public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -63,14 +62,6 @@ namespace UnityEngine
             get => original != null && m_Overrides.TryGetValue(original, out var c) ? c : null;
             set { if (original != null) m_Overrides[original] = value; }
         }
-
-        public AnimationClip this[string name]
-        {
-            get { var o = Find(name); return o == null ? null : this[o]; }
-            set { var o = Find(name); if (o != null) this[o] = value; }
-        }
-
-        private AnimationClip Find(string name) => System.Array.Find(Originals, c => c != null && c.name == name);
 
         public void GetOverrides(List<KeyValuePair<AnimationClip, AnimationClip>> overrides)
         {

@@ -71,7 +71,6 @@ namespace UnityEngine
         public void SetTrigger(string name) => m_Bools[name] = true;
         public void ResetTrigger(string name) => m_Bools[name] = false;
         public void SetInteger(string name, int value) => m_Ints[name] = value;
-        public int GetInteger(string name) => m_Ints.TryGetValue(name, out var v) ? v : 0;
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {

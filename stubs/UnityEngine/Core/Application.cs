@@ -18,13 +18,10 @@ namespace UnityEngine
         Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional,
         Unknown, Hungarian = 18
     }
-    public enum ApplicationInstallMode { Unknown, Store, DeveloperBuild, Adhoc, Enterprise, Editor }
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
 
         internal static string s_PersistentDataPath = Path.Combine(Path.GetTempPath(), "unity_persistent");
         public static event LogCallback logMessageReceived;
@@ -43,47 +40,23 @@ namespace UnityEngine
         public static string persistentDataPath => s_PersistentDataPath;
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
-        public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), "unity_cache");
         public static RuntimePlatform platform => EngineHost.Platform;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
-        public static bool isConsolePlatform => false;
         public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static bool isFocused => EngineHost.Focused;
-        public static bool isBatchMode => false;
         public static NetworkReachability internetReachability => EngineHost.InternetReachability;
         public static SystemLanguage systemLanguage => EngineHost.SystemLanguage;
-        public static string version => EngineHost.Version;
         public static string identifier => EngineHost.Identifier;
-        public static string bundleIdentifier => identifier;
         public static string productName => EngineHost.ProductName;
         public static string companyName => EngineHost.CompanyName;
         public static string unityVersion => "2019.4.0f1";
-        public static string installerName => "";
-        public static ApplicationInstallMode installMode => ApplicationInstallMode.Store;
-        public static string absoluteURL => "";
-        public static string cloudProjectId => "";
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
-        public static bool genuine => true;
-        public static bool genuineCheckAvailable => false;
 
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
         public static void Quit() => EngineHost.Quit();
-        public static void Quit(int exitCode) => EngineHost.Quit();
-        public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod) => false;
 
         public static bool CanStreamedLevelBeLoaded(string levelName) => SceneManager.Find(levelName) != null;
         public static bool CanStreamedLevelBeLoaded(int levelIndex) => SceneManager.Find(levelIndex) != null;
-        public static void LoadLevel(string name) => SceneManager.LoadScene(name);
         public static void LoadLevel(int index) => SceneManager.LoadScene(index);
-        public static void LoadLevelAdditive(string name) => SceneManager.LoadScene(name, LoadSceneMode.Additive);
-        public static AsyncOperation LoadLevelAsync(string name) => SceneManager.LoadSceneAsync(name);
-        public static AsyncOperation LoadLevelAsync(int index) => SceneManager.LoadSceneAsync(index);
         public static int loadedLevel => SceneManager.GetActiveScene().buildIndex;
         public static string loadedLevelName => SceneManager.GetActiveScene().name;
-        public static int levelCount => SceneManager.sceneCountInBuildSettings;
-        public static bool isLoadingLevel => false;
     }
 }

@@ -44,33 +44,18 @@ namespace UnityEngine
         public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
         public override bool keepWaiting => !m_Predicate();
     }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
 
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_Done;
         internal float m_Progress;
-        Action<AsyncOperation> m_Completed;
         public virtual bool isDone => m_Done;
         public virtual float progress => m_Done ? 1f : m_Progress;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed
-        {
-            add { if (isDone) value?.Invoke(this); else m_Completed += value; }
-            remove { m_Completed -= value; }
-        }
         internal void Complete()
         {
             if (m_Done) return;
             m_Done = true; m_Progress = 1f;
-            var c = m_Completed; m_Completed = null;
-            c?.Invoke(this);
         }
     }
 

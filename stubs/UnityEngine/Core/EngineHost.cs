@@ -15,11 +15,9 @@ namespace UnityEngine
         public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static RuntimePlatform Platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage SystemLanguage { get; set; } = SystemLanguage.English;
-        public static string Version { get; set; } = "1.0";
         public static string Identifier { get; set; } = "com.company.game";
         public static string ProductName { get; set; } = "Game";
         public static string CompanyName { get; set; } = "Company";
-        public static bool Focused { get; private set; } = true;
         public static bool QuitRequested { get; private set; }
 
         internal static event Action OnReset;
@@ -37,7 +35,6 @@ namespace UnityEngine
             Time.Reset();
             SceneManager.Reset();
             PlayerPrefs.Reset();
-            Resources.s_Assets.Clear();
             Application.ResetEvents();
             Random.InitState(0);
             Log.Clear(); Exceptions.Clear();
@@ -46,7 +43,7 @@ namespace UnityEngine
             InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Platform = RuntimePlatform.LinuxPlayer;
             SystemLanguage = SystemLanguage.English;
-            Focused = true; QuitRequested = false;
+            QuitRequested = false;
             DeviceState.Reset();
             OnReset?.Invoke();
         }
@@ -77,12 +74,9 @@ namespace UnityEngine
             return condition();
         }
 
-        public static void RegisterResource(string path, Object asset) => Resources.s_Assets[path] = asset;
-
         public static void SetApplicationPause(bool paused) => Engine.Broadcast(l => l.OnApplicationPause, new object[] { paused });
         public static void SetApplicationFocus(bool focused)
         {
-            Focused = focused;
             Engine.Broadcast(l => l.OnApplicationFocus, new object[] { focused });
             Application.RaiseFocus(focused);
         }

@@ -7,7 +7,6 @@ using System.Reflection;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public sealed class GameObject : Object
     {
@@ -44,15 +43,12 @@ namespace UnityEngine
             if (register) Engine.Register(this);
         }
 
-        public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
-
         public Transform transform => m_Transform;
         public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get => m_Tag; set => m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
         public bool isStatic { get; set; }
         public bool CompareTag(string tag) => m_Tag == tag;
-        public SceneManagement.Scene scene => SceneManagement.SceneManager.SceneFor(transform.root.gameObject.m_Scene);
 
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy
@@ -64,7 +60,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool active { get => activeInHierarchy; set => SetActive(value); }
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value || m_Destroyed) return;
@@ -73,7 +68,6 @@ namespace UnityEngine
             bool after = activeInHierarchy;
             if (before != after) Engine.HierarchyActiveChanged(this, after);
         }
-        public void SetActiveRecursively(bool state) { foreach (var t in m_Transform.SelfAndDescendants()) t.gameObject.SetActive(state); }
 
         // components
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -108,15 +102,7 @@ namespace UnityEngine
             foreach (var c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in m_Components) if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => m_Components.Where(Is<T>).Cast<T>().ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
-        public Component[] GetComponents(Type type) => m_Components.Where(c => type.IsInstanceOfType(c) && !c.m_Destroyed).ToArray();
 
         IEnumerable<GameObject> Children(bool includeInactive)
         {
@@ -134,22 +120,14 @@ namespace UnityEngine
             foreach (var g in Children(includeInactive)) { var c = g.GetComponent<T>(); if (c != null) return c; }
             return default;
         }
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-        public Component GetComponentInChildren(Type type, bool includeInactive) => Children(includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Children(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Children(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
         public T GetComponentInParent<T>(bool includeInactive)
         {
             foreach (var g in Parents(includeInactive)) { var c = g.GetComponent<T>(); if (c != null) return c; }
             return default;
         }
-        public Component GetComponentInParent(Type type) => Parents(false).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-        public T[] GetComponentsInParent<T>(bool includeInactive) => Parents(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
 
         // finding
         public static GameObject Find(string name)
@@ -180,26 +158,10 @@ namespace UnityEngine
         // messages
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            foreach (var g in Parents(false).ToList()) any |= g.Deliver(methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool any = false;
-            foreach (var g in Children(false).ToList()) any |= g.Deliver(methodName, parameter);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
         internal bool Deliver(string methodName, object value)
         {

@@ -8,8 +8,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool m_Started;
-        public bool useGUILayout { get; set; } = true;
-        public bool runInEditMode { get; set; }
 
         public static void print(object message) => Debug.Log(message);
 
@@ -36,17 +34,12 @@ namespace UnityEngine
             if (!m_GameObject.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!"); return null; }
             return Coroutines.Start(this, e, methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.m_Root == routine);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) Coroutines.Stop(this, c => c == routine); }
-        public void StopCoroutine(string methodName) => Coroutines.Stop(this, c => c.m_MethodName == methodName);
-        public void StopAllCoroutines() => Coroutines.Stop(this, c => true);
 
         public void Invoke(string methodName, float time) => Invoker.Add(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Invoker.Add(this, methodName, time, repeatRate);
         public void CancelInvoke() => Invoker.Cancel(this, null);
         public void CancelInvoke(string methodName) => Invoker.Cancel(this, methodName);
-        public bool IsInvoking() => Invoker.IsInvoking(this, null);
         public bool IsInvoking(string methodName) => Invoker.IsInvoking(this, methodName);
     }
 }

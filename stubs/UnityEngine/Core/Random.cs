@@ -4,23 +4,15 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random s_Rng = new System.Random(0);
-        static int s_Seed;
-
-        public static int seed { get => s_Seed; set => InitState(value); }
-        public static void InitState(int seed) { s_Seed = seed; s_Rng = new System.Random(seed); }
+        public static void InitState(int seed) { s_Rng = new System.Random(seed); }
 
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive == minInclusive ? minInclusive : maxExclusive > minInclusive ? s_Rng.Next(minInclusive, maxExclusive) : s_Rng.Next(maxExclusive + 1, minInclusive + 1);
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)s_Rng.NextDouble() * (maxInclusive - minInclusive);
         public static float value => (float)s_Rng.NextDouble();
-        public static Vector2 insideUnitCircle
-        {
-            get { float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); }
-        }
         public static Vector3 onUnitSphere
         {
             get { float z = Range(-1f, 1f), a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(1f - z * z); return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z); }
         }
         public static Vector3 insideUnitSphere => onUnitSphere * Mathf.Pow(value, 1f / 3f);
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }
 }

@@ -13,25 +13,11 @@ namespace UnityEngine.SceneManagement
         internal int m_Handle;
         internal Scene(int handle) { m_Handle = handle; }
         SceneManager.Info Info => SceneManager.Get(m_Handle);
-        public int handle => m_Handle;
         public string name => Info?.Name;
-        public string path => Info == null ? null : "Assets/Scenes/" + Info.Name + ".unity";
         public int buildIndex => Info?.BuildIndex ?? -1;
-        public bool isLoaded => Info != null && Info.Loaded;
-        public bool isDirty => false;
-        public int rootCount => GetRootGameObjects().Length;
-        public bool IsValid() => Info != null;
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = m_Handle;
-            return Engine.AllObjects().Where(g => g.transform.m_Parent == null && g.m_Scene == h).ToArray();
-        }
-        public void GetRootGameObjects(List<GameObject> rootGameObjects) { rootGameObjects.Clear(); rootGameObjects.AddRange(GetRootGameObjects()); }
         public bool Equals(Scene other) => m_Handle == other.m_Handle;
         public override bool Equals(object o) => o is Scene s && Equals(s);
         public override int GetHashCode() => m_Handle;
-        public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
-        public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
     }
 
     public static class SceneManager
@@ -53,7 +39,6 @@ namespace UnityEngine.SceneManagement
         static SceneManager() { Reset(); }
         internal static int ActiveHandle => s_Creating != 0 ? s_Creating : s_Active;
         internal static Info Get(int handle) => s_Scenes.TryGetValue(handle, out var i) ? i : null;
-        internal static Scene SceneFor(int handle) => new Scene(handle);
 
         internal static void Reset()
         {
@@ -74,27 +59,12 @@ namespace UnityEngine.SceneManagement
         internal static Registration Find(string name) => s_Registered.FirstOrDefault(r => r.Name == name);
         internal static Registration Find(int index) => s_Registered.FirstOrDefault(r => r.BuildIndex == index);
 
-        public static int sceneCount => s_Scenes.Count(s => s.Key != DontDestroyOnLoadHandle && s.Value.Loaded);
-        public static int sceneCountInBuildSettings => s_Registered.Count;
         public static Scene GetActiveScene() => new Scene(s_Active);
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded || scene.m_Handle == DontDestroyOnLoadHandle) return false;
-            var old = GetActiveScene(); s_Active = scene.m_Handle;
-            if (old != scene) activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
         public static Scene GetSceneByName(string name)
         {
             foreach (var kv in s_Scenes) if (kv.Key != DontDestroyOnLoadHandle && kv.Value.Loaded && kv.Value.Name == name) return new Scene(kv.Key);
             return default;
         }
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            foreach (var kv in s_Scenes) if (kv.Key != DontDestroyOnLoadHandle && kv.Value.Loaded && kv.Value.BuildIndex == buildIndex) return new Scene(kv.Key);
-            return default;
-        }
-        public static Scene GetSceneAt(int index) => new Scene(s_Scenes.Where(s => s.Key != DontDestroyOnLoadHandle && s.Value.Loaded).ElementAt(index).Key);
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Enqueue(sceneName, -1, mode);
@@ -102,31 +72,12 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => Enqueue(null, sceneBuildIndex, mode);
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Enqueue(sceneName, -1, mode);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => Enqueue(null, sceneBuildIndex, mode);
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => Unload(GetSceneByName(sceneName));
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => Unload(GetSceneByBuildIndex(sceneBuildIndex));
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => Unload(scene);
 
         static AsyncOperation Enqueue(string name, int index, LoadSceneMode mode)
         {
             var reg = name != null ? Find(name) : Find(index);
             var op = new AsyncOperation { m_Progress = 0.9f };
             s_Requests.Add(new Request { Name = name ?? reg?.Name ?? "", BuildIndex = reg?.BuildIndex ?? (name == null ? index : -1), Mode = mode, Op = op });
-            return op;
-        }
-
-        static AsyncOperation Unload(Scene scene)
-        {
-            var op = new AsyncOperation();
-            if (scene.isLoaded && scene.m_Handle != s_Active)
-            {
-                int h = scene.m_Handle;
-                Engine.DestroyScene(g => g.m_Scene == h);
-                s_Scenes[h].Loaded = false;
-                sceneUnloaded?.Invoke(scene);
-            }
-            op.Complete();
             return op;
         }
 
@@ -170,11 +121,5 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Single) activeSceneChanged?.Invoke(old, scene);
             sceneLoaded?.Invoke(scene, mode);
         }
-    }
-
-    public static class SceneUtility
-    {
-        public static int GetBuildIndexByScenePath(string scenePath) => SceneManager.Find(System.IO.Path.GetFileNameWithoutExtension(scenePath))?.BuildIndex ?? -1;
-        public static string GetScenePathByBuildIndex(int buildIndex) { var r = SceneManager.Find(buildIndex); return r == null ? "" : "Assets/Scenes/" + r.Name + ".unity"; }
     }
 }

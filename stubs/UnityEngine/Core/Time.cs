@@ -22,20 +22,14 @@ namespace UnityEngine
 
         public static float deltaTime => Engine.InFixed ? s_FixedDeltaTime : FrameSeconds * s_TimeScale;
         public static float unscaledDeltaTime => FrameSeconds;
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get => s_FixedDeltaTime; set => s_FixedDeltaTime = value < 0.0001f ? 0.0001f : value; }
-        public static float fixedUnscaledDeltaTime => s_FixedDeltaTime;
         public static float timeScale { get => s_TimeScale; set => s_TimeScale = value < 0f ? 0f : value; }
         public static float time => Engine.InFixed ? s_FixedTime : s_Time;
         public static float fixedTime => s_FixedTime;
-        public static float unscaledTime => s_UnscaledTime;
         public static float realtimeSinceStartup => s_UnscaledTime;
-        public static double realtimeSinceStartupAsDouble => s_UnscaledTime;
-        public static double timeAsDouble => time;
         public static float timeSinceLevelLoad => s_Time - s_LevelLoadTime;
         public static int frameCount => s_FrameCount;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static int captureFramerate { get; set; }
-        public static bool inFixedTimeStep => Engine.InFixed;
     }
 }

@@ -6,14 +6,12 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [System.Serializable]
     public abstract class UnityEventBase<TAction> where TAction : System.Delegate
     {
         protected readonly List<TAction> m_Listeners = new List<TAction>();
         public void AddListener(TAction call) { if (call != null) m_Listeners.Add(call); }
-        public void RemoveListener(TAction call) => m_Listeners.Remove(call);
         public void RemoveAllListeners() => m_Listeners.Clear();
         protected TAction[] Calls() => m_Listeners.ToArray();
     }
@@ -28,17 +26,5 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase<UnityAction<T0>>
     {
         public void Invoke(T0 arg0) { foreach (var c in Calls()) c(arg0); }
-    }
-
-    [System.Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase<UnityAction<T0, T1>>
-    {
-        public void Invoke(T0 arg0, T1 arg1) { foreach (var c in Calls()) c(arg0, arg1); }
-    }
-
-    [System.Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase<UnityAction<T0, T1, T2>>
-    {
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (var c in Calls()) c(arg0, arg1, arg2); }
     }
 }

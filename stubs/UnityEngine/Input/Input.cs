@@ -8,9 +8,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -50,23 +48,16 @@ namespace UnityEngine
             keys.Clear(); buttons.Clear(); axes.Clear(); touchList.Clear();
         }
 
-        public static bool GetKey(KeyCode key) => Get(keys, key)?.held == true;
         public static bool GetKeyDown(KeyCode key) => Get(keys, key)?.down == Time.frameCount;
         public static bool GetKeyUp(KeyCode key) => Get(keys, key)?.up == Time.frameCount;
-        public static bool GetKey(string name) => GetKey(KeyFromName(name));
         public static bool GetKeyDown(string name) => GetKeyDown(KeyFromName(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(KeyFromName(name));
 
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
         public static bool GetButton(string name) => Get(buttons, name)?.held == true;
         public static bool GetButtonDown(string name) => Get(buttons, name)?.down == Time.frameCount;
-        public static bool GetButtonUp(string name) => Get(buttons, name)?.up == Time.frameCount;
 
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
-        public static float GetAxisRaw(string name) => GetAxis(name);
 
         public static int touchCount => touchList.Count;
         public static Touch[] touches => touchList.ToArray();

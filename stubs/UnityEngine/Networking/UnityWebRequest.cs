@@ -8,7 +8,6 @@ namespace UnityEngine.Networking
     public class DownloadHandler : IDisposable
     {
         internal byte[] m_Data;
-        public byte[] data => m_Data;
         public string text => m_Data == null ? null : Encoding.UTF8.GetString(m_Data);
         public void Dispose() { }
     }
@@ -41,8 +40,6 @@ namespace UnityEngine.Networking
         public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; }
 
-        public void SetRequestHeader(string name, string value) => headers[name] = value;
-
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (fetch != null) throw new InvalidOperationException("UnityWebRequest has already been sent; its field cannot be changed");
@@ -68,15 +65,12 @@ namespace UnityEngine.Networking
             : fetch.connectionFailed ? Result.ConnectionError
             : fetch.code >= 400 ? Result.ProtocolError : Result.Success;
 
-        public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
         public long responseCode => isDone ? fetch.code : -1;
 
         public string error =>
             result == Result.ConnectionError ? fetch.error
             : result == Result.ProtocolError ? "HTTP/1.1 " + fetch.code + " " + fetch.status : null;
 
-        public void Abort() => fetch?.Abort();
         public void Dispose() { if (fetch != null && !fetch.isDone) fetch.Abort(); }
     }
 }

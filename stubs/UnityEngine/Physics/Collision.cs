@@ -10,7 +10,6 @@ namespace UnityEngine
 
     public class Collision
     {
-        public Collision() { }
         public Collision(Collider collider, Vector3 relativeVelocity = default, params ContactPoint[] contacts)
         {
             this.collider = collider;
@@ -24,7 +23,5 @@ namespace UnityEngine
         public int contactCount => contacts.Length;
         public ContactPoint GetContact(int index) => contacts[index];
         public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 }

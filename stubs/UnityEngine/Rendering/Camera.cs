@@ -4,7 +4,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
         public bool orthographic;
         public float orthographicSize = 5f;
@@ -33,7 +32,6 @@ namespace UnityEngine
             get => m_Aspect > 0f ? m_Aspect : (float)pixelWidth / pixelHeight;
             set => m_Aspect = value;
         }
-        public void ResetAspect() => m_Aspect = -1f;
 
         private Vector2 HalfExtent(float depth)
         {
@@ -50,29 +48,10 @@ namespace UnityEngine
             return new Vector3((x + 1f) * 0.5f, (y + 1f) * 0.5f, local.z);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            Vector2 half = HalfExtent(position.z);
-            Vector3 local = new Vector3((position.x * 2f - 1f) * half.x, (position.y * 2f - 1f) * half.y, position.z);
-            return transform.position + transform.rotation * local;
-        }
-
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 v = WorldToViewportPoint(position);
             return new Vector3(v.x * pixelWidth + rect.x * Screen.width, v.y * pixelHeight + rect.y * Screen.height, v.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return ViewportToWorldPoint(new Vector3((position.x - rect.x * Screen.width) / pixelWidth, (position.y - rect.y * Screen.height) / pixelHeight, position.z));
-        }
-
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, farClipPlane));
-            return new Ray(near, far - near);
         }
     }
 }

@@ -14,11 +14,6 @@ namespace UnityEngine
             get => m_SubMeshes.Count;
             set { while (m_SubMeshes.Count < value) m_SubMeshes.Add(new int[0]); while (m_SubMeshes.Count > System.Math.Max(1, value)) m_SubMeshes.RemoveAt(m_SubMeshes.Count - 1); }
         }
-        public int[] triangles
-        {
-            get { var all = new List<int>(); foreach (var t in m_SubMeshes) all.AddRange(t); return all.ToArray(); }
-            set { m_SubMeshes = new List<int[]> { (int[])(value ?? new int[0]).Clone() }; }
-        }
 
         public int[] GetTriangles(int submesh) => (int[])m_SubMeshes[submesh].Clone();
         public void SetTriangles(int[] triangles, int submesh) => m_SubMeshes[submesh] = (int[])triangles.Clone();
@@ -36,8 +31,6 @@ namespace UnityEngine
     {
         private Mesh m_Mesh;
         private bool m_Instanced;
-
-        public Mesh sharedMesh { get => m_Mesh; set { m_Mesh = value; m_Instanced = false; } }
 
         public Mesh mesh
         {

@@ -8,8 +8,6 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class Selectable : UIBehaviour
     {
-        public bool interactable { get; set; } = true;
-        public virtual bool IsInteractable() => interactable;
     }
 
     public class Button : Selectable
@@ -22,23 +20,14 @@ namespace UnityEngine.UI
     {
         public class SliderEvent : UnityEvent<float> { }
         private float m_Min, m_Max = 1f, m_Value;
-        private bool m_WholeNumbers;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
         public float minValue { get => m_Min; set { m_Min = value; Set(m_Value); } }
         public float maxValue { get => m_Max; set { m_Max = value; Set(m_Value); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
         public virtual float value { get => m_Value; set => Set(value); }
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(m_Min, m_Max) ? 0f : Mathf.InverseLerp(m_Min, m_Max, m_Value);
-            set => this.value = Mathf.Lerp(m_Min, m_Max, value);
-        }
-        public void SetValueWithoutNotify(float input) => Set(input, false);
 
         private void Set(float input, bool notify = true)
         {
             float v = Mathf.Clamp(input, Mathf.Min(m_Min, m_Max), Mathf.Max(m_Min, m_Max));
-            if (m_WholeNumbers) v = Mathf.Round(v);
             if (v == m_Value) return;
             m_Value = v;
             if (notify) onValueChanged.Invoke(v);
@@ -50,12 +39,8 @@ namespace UnityEngine.UI
         [System.Serializable]
         public class OptionData
         {
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
-            public OptionData(Sprite image) { this.image = image; }
-            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
             public string text { get; set; }
-            public Sprite image { get; set; }
         }
         public class DropdownEvent : UnityEvent<int> { }
 
@@ -65,14 +50,11 @@ namespace UnityEngine.UI
         public Text captionText { get; set; }
         public int value { get => m_Value; set => Set(value); }
 
-        public void SetValueWithoutNotify(int input) => Set(input, false);
-        public void AddOptions(List<OptionData> newOptions) { options.AddRange(newOptions); RefreshShownValue(); }
         public void AddOptions(List<string> newOptions)
         {
             foreach (var s in newOptions) options.Add(new OptionData(s));
             RefreshShownValue();
         }
-        public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
         public void RefreshShownValue()
         {
             if (captionText != null)

@@ -625,7 +625,7 @@ public class FREERUN_GAME : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The loss offer opens 2 s after death, and only if the state is still Game then. In
+	/// The loss offer opens 2 s after death, and only if the state is still Normal then. In
 	/// CheckpointsForOneCombo a death opens no offer here.
 	/// </summary>
 	public void ActiveLose(Character.Identification ident,  bool isDeath, Transform trans){
@@ -639,7 +639,7 @@ public class FREERUN_GAME : MonoBehaviour {
 
 	/// <summary>
 	/// Shared by death and by the timer reaching zero. The state check keeps a second trigger from
-	/// reopening the window once the state has left Game.
+	/// reopening the window once the state has left Normal.
 	/// </summary>
 	void TestReward(){
 		if(GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Normal){
@@ -1463,7 +1463,7 @@ public class FREERUN_GAME : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The time is reduced first and then waits. When the state is not Game the chain ends without
+	/// The time is reduced first and then waits. When the state is not Normal the chain ends without
 	/// a loss check, and only BeginTimer restarts it.
 	/// </summary>
 	IEnumerator TimerEnum(){

@@ -85,8 +85,8 @@ public class PointForWin_ModeCombo : MonoBehaviour {
                 Destroy(this);
             }
 
-            // Raised on every player touch during Game state; isActive tells listeners whether it
-            // counted.
+            // Raised on every player touch during the Normal state; isActive tells listeners
+            // whether it counted.
             CheckPoint(isActive);
         }
     }

@@ -26,7 +26,7 @@ public class RespectPointSubPanel : UIManager.SubPanel
     #region Private
 	private void RespectReview()
 	{
-		// Padded to eight digits before RespectTextFormat, so for example 1234 becomes "00001234".
+		// Padded to eight digits before RescpectTextFormat, so for example 1234 becomes "00001234".
 		string respect = GameStats.GetRespect().ToString("00000000");
 		if (respectCount != null)
 		{

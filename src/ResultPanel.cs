@@ -111,7 +111,7 @@ public class ResultPanel : BasePanel
 
     private void RespectReview()
     {
-        // The value is padded to 8 digits before RespectTextFormat gets it, so 1234 becomes
+        // The value is padded to 8 digits before RescpectTextFormat gets it, so 1234 becomes
         // "00001234". Values longer than 8 digits are not cut.
         string money = GameStats.GetRespect().ToString("00000000");
         respectPanelInfo.respectCount.text = GameStats.RescpectTextFormat(money);

@@ -113,7 +113,7 @@ public class SpawnWaypoints_Test : MonoBehaviour
         }
 
 
-        // The chain stops once a controller exists and is not Playing. Only the climb-end handler
+        // The chain stops once a controller exists and is not Normal. Only the climb-end handler
         // restarts it.
         if (GlobalControllerFR.Instance == null || GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Normal)
             Invoke("SpawnNewWayPoint", speedSpawnWayPoint);

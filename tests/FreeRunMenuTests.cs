@@ -302,27 +302,30 @@ public class FreeRunMenuTests : EngineTest
     }
 
     [Fact]
-    public void PellatorStoreFailsUnpaidAndMarksAPaidItemBought()
+    public void ExampleStoreButtonsCreditGoldAndNoAdsOnlyWhenPaid()
     {
         PELLATORStoreManager manager = null;
+        example shop = null;
         EngineHost.Build(() =>
         {
             manager = Make<PELLATORStoreManager>();
+            manager.consumables = new[] { new PELLATORItemConsumable { id = "gold", value = 100 } };
             manager.nonconsumables = new[] { new PELLATORItemNonconsumable { id = "no_ads" } };
+            shop = Make<example>();
         });
         EngineHost.Frame();
-        var item = manager.FindItemByID("no_ads");
-        string result = null;
-        manager.BuyItem(item, i => result = "done", i => result = "fail");
+        shop.Buy("gold");
         EngineHost.RunFrames(2);
-        Assert.Equal("fail", result);
-        Assert.False(item.bought);
+        Assert.Equal(0, PELLATORGold.Value);
 
-        UnityPurchasing.TestCompleteNextPurchase();
-        manager.BuyItem(item, i => result = "done", i => result = "fail");
-        EngineHost.RunFrames(2);
-        Assert.Equal("done", result);
-        Assert.True(item.bought);
+        foreach (string id in new[] { "gold", "no_ads" })
+        {
+            UnityPurchasing.TestCompleteNextPurchase();
+            shop.Buy(id);
+            EngineHost.RunFrames(2);
+        }
+        Assert.Equal(100, PELLATORGold.Value);
+        Assert.True(manager.FindItemByID("no_ads").bought);
     }
 
     [Fact]

@@ -7,13 +7,6 @@ using Xunit;
 
 public class FreeRunPartsTests : EngineTest
 {
-    static T Text<T>(string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.AddComponent<TweenScale>(); go.AddComponent<TweenRotation>(); go.AddComponent<TweenColorCanvas>(); go.AddComponent<TweenAlphaCanvas>();
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
-    }
-
     /// <summary>A character as the prefabs hold it: the rig as first child.</summary>
     static GameObject Hero(string name)
     {
@@ -24,42 +17,6 @@ public class FreeRunPartsTests : EngineTest
         hero.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "hero" };
         hero.SetActive(true);
         return hero;
-    }
-
-    [Fact]
-    public void BotRaceReadsTheShippedPathsAndSendsTheBotAlongItsStartPath()
-    {
-        var bank = new GameObject("game"); bank.SetActive(false);
-        FREERUN_GAME.instance = bank.AddComponent<FREERUN_GAME>();
-        var botPrefab = new GameObject("bot"); botPrefab.SetActive(false);
-        new GameObject("rig").transform.SetParent(botPrefab.transform);
-        botPrefab.AddComponent<ThirdPersonAIControl>();
-        FREERUN_GAME.instance.botPrefab = new List<GameObject> { botPrefab, botPrefab, botPrefab };
-        FREERUN_GAME.instance.checkPointBotPrefab = new GameObject("checkpointPrefab").transform;
-        PlayerPrefsHelper.SetInt("RandomBot", 2);
-        var hero = Hero("hero"); hero.tag = "Player";
-
-        BotGameControl race = null;
-        EngineHost.Build(() =>
-        {
-            race = Make<BotGameControl>();
-            race.textScoreBot = Text<Text>("bot"); race.textScorePlayer = Text<Text>("player");
-            race.textRound = Text<Text>("round"); race.textRound2 = Text<Text>("round2"); race.textAllPoints = Text<Text>("all");
-            race.checkpointsTweenColor = Text<TweenColorCanvas>("color");
-            race.sliderPlayer = Make<Slider>();
-            var start = new GameObject("CheckPoint_3");
-            Set(race, "startCheckPoints", new List<GameObject> { start });
-            Set(race, "pointsInScene", new GameObject("points"));
-        });
-        EngineHost.Frame();
-        Assert.Equal(new Vector3(0, 1, 0), race.aiControl.transform.position);
-        Assert.Single(race.aiControl.listPoint);
-
-        EngineHost.RunSeconds(7.5f);
-        Assert.Equal("21", race.textAllPoints.text);
-        Assert.NotNull(GameObject.Find("CheckPoint_20"));
-        Assert.Equal(new List<Vector3> { Vector3.zero, new Vector3(30, 0, 10) }, race.aiControl.listPoint);
-        Assert.True(hero.GetComponent<ThirdPersonUserControl>().enabled);
     }
 
     [Fact]

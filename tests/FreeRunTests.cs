@@ -273,7 +273,7 @@ public class FreeRunTests : EngineTest
                 Assert.Equal(speed < -12.8f ? 1 : 0, PlayerPrefsHelper.GetInt("almost_died"));
             }
         }
-        finally { steam.SendMessage("UnSubscribeGame"); }
+        finally { steam.gameObject.SendMessage("UnSubscribeGame"); }
     }
 
     [Fact]

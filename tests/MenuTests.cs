@@ -683,7 +683,7 @@ public class MenuTests : EngineTest, IDisposable
     {
         Scene(() => Add<CrossPanel>(PanelID.CrossScreen));
         AdsManager.Instance.configSettings.crossPanelAfterCrossClick = true;
-        AMEvents.Ad.ClickCross();
+        typeof(AdsManager).GetMethod("CrossPurchase", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(AdsManager.Instance, null);
         Assert.True(Open(PanelID.CrossScreen));
     }
 }

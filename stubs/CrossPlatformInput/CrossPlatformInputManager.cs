@@ -15,12 +15,9 @@ namespace UnityStandardAssets.CrossPlatformInput
             public VirtualAxis(string name) { this.name = name; }
             public void Update(float value) { this.value = value; }
             public float GetValue => value;
-            public void Remove() => UnRegisterVirtualAxis(name);
         }
 
-        public static bool AxisExists(string name) => axes.ContainsKey(name);
         public static void RegisterVirtualAxis(VirtualAxis axis) => axes[axis.name] = axis;
-        public static void UnRegisterVirtualAxis(string name) => axes.Remove(name);
 
         // An axis set before anyone registered it becomes a virtual axis.
         public static void SetAxis(string name, float value)

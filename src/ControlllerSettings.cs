@@ -20,9 +20,9 @@ public class ControlllerSettings : MonoBehaviour, IBeginDragHandler, IEndDragHan
     private void OnEnable()
     {
         Instance = this;
-        // Sensitivity is the saved X/Y value times (coefX.y, coefY.y), as SetSensitivityX/Y set it;
-        // with 0.5 and 0.2 it is (0.1, 0.1).
-        touchPad.m_sensitivity = new Vector2(GameStats.GetSensitivityXVolume() * coefX.y, GameStats.GetSensitivityYVolume() * coefY.y);
+        // The saved X/Y values, set as the options sliders set them; with 0.5 and 0.2 it is (0.1, 0.1).
+        SetSensitivityX(GameStats.GetSensitivityXVolume());
+        SetSensitivityY(GameStats.GetSensitivityYVolume());
     }
     public void SetSensitivityX(float value)
     {

@@ -594,7 +594,7 @@ public class MenuTests : EngineTest, IDisposable
         Assert.Equal(0, GameStats.GetLevel(1));
     }
 
-    // Issue 13, items 6-10: settings and offers joined to the newest panels.
+    // Settings and offers joined to the newest panels.
 
     [Fact]
     public void BalancerAdPeriodTimesInterstitials()

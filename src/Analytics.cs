@@ -76,7 +76,7 @@ public class Analytics
     {
         Dictionary<string, string> eventParameters = new Dictionary<string, string>();
         eventParameters.Add("Mode", modes[PlayerPrefsHelper.GetInt("ChosenMode", 0)]);
-        eventParameters.Add("Character", (GameStats.tryCharacterActive ? GameStats.tryCharacter : PlayerPrefsHelper.GetInt("ChosenCharacter", 0)).ToString());
+        eventParameters.Add("Character", GameStats.GetCharacter().ToString());
         EventManager.LogEvent("Level_Start", eventParameters);
     }
 
@@ -88,7 +88,7 @@ public class Analytics
         Dictionary<string, string> eventParameters = new Dictionary<string, string>();
         eventParameters.Add("Mode", modes[PlayerPrefsHelper.GetInt("ChosenMode", 0)]);
         eventParameters.Add("Round", roundNum);
-        eventParameters.Add("Character", (GameStats.tryCharacterActive ? GameStats.tryCharacter : PlayerPrefsHelper.GetInt("ChosenCharacter", 0)).ToString());
+        eventParameters.Add("Character", GameStats.GetCharacter().ToString());
         eventParameters.Add("Points", points);
         eventParameters.Add("Result", result);
         EventManager.LogEvent("Level_End", eventParameters);

@@ -144,6 +144,8 @@ public class BalancerManager : GenericSingletonClass<BalancerManager>
 
         InitAdsGcc(balancerJson);
         AdsManager.Instance.configSettings = adsSettings;
+        // Backdates the last show, as AdsManager.InitGcc does: the first ad is allowed firstStart seconds from now.
+        AdsManager.Instance.AddTimeForAllBanner(adsSettings.firstStart - adsSettings.period);
         AdsManager.Instance.InitCustomCode();
         InitInAppGcc(balancerJson);
         InitRespectForGameGcc(balancerJson);

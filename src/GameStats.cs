@@ -37,8 +37,9 @@ public class GameStats {
 		PlayerPrefs.SetInt("ChosenCharacter", character);
 	}
 	
+	// During a try game the tried character; every way out of the try clears tryCharacterActive.
 	public static int GetCharacter () {
-		return PlayerPrefs.GetInt("ChosenCharacter", 0);
+		return tryCharacterActive ? tryCharacter : PlayerPrefs.GetInt("ChosenCharacter", 0);
 	}
 
 	public static void SetSelectCharacter (int character) {

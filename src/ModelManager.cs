@@ -406,11 +406,10 @@ public class ModelManager : MonoBehaviour {
 
         }
 
-        //Activate character (the tried one during a try game)
-        int character = GameStats.tryCharacterActive ? GameStats.tryCharacter : GameStats.GetCharacter ( );
-        if ( currentCheckPointManager != null && currentCheckPointManager.startPoint != null && GameInfoParser.instance.GetCharacter ( ) [ character ].prefab != null ) {
+        //Activate character
+        if ( currentCheckPointManager != null && currentCheckPointManager.startPoint != null && GameInfoParser.instance.GetCharacter ( ) [ GameStats.GetCharacter ( ) ].prefab != null ) {
 
-            currentCharacter = Instantiate ( GameInfoParser.instance.GetCharacter ( ) [ character ].prefab, currentCheckPointManager.startPoint.transform.position, currentCheckPointManager.startPoint.transform.rotation );
+            currentCharacter = Instantiate ( GameInfoParser.instance.GetCharacter ( ) [ GameStats.GetCharacter ( ) ].prefab, currentCheckPointManager.startPoint.transform.position, currentCheckPointManager.startPoint.transform.rotation );
             // The prefab must carry a CameraLink; without one, GetComponent returns null and this
             // line throws.
             miniMapCam = currentCharacter.GetComponent<CameraLink> ( ).miniMapCam;

@@ -59,8 +59,8 @@ public class ResultPanel : BasePanel
         currentLevel = GameStats.GetLevel(currentLocation);
 
         int index = GameStats.GetCharacter();
-        // GetCharacter is read a second time here rather than reusing index. Both reads come from
-        // the same stored value.
+        // GetCharacter is read a second time here rather than reusing index. Both reads give the
+        // same character.
         int indexSkin = GameStats.GetSkin(GameStats.GetCharacter());
         newLevelPanel.character.sprite = GameInfoParser.instance.GetSkinIcon((Characters)index, (Skins)indexSkin);
         newLevelPanel.character.SetNativeSize();

@@ -24,7 +24,9 @@ public class LevelTests : EngineTest
         hero = new GameObject("Hero");
         hero.AddComponent<CameraLink>();
         info.characterInfo.Add(new CharacterSettings { prefab = hero });
-        info.characterInfo.Add(new CharacterSettings { prefab = new GameObject("Tried", typeof(CameraLink)) });
+        info.characterInfo.Add(new CharacterSettings { characterType = Characters.Character2, prefab = new GameObject("Tried", typeof(CameraLink)), characteristicinfo = { new CharacteristicSettings { type = CharacterData.Tricks, level = 1 } } });
+        info.dataInfo.Add(new DataSettings { type = CharacterData.Tricks, valueForLevel = { 1, 2 } });
+        info.skinInfo.Add(new SkinsSettings { characterType = Characters.Character2, Icon = new Sprite() });
         var parserObject = new GameObject("GameInfoParser");
         parserObject.SetActive(false);
         parserObject.AddComponent<GameInfoParser>().gameInfo = info;
@@ -166,8 +168,7 @@ public class LevelTests : EngineTest
             manager.locationCheckPointManager[0].stageCheckPointManager[0].levelCheckPointManager.Add(new LevelCheckPointManager());
             for (int s = 1; s <= 3; s++) info.starInfo.Add(new StarSettings { numberOfStar = s, percent = new[] { 0, 50, 90 }[s - 1] });
             info.gameModeInfo.Add(new GameModeSettings { name = "Run", gameModeType = GameMode.CheckpointRun, starToRespect = new List<int> { 0, 10, 20, 30 } });
-            info.characterInfo[0].positivePhrase.Add(null);
-            info.characterInfo[0].negativePhrase.Add(null);
+            foreach (var character in info.characterInfo) { character.positivePhrase.Add(null); character.negativePhrase.Add(null); }
             point = checkPoints.transform.GetChild(0).gameObject.AddComponent<TriggerCheckPoint>();
             point.myCollider = point.GetComponent<Collider>();
             Fill(manager, manager.gameObject, 0);
@@ -461,16 +462,26 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void ATryGameSpawnsAndReportsTheTriedCharacter()
+    public void ATryGamePlaysAndReportsTheTriedCharacterAndTheRestartBringsBackTheChosenOne()
     {
         GameStats.SetTutorialComplete(true);
+        EngineHost.RegisterScene("Game0", () => Scene(PanelID.LoadingScreen));
         GameStats.tryCharacterActive = true;
         GameStats.tryCharacter = 1;
         Scene();
-        EngineHost.Frame();
-        GameStats.tryCharacterActive = false;
+        Run();
         Assert.Equal("Tried(Clone)", ModelManager.instance.CharacterTransform().name);
+        Assert.Equal(2f, Get<float>(game, "tricksBonus"));
         Assert.Contains(EngineHost.Log, l => l.Contains("Level_Start") && l.Contains("Character=1"));
+        ModelManager.CallLoseEvent();
+        EngineHost.RunSeconds(2.5f);
+        Assert.Same(info.skinInfo[0].Icon, result.newLevelPanel.character.sprite);
+        Assert.Contains(EngineHost.Log, l => l.Contains("Level_End") && l.Contains("Character=1"));
+        result.RestartGame();
+        Assert.True(EngineHost.RunUntil(() => panels.containPanelID(PanelID.GameScreen), 60));
+        Assert.Equal("Hero(Clone)", ModelManager.instance.CharacterTransform().name);
+        Assert.Equal(1f, Get<float>(game, "tricksBonus"));
+        Assert.Contains(EngineHost.Log, l => l.Contains("Level_Start") && l.Contains("Character=0"));
     }
 
     [Fact]

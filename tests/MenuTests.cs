@@ -600,15 +600,19 @@ public class MenuTests : EngineTest, IDisposable
     public void BalancerAdPeriodTimesInterstitials()
     {
         Scene(() => { });
-        string json = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "gcc_config.json"));
-        PlayerPrefs.SetString("gcc_configs", json.Replace("\"Period\": 90", "\"Period\": 45"));
+        PlayerPrefs.SetString("gcc_configs", File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "gcc_config.json")));
+        EngineHost.RunSeconds(10);
         BalancerManager.Instance.Initialize();
         EngineHost.RunFrames(5);
-        AdsManager.Instance.ShowAds();
-        EngineHost.RunSeconds(44);
-        Assert.False(AdsManager.Instance.CanBeggarShow());
-        EngineHost.RunSeconds(2);
-        Assert.True(AdsManager.Instance.CanBeggarShow());
+        // FirstStart 30, Period 90: the first ad about 30 s after the config is read, the next a period after the first.
+        foreach (var wait in new[] { 30, 90 })
+        {
+            EngineHost.RunSeconds(wait - 2);
+            Assert.False(AdsManager.Instance.CanBeggarShow());
+            EngineHost.RunSeconds(4);
+            Assert.True(AdsManager.Instance.CanBeggarShow());
+            AdsManager.Instance.ShowAds();
+        }
     }
 
     [Fact]

@@ -33,7 +33,7 @@ public class AudioVolumeManager : MonoBehaviour
     {
         // At or below the slider minimum, the group is saved and set to -80, the mute level.
         // Otherwise the value is written to the mixer unchanged.
-        if (slider.value <= slider.minValue)
+        if (volume <= slider.minValue)
         {
             PlayerPrefs.SetFloat(nameGroup, (-80f));
             mixer.SetFloat(nameGroup, (-80f));

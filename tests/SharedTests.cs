@@ -15,9 +15,18 @@ public class SharedTests : EngineTest
         UserSettings.SetMusicEnabled(false);
         UserSettings.SetSoundVolume(0.25f);
         UserSettings.MusicChanged -= onMusic;
+        PlayerPrefs.SetFloat("Music", 0.5f);
         PlayerPrefs.Save();
 
         EngineHost.Reset(dataPath);
+        var go = new GameObject("MusicVolume");
+        go.SetActive(false);
+        var volume = go.AddComponent<AudioVolumeManager>();
+        volume.slider = go.AddComponent<UnityEngine.UI.Slider>();
+        volume.mixer = new UnityEngine.Audio.AudioMixer();
+        volume.nameGroup = "Music";
+        volume.buttons = new GameObject[0];
+        go.SetActive(true);
 
         Assert.True(musicChanged);
         Assert.Equal(120, GameStats.GetRespect());
@@ -25,6 +34,7 @@ public class SharedTests : EngineTest
         Assert.True(PlayerPrefsHelper.GetBool("Tutorial"));
         Assert.False(UserSettings.MusicEnabled);
         Assert.Equal(0.25f, UserSettings.SoundVolume);
+        Assert.Equal(0.5f, PlayerPrefs.GetFloat("Music"));
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using UnityEngine;
+using UnityEngine.Networking;
 
 /// <summary>
 /// Holds remotely tuned settings; values come from the cached JSON under "gcc_configs", and fields
@@ -90,12 +91,32 @@ public class BalancerManager : GenericSingletonClass<BalancerManager>
     {
         if (PlayerPrefs.GetString("gcc_configs") == string.Empty)
         {
-            string jsonpath = Path.Combine(Application.streamingAssetsPath, "gcc_config.json");
-            // File.ReadAllText needs a plain file path; on platforms where StreamingAssets sit
-            // inside a compressed package this read can fail.
-            var jsonstring = File.ReadAllText(jsonpath);
-            PlayerPrefs.SetString("gcc_configs", jsonstring);
+            StartCoroutine(CacheBundledConfig());
+            return;
         }
+
+        InitGCC();
+    }
+
+    private IEnumerator CacheBundledConfig()
+    {
+        string jsonpath = Path.Combine(Application.streamingAssetsPath, "gcc_config.json");
+        string jsonstring;
+        // File.ReadAllText needs a plain file path; where StreamingAssets sit inside a compressed
+        // package the path is a URL and is read through UnityWebRequest instead.
+        if (jsonpath.Contains("://"))
+        {
+            using (UnityWebRequest request = UnityWebRequest.Get(jsonpath))
+            {
+                yield return request.SendWebRequest();
+                jsonstring = request.downloadHandler.text;
+            }
+        }
+        else
+        {
+            jsonstring = File.ReadAllText(jsonpath);
+        }
+        PlayerPrefs.SetString("gcc_configs", jsonstring);
 
         InitGCC();
     }

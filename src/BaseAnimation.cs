@@ -586,12 +586,15 @@ public abstract class BaseAnimation : MonoBehaviour
             // Moves by Time.deltaTime * speedToSetPosition per frame until within 0.1 units, e.g.
             // 1.1 units at speed 2 takes about 0.5 s. speedToSetPosition must be above zero or the
             // loop never ends.
-            while (Vector3.Distance(playerObjectObserver.character.transform.position, newPos) > 0.1f)
+            while (isPlaying && Vector3.Distance(playerObjectObserver.character.transform.position, newPos) > 0.1f)
             {
                 playerObjectObserver.character.transform.position = Vector3.MoveTowards(playerObjectObserver.character.transform.position, newPos, (Time.deltaTime * speedToSetPosition));
                 yield return null;
             }
-            playerObjectObserver.character.anim.SetTrigger(animationParameter);
+            if (isPlaying)
+            {
+                playerObjectObserver.character.anim.SetTrigger(animationParameter);
+            }
 
             playerObjectObserver.character.IsCoroutinePlaying = false;
         }

@@ -242,15 +242,15 @@ public class BonusPanel : BasePanel
 
     /// <summary>
     /// Weighted pick: entry i is returned when a draw in [0, total] falls at or under the running
-    /// sum up to i. A fresh draw is taken for each i, so later entries come up less often than
-    /// their weights alone would give. Returns null when the list is empty or every weight is zero.
+    /// sum up to i. One draw is taken for the whole pick, so each entry comes up in proportion to
+    /// its weight. Returns null when the list is empty or every weight is zero.
     /// </summary>
     private BonusUpSettings RandomUpProbability()
     {
+        float weight = UnityEngine.Random.Range(0, MaxUpProbability());
+
         for (int i = 0; i < commonBonusUpSettings.bonusSettings.Count; i++)
         {
-            float weight = UnityEngine.Random.Range(0, MaxUpProbability());
-
             // With weights 5, 3, 2 the running sums are 5, 8, 10 against a total of 10.
             if (weight <= summaUpProbability(i))
             {
@@ -304,9 +304,10 @@ public class BonusPanel : BasePanel
 
     private BonusDownSettings RandomDownProbability()
     {
+        float weight = UnityEngine.Random.Range(0, MaxDownProbability());
+
         for (int i = 0; i < commonBonusDownSettings.bonusSettings.Count; i++)
         {
-            float weight = UnityEngine.Random.Range(0, MaxDownProbability());
 
             if (weight <= summaDownProbability(i))
             {
@@ -448,9 +449,9 @@ public class BonusPanel : BasePanel
             }
 
             temp += commonBonusSettings.speed * i;
-            // This wait is scaled by Time.timeScale, unlike the tweens and the gain reel, so the
-            // loss reel waits longer than its tweens whenever the time scale is not 1.
-            yield return new WaitForSeconds(commonBonusSettings.speed * i);
+            // This wait ignores Time.timeScale, like the tweens and the gain reel, so the loss
+            // reel keeps pace with its tweens whatever the time scale.
+            yield return new WaitForSecondsRealtime(commonBonusSettings.speed * i);
         }
 
         for (int j = 0; j < commonBonusDownSettings.respectBonusInfoPool.objectPools.Count; j++)

@@ -405,8 +405,10 @@ public class MenuTests : EngineTest, IDisposable
         BonusPanel roulette = null;
         Scene(() => roulette = Roulette());
         manager.OpenCooperativePanel(PanelID.RouletteScreen);
+        Time.timeScale = 0;
         roulette.Activate();
         Assert.True(EngineHost.RunUntil(() => roulette.commonBonusSettings.rouletteWin.GetBool("Active"), 600));
+        Time.timeScale = 1;
         roulette.Collect();
         Assert.Equal(15, GameStats.GetRespect());
         EngineHost.RunSeconds(2);

@@ -124,6 +124,7 @@ public class CameraController : MonoBehaviour
     void Awake()
     {
         thisTransform = transform;
+        sensitivity_original = sensitivity;
         state = CameraState.Normal;
     }
     #endregion Старт функции
@@ -221,6 +222,7 @@ public class CameraController : MonoBehaviour
 
     void ActiveNormal()
     {
+        isDeathCameraMove = false;
         SetStartValues();
         CountdownReset();
         state = CameraState.Normal;
@@ -228,6 +230,7 @@ public class CameraController : MonoBehaviour
 
     void ActiveNormal2()
     {
+        isDeathCameraMove = false;
         cameraCorrection.position = cameraEqualizer.position;
         cameraCorrection.forward = cameraEqualizer.forward;
         X = cameraCorrection.localEulerAngles.y;

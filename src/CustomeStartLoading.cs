@@ -112,6 +112,10 @@ public class CustomeStartLoading : MonoBehaviour
         AMEvents.Ad.Interstitial.Impression -= GrowProgress;
         AMEvents.Ad.Interstitial.Closed -= ContinueLoad;
     }
+    void OnDisable()
+    {
+        Unsubscribe();
+    }
     void ContinueLoad()
     {
         NVisualLogger.Log("PRKR_ContinueLoad_start");

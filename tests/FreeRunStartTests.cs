@@ -62,6 +62,9 @@ public class FreeRunStartTests : EngineTest, System.IDisposable
         Assert.Equal("loading", SceneManager.GetActiveScene().name);
         EngineHost.RunSeconds(1f);
         Assert.Equal("menu", SceneManager.GetActiveScene().name);
+        AMEvents.Ad.Interstitial.Show();
+        Assert.DoesNotContain(EngineHost.Log, l => l.Contains("PRKR_ContinueLoad_start"));
+        Assert.Empty(EngineHost.Exceptions);
 
         EngineHost.Build(() => { var b = Make<AssetBundleLoader>(); b.assetBundleName = "gcc_config.json"; b.firstScene = "Menu"; });
         EngineHost.RunFrames(5);

@@ -69,7 +69,7 @@ public class EnemyTrick : MonoBehaviour
 		{
 			label.text = "" + EnemyControl.Scores;
 		}
-		else
+		else if (GameObject.FindGameObjectWithTag("ScoreEnemy") != null)
 		{
 			// Finds the label lazily if Start did not set it.
 			label = GameObject.FindGameObjectWithTag("ScoreEnemy").GetComponent<UnityEngine.UI.Text>();
@@ -85,6 +85,12 @@ public class EnemyTrick : MonoBehaviour
 			if (other.transform.position.z > startPosZ && other.gameObject.tag == "EnemyHips" && !CollideControl.death)
 			{
 				ScoreUp();
+
+				// Score labels are only wired in Story mode; skip the animation otherwise.
+				if (bonusLabel == null || mainColor == null)
+				{
+					return;
+				}
 
 				mainColor.ResetToBeginning();
 				mainColor.Play();

@@ -160,6 +160,8 @@ public class RunnerTests : EngineTest
         Race("Story", enemyZ: 0f);
         var hips = new GameObject("hips") { tag = "EnemyHips" }.AddComponent<BoxCollider>();
         var left = Make<EnemyMovement>("ctrl_Left");
+        NewBehaviourScript.bonusScore = 50;
+        var trick = Make<EnemyTrick>();
         EngineHost.Frame();
         EnemyControl.animator.Play("Run");
         EngineHost.RunSeconds(1f);
@@ -172,6 +174,11 @@ public class RunnerTests : EngineTest
         EngineHost.RunSeconds(1f);
         Assert.False(EnemyControl.animator.GetBool("strLeft"));
         Assert.InRange(enemy.transform.position.x, -7.5f, -7.2f);
+
+        trick.SendMessage("OnTriggerEnter", hips);
+        var score = new GameObject("ScoreEnemy") { tag = "ScoreEnemy" }.AddComponent<Text>();
+        trick.SendMessage("OnTriggerEnter", hips);
+        Assert.Equal("100", score.text);
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -688,13 +688,16 @@ public class FindingAllPaths : MonoBehaviour
         Debug.LogError("time start = " + Time.timeSinceLevelLoad);
         string path = Application.streamingAssetsPath + "/mytestsave.json";
         // If the file is missing, nothing is loaded and the three fields keep their values. The
-        // JSON is parsed three times, and the last read needs at least one start route.
+        // JSON is parsed three times, and the last read is skipped when there is no start route.
         if (File.Exists(path))
         {
             string dataAsJson = File.ReadAllText(path);
             allPathsFile = JsonUtility.FromJson<AllPaths>(dataAsJson);
             pathFromFile = JsonUtility.FromJson<AllPaths>(dataAsJson).pathsStartCheckPoint;
-            pathFromFile2 = JsonUtility.FromJson<AllPaths>(dataAsJson).pathsStartCheckPoint[0].path;
+            if (pathFromFile.Count > 0)
+            {
+                pathFromFile2 = JsonUtility.FromJson<AllPaths>(dataAsJson).pathsStartCheckPoint[0].path;
+            }
         }
         Debug.LogError("time end = " + (Time.timeSinceLevelLoad - startTime));
     }

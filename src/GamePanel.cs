@@ -113,7 +113,7 @@ public class GamePanel : BasePanel
         OnReview();
         Subscribe();
         usedAddTime = false;
-        if (AudioManager.Instance && gameMusic.Count > 0)
+        if (AudioManager.Instance && gameMusicGen(currentModeSettings.locationName).Count > 0)
         {
             currentMusicID = UnityEngine.Random.Range(0, gameMusicGen(currentModeSettings.locationName).Count);
             AudioManager.Instance.ApplySnapShot(gameMusicGen(currentModeSettings.locationName)[currentMusicID].musicID);
@@ -632,7 +632,7 @@ public class GamePanel : BasePanel
                     }
                     timerPanelInfo.timerAnimator.SetFloat("CurrentTime", currentTime);
 
-                    if (AudioManager.Instance && gameMusic.Count > 0 && currentTime <= gameMusicGen(currentModeSettings.locationName)[currentMusicID].startValueForLastMusic)
+                    if (AudioManager.Instance && gameMusicGen(currentModeSettings.locationName).Count > 0 && currentTime <= gameMusicGen(currentModeSettings.locationName)[currentMusicID].startValueForLastMusic)
                     {
                         AudioManager.Instance.ApplySnapShot(gameMusicGen(currentModeSettings.locationName)[currentMusicID].lastMusicID);
                     }

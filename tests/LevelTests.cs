@@ -268,6 +268,7 @@ public class LevelTests : EngineTest
     {
         GameStats.SetTutorialComplete(true);
         Scene();
+        game.gameMusic.Add(new GameMusicGenerator { gameMode = GameMode.ComboRace });
         EngineHost.Frame();
         Assert.True(panels.containPanelID(PanelID.GameScreen));
         Assert.Equal("2", game.allCheckPoint.text);
@@ -296,6 +297,7 @@ public class LevelTests : EngineTest
         Assert.Equal(1, GameStats.GetLevel(0));
         Assert.False(GameStats.inMenu);
         Assert.True(panels.containPanelID(PanelID.LoadingScreen));
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]

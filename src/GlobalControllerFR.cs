@@ -201,8 +201,10 @@ public class GlobalControllerFR : MonoBehaviour
                     ChangeCursorVisible(true);
 
                     // Waiting caches and then zeros the scale. A later Normal restores the cached
-                    // value.
-                    cachedTimeScale = Time.timeScale;
+                    // value. Coming from the paused menu, the scale is already 0, so the cache
+                    // kept by Pause stays.
+                    if (old != GlobalControllerFRState.Pause && old != GlobalControllerFRState.Settings)
+                        cachedTimeScale = Time.timeScale;
                     UnityEngine.Time.timeScale = 0;
 
                     // A force pause may still be queued from Pause. Cancelling it keeps the

@@ -187,6 +187,10 @@ public class FreeRunTests : EngineTest
         Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Pause, gc.State);
         gc.OnPlayBackButton_Click();
         Assert.Equal(1f, Time.timeScale);
+        gc.OnPauseButton_Click();
+        gc.OnWaiting();
+        gc.OnPlayBackButton_Click();
+        Assert.Equal(1f, Time.timeScale);
 
         PlayerPrefsHelper.SetInt("ControlOption", 2);
         gc.ChangeControl();

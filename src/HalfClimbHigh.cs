@@ -171,8 +171,9 @@ public class HalfClimbHigh : CharAbility
             // test.
             Vector3 pos = newPos + playerObjectObserver.character.transform.forward * horizontalDeltaFromLedge;
             // The target is recomputed each frame from the current facing; the loop ends when the
-            // remaining distance matches delta.
-            while (!Mathf.Approximately(Vector3.Distance(playerObjectObserver.character.transform.position, pos), delta))
+            // remaining distance is within delta.
+            while (Vector3.Distance(playerObjectObserver.character.transform.position, pos) > delta &&
+                   !Mathf.Approximately(Vector3.Distance(playerObjectObserver.character.transform.position, pos), delta))
             {
                 pos = newPos + playerObjectObserver.character.transform.forward * horizontalDeltaFromLedge;
                 pos.y += verticalDeltaFromLedge;

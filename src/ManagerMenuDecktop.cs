@@ -539,8 +539,8 @@ public class ManagerMenuDesktop : MonoBehaviour
                     break;
             }
 
-            // The panel of the previous substate is hidden after the new one is shown, so moving
-            // back to the same substate hides the panel that was just shown.
+            // The panel of the previous substate is hidden after the new one is shown; SetSubState
+            // skips a request for the current substate, which would hide the panel just shown.
             switch (_oldsubstate)
             {
                 case SubMenuState.ChooseMode:
@@ -676,7 +676,7 @@ public class ManagerMenuDesktop : MonoBehaviour
     void SetState(MenuState newState)
     {
         // Compared with _oldstate, so requesting the current state again does nothing; substates
-        // have no such check.
+        // have the same check.
         if (newState != _oldstate)
         {
             state = newState;
@@ -685,7 +685,10 @@ public class ManagerMenuDesktop : MonoBehaviour
 
     void SetSubState(SubMenuState newSubState)
     {
-        substate = newSubState;
+        if (newSubState != _oldsubstate)
+        {
+            substate = newSubState;
+        }
     }
 
     void PanelSetActive(UITweener _PanelTween, bool _active, bool _lerp)

@@ -86,6 +86,9 @@ public class FreeRunDesktopTests : EngineTest
         Assert.True(locked.LockedPanel.activeSelf && locked.ValueElement.text == "100");
 
         mode.ChangeSubState();
+        mode.ChangeSubState();
+        EngineHost.RunSeconds(0.2f);
+        Assert.True(Shown(menu.LocationsPanel));
         location.ChangeSubState();
         EngineHost.RunSeconds(0.2f);
         Assert.Equal(Sub.ChooseCharacter, menu.SubState);

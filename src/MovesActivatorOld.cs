@@ -35,9 +35,13 @@ public class MovesActivatorOld : MonoBehaviour {
     }
 	
 	void OnTriggerEnter (Collider col) {
-        // Cached from the latest collider to enter. Stay, exit and SetUsed act on this animator,
+        // Cached from the latest collider with an animator to enter. SetUsed acts on this animator,
         // not on the collider passed in.
-        animator = col.GetComponent<Animator>();
+        Animator colAnimator = col.GetComponent<Animator>();
+        if (colAnimator != null)
+        {
+            animator = colAnimator;
+        }
 
         // Box zones that are not auto decide player readiness in OnTriggerStay instead.
         if (!isBoxCollider || auto)
@@ -67,11 +71,11 @@ public class MovesActivatorOld : MonoBehaviour {
                     // The player must face within 40 degrees of the zone's forward.
                     if (Vector3.Angle(transform.forward, col.transform.forward) < 40)
                     {
-                        SetAnimatorReadyFlag(animator, true);
+                        SetAnimatorReadyFlag(col.GetComponent<Animator>(), true);
                     }
                     else
                     {
-                        SetAnimatorReadyFlag(animator, false);
+                        SetAnimatorReadyFlag(col.GetComponent<Animator>(), false);
                     }
                 }
             }
@@ -81,12 +85,12 @@ public class MovesActivatorOld : MonoBehaviour {
     void OnTriggerExit (Collider col) {
         if (col.CompareTag("Player"))
         {
-            SetAnimatorReadyFlag(animator, false);
+            SetAnimatorReadyFlag(col.GetComponent<Animator>(), false);
         }
 
         if (col.CompareTag("Enemy"))
         {
-            SetAnimatorReadyFlag(animator, false);
+            SetAnimatorReadyFlag(col.GetComponent<Animator>(), false);
             if(auto)
                 col.GetComponent<ThirdPersonAIControl>().isStairs = false;
         }

@@ -269,12 +269,12 @@ public class ObjectDetector : MonoBehaviour
             }
             else
             {
-                // Uses world Vector3.forward, not transform.forward. If the first step already
+                // Steps back along transform.forward. If the first step already
                 // misses, saveHitPoint is still zero. If this ray also misses, bottomHeight keeps
                 // its previous value.
-                if (Physics.Raycast(saveHitPoint - Vector3.forward * 0.1f, -transform.up, out hitInfo, lengthVerticalRayCast, targetLayers))
+                if (Physics.Raycast(saveHitPoint - transform.forward * 0.1f, -transform.up, out hitInfo, lengthVerticalRayCast, targetLayers))
                 {
-                    Debug.DrawLine(saveHitPoint - Vector3.forward * 0.1f, hitInfo.point, Color.green);
+                    Debug.DrawLine(saveHitPoint - transform.forward * 0.1f, hitInfo.point, Color.green);
 
                     bottomHeight = Mathf.Abs(saveHitPoint.y - hitInfo.point.y);
                 }

@@ -77,9 +77,9 @@ public class PointAgent : MonoBehaviour
     }
 
     void OnTriggerEnter(Collider col){
-        // Tests this object's own tag, not the one that entered, so any contact on an Enemy-tagged
-        // point collects it.
-        if(GetComponent<Collider>().tag == "Enemy"){
+        // Tests the tag of the collider that entered, so only contact with an Enemy-tagged
+        // object collects the point.
+        if(col.tag == "Enemy"){
             WayPointCheck.Invoke();
 
 

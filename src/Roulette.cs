@@ -167,6 +167,7 @@ public class Roulette : MonoBehaviour
             else
             {
                 spinElements[i].markCicle = false;
+                spinElements[i].stopOnIt = false;
             }
         }
     }

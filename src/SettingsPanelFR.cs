@@ -460,12 +460,12 @@ public class SettingsPanelFR : MonoBehaviour
     }
 
     /// <summary>
-    /// The button index i is highlighted and reported, but 0 is what gets stored.
+    /// The button index i is highlighted, stored and reported.
     /// </summary>
     public void ChangeControl(int i)
     {
         SoundPlayer.Instance.Play("click");
-        PlayerPrefsHelper.SetInt("ControlOption", 0);
+        PlayerPrefsHelper.SetInt("ControlOption", i);
         buttonControl[i].GetComponent<TweenScale>().enabled = true;
         buttonControl[i].GetComponent<TweenScale>().ResetToBeginning();
 		ActiveButtonControl(i);

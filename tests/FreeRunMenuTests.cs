@@ -204,7 +204,9 @@ public class FreeRunMenuTests : EngineTest
             settings.version = Make<Text>();
             settings.spiner = With<TweenRotation>();
             settings.markChangeLeftRight = new GameObject("mark");
-            settings.buttonControl = new[] { With<Image>() };
+            settings.buttonControl = new[] { With<Image>(), With<Image>(), With<Image>() };
+            foreach (var b in settings.buttonControl) b.AddComponent<TweenScale>();
+            Make<SoundPlayer>();
         });
         SettingsPanelFR.GraphicsSettingsChanged += onGraphics;
         try
@@ -222,6 +224,9 @@ public class FreeRunMenuTests : EngineTest
             settings.SwitchMusicButtonCanvas();
             Assert.True(UserSettings.MusicEnabled);
             Assert.True(settings.MusicSlider.value > 0);
+
+            settings.ChangeControl(2);
+            Assert.Equal(2, PlayerPrefsHelper.GetInt("ControlOption"));
         }
         finally { SettingsPanelFR.GraphicsSettingsChanged -= onGraphics; }
     }

@@ -91,6 +91,7 @@ public class SpawnWaypoints_Test : MonoBehaviour
     {
         if (Bank.instance.PlayerAnimator.GetCurrentAnimatorStateInfo(0).IsName("Climber"))
             return;
+        CancelInvoke("SpawnNewWayPoint");
 
 
         // The squared threshold of 2 means the player must have moved about 1.41 units since the

@@ -132,6 +132,7 @@ public class TempGameController : MonoBehaviour {
 
     private bool isTrickNew = true;
     private bool isDead;
+    private bool startedInRound2;
     float scoreTemp;
     float factor;
 
@@ -254,12 +255,12 @@ public class TempGameController : MonoBehaviour {
     }
 
     /// <summary>
-    /// This InvokeRepeating call runs alongside the Invoke chain that DecrementTimer starts for
-    /// itself. Both are cancelled by name in one CancelInvoke("DecrementTimer"), which is how
+    /// This Invoke call starts the chain that DecrementTimer continues for itself. Pending ticks
+    /// are cancelled by name in one CancelInvoke("DecrementTimer"), which is how
     /// StopTimer and if_TimeisUp stop every pending tick at once.
     /// </summary>
     private void ActivateTimer() {
-        InvokeRepeating("DecrementTimer", 1f, 1f);
+        Invoke("DecrementTimer", 1f);
     }
 
     private void PlayerFirstSpawn() {
@@ -329,6 +330,7 @@ public class TempGameController : MonoBehaviour {
     //Checkpoint checkup for Next Rounds
     private void CheckRoundsCompletion() {
         if (PlayerPrefsHelper.GetInt("FR_Round2") == 1) {
+            startedInRound2 = true;
             PlayerPrefsHelper.SetInt("FR_CheckpointMax", checkpointSecond); //Set checkpointMax for 2nd Round
             DeactivateFirstdPoints(); //Hide all RED points
             ActivateSecondPoints(); //Show all BLUE points
@@ -526,7 +528,7 @@ public class TempGameController : MonoBehaviour {
         // a session that started in round two and reaches checkpointSecond. This check runs before
         // the round-one check below, so the round flag is still 0 at the moment round one
         // completes.
-        if (PlayerPrefsHelper.GetInt("FR_CheckpointCurrent") == checkpointStart + checkpointSecond || PlayerPrefsHelper.GetInt("FR_Round2") == 1 && PlayerPrefsHelper.GetInt("FR_CheckpointCurrent") == checkpointSecond) {
+        if (PlayerPrefsHelper.GetInt("FR_CheckpointCurrent") == checkpointStart + checkpointSecond || startedInRound2 && PlayerPrefsHelper.GetInt("FR_CheckpointCurrent") == checkpointSecond) {
             ActiveWin();
         }
 
@@ -632,7 +634,7 @@ public class TempGameController : MonoBehaviour {
         }
         else {
             currentTime += 31;
-            InvokeRepeating("DecrementTimer", 0, 1);
+            Invoke("DecrementTimer", 0f);
         }
         isDead = false;
     }

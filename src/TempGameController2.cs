@@ -148,6 +148,7 @@ public class TempGameController2 : MonoBehaviour
     private bool isTrickNew = true;
     private bool isUseReward;
     private bool isDead;
+    private bool isWon;
 
     DateTime dt;
     DateTime dt2;
@@ -592,8 +593,9 @@ public class TempGameController2 : MonoBehaviour
 
     private void CheckWin()
     {
-        if(PlayerPrefsHelper.GetFloat("FR_ScoreGlobal", 0) >= PlayerPrefsHelper.GetInt("FR_ScoresMode_ScoresForWin", 0))
+        if(!isWon && PlayerPrefsHelper.GetFloat("FR_ScoreGlobal", 0) >= PlayerPrefsHelper.GetInt("FR_ScoresMode_ScoresForWin", 0))
         {
+            isWon = true;
             ActiveWin();
             // The round counter is raised after ActiveWin, so the delayed Win reports the new
             // round number plus one.

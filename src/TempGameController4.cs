@@ -731,7 +731,10 @@ public class TempGameController4 : MonoBehaviour
         UpdateTimer();
         if_TimeisUp();
 
-        Invoke("DecrementTimer", deltaDecrementTimer);
+        if (currentTime > 0)
+        {
+            Invoke("DecrementTimer", deltaDecrementTimer);
+        }
     }
 
     // Время вышло

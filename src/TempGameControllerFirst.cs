@@ -254,7 +254,7 @@ public class TempGameControllerFirst : MonoBehaviour
 
 	void ActivateTimer()
 	{
-		InvokeRepeating("DecrementTimer", 1f, 1f);
+		Invoke("DecrementTimer", 1f);
 	}
 
 	void PlayerFirstSpawn()
@@ -602,7 +602,7 @@ public class TempGameControllerFirst : MonoBehaviour
 		}else
 		{
 			currentTime += 31;
-			InvokeRepeating("DecrementTimer", 0f, 1f);
+			Invoke("DecrementTimer", 0f);
 		}
 		isDead = false;
 	}

@@ -509,7 +509,8 @@ public class ThirdPersonAIControl : MonoBehaviour
         else if (Mathf.Abs(Vector3direct.y) < 0.1f)
         {
             m_Action = true;
-            currentListPoint++;
+            if (currentListPoint < listPoint.Count - 1)
+                currentListPoint++;
         }
         hgy = Vector3direct.normalized.x;// find sideway direct
 

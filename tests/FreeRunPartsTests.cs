@@ -134,4 +134,21 @@ public class FreeRunPartsTests : EngineTest
         Assert.StartsWith("3 ", popups.scoreTransform[1].GetComponent<Text>().text);
         Assert.Equal(popups.globalCamera.WorldToScreenPoint(new Vector3(1, 0, 5)), popups.scoreTransform[0].position);
     }
+
+    [Fact]
+    public void BotClimbingToItsLastPointStaysOnIt()
+    {
+        var bot = new GameObject("bot");
+        bot.SetActive(false);
+        new GameObject("rig").transform.SetParent(bot.transform);
+        var ai = bot.AddComponent<ThirdPersonAIControl>();
+        bot.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "bot" };
+        Set(ai, "CurrentMode", ThirdPersonAIControl.Mode.NavMeshTest2);
+        ai.listPoint.Add(new Vector3(0, -1, 1));
+        bot.SetActive(true);
+        bot.GetComponent<Animator>().SetBool("Climb", true);
+        EngineHost.RunSeconds(0.2f);
+        Assert.Equal(0, ai.currentListPoint);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }

@@ -642,7 +642,7 @@ public class ThirdPersonCharacterDynamic : Character
             HandleAirborneMovement(action);
 
         if (alignToObstacleHeight)
-            _transform.position = Vector3.Lerp(_transform.position, alignPosition, Time.deltaTime * alignBooster);
+            _transform.localPosition = Vector3.Lerp(_transform.localPosition, alignPosition, Time.deltaTime * alignBooster);
 
         if (autoCrouch)
         {
@@ -1309,7 +1309,7 @@ public class ThirdPersonCharacterDynamic : Character
         {
             // Parents to the parent of the last wall hit, only when unparented, so an existing
             // parent is kept.
-            if (_transform.parent == null)
+            if (_transform.parent == null && currentHitInfo.transform != null)
             {
                 _transform.SetParent(currentHitInfo.transform.parent);
             }

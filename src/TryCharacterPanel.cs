@@ -115,14 +115,15 @@ public class TryCharacterPanel : BasePanel
 	{
 		PlayTap();
 
+        // The free-try check is taken before the show count grows and tryGame is cleared, so the
+        // LoadLevel branch follows the mode the panel was shown in.
+        bool freeTry = GameStats.tryGame == BalancerManager.Instance.currentNumberOfGame();
+
         GameStats.tryCharacterActive = false;
         GameStats.AddShowTryCharacter();
-
-        // tryGame is cleared before the comparison below, so the LoadLevel branch is taken only
-        // when the current game count is also 0.
         GameStats.tryGame = 0;
 
-        if (GameStats.tryGame == BalancerManager.Instance.currentNumberOfGame())
+        if (freeTry)
         {
             Analytics.CloseTryCharacter(GameInfoParser.instance.GetCharacter()[currentTryCharacter].name, true);
             LoadLevel();

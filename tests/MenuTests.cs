@@ -283,6 +283,12 @@ public class MenuTests : EngineTest, IDisposable
         Assert.True(Open(PanelID.LoadingScreen));
         Assert.False(GameStats.GetBoughtCharacter(1));
 
+        manager.ClosePanel(PanelID.LoadingScreen);
+        GameStats.tryGame = BalancerManager.Instance.currentNumberOfGame();
+        manager.OpenCooperativePanel(PanelID.TryCharacterScreen);
+        panel.Close();
+        Assert.True(Open(PanelID.LoadingScreen));
+
         GameStats.tryGame = 0;
         GameStats.SetRespect(20);
         manager.OpenCooperativePanel(PanelID.TryCharacterScreen);

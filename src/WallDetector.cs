@@ -48,6 +48,7 @@ public class WallDetector : MonoBehaviour
     private void Checking()
     {
         RaycastHit hit = new RaycastHit();
+        checkCount = 0;
 
         Vector3 positionStartHit = transform.position + shift;
 
@@ -123,7 +124,7 @@ public class WallDetector : MonoBehaviour
 
             for (var i = 0; i < pointsWall.Count; i++)
             {
-                float distancePoints = Vector3.Distance(pointOne, pointTwo);
+                float distancePoints = GetHorizontalDistance(pointOne, pointTwo);
 
                 if (distancePoints < horizontalSensitivityChecker)
                 {

@@ -12,6 +12,10 @@ public class logger : MonoBehaviour {
         Application.logMessageReceived += Application_logMessageReceived;
     }
 
+    void OnDestroy() {
+        Application.logMessageReceived -= Application_logMessageReceived;
+    }
+
     void Application_logMessageReceived(string condition, string stackTrace, LogType type) {
         // Each line is prefixed with seconds since startup and the log type.
         t.text += "[" + Time.realtimeSinceStartup + "][" + type + "]: " + condition + "\n";

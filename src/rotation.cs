@@ -46,8 +46,9 @@ public class rotation : MonoBehaviour
      */
     public void clickOn()
     {
-        // Calling clickOn twice without clickOff schedules rotate twice and doubles the speed.
-        InvokeRepeating("rotate", 0.0f, 0.0167f);
+        // Calling clickOn while rotate is already scheduled does nothing.
+        if (!IsInvoking("rotate"))
+            InvokeRepeating("rotate", 0.0f, 0.0167f);
     }
     public void clickOff()
     {
@@ -60,10 +61,9 @@ public class rotation : MonoBehaviour
     */ 
     void rotate()
     {
-        // The speed fields are degrees added per call, not per second; Euler angles wrap, so
-        // reading them back may not return the summed value.
-        transform.localEulerAngles += new Vector3(xRotation, yRotation, zRotation);//метод для осуществления поворота,
-                                                                //для вращения использован метод localEulerAngles
+        // The speed fields are degrees added per call, not per second.
+        transform.Rotate(xRotation, yRotation, zRotation, Space.Self);//метод для осуществления поворота,
+                                                                //для вращения использован метод Rotate в Space.Self
                                                                 //так как он вращает объект относительно его собственых
                                                                 //осей координат, а не как некоторые методы глобально
                                                                 //На вход передается вектор задающий скорость вращения по 

@@ -862,7 +862,8 @@ public class FREERUN_GAME : MonoBehaviour {
 		if(gameMode == FRGameMode.ForScores){//проверка результата
 			
 			// The comparison is >=, because one trick can overshoot the target.
-			if(PlayerPrefsHelper.GetFloat("FR_ScoreGlobal") >= PlayerPrefsHelper.GetInt("FR_ScoresMode_ScoresForWin")){//Проверка результата
+			if(!isWon && PlayerPrefsHelper.GetFloat("FR_ScoreGlobal") >= PlayerPrefsHelper.GetInt("FR_ScoresMode_ScoresForWin")){//Проверка результата
+				isWon = true;
 				// ActiveWin only schedules Win one second later, so the round increment on the
 				// next line happens first. Win then uses the new round number.
 				ActiveWin();
@@ -1279,6 +1280,7 @@ public class FREERUN_GAME : MonoBehaviour {
 
 	bool isUseReward = false;
 	bool isDead = false;
+	bool isWon = false;
 
 	float scoreTemp = 0.0f;
 	float factor = 0.0f;

@@ -126,6 +126,7 @@ public class FreeRunTests : EngineTest
         Assert.Equal(60f, PlayerPrefsHelper.GetFloat("FR_ScoreGlobal"));
         Trick(ActionEvents.Actions.Flip);
         Assert.Equal(200f, PlayerPrefsHelper.GetFloat("FR_ScoreGlobal"));
+        Trick(ActionEvents.Actions.Dive);
         EngineHost.RunSeconds(1.1f);
         Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Win, gc.State);
         Assert.Equal(1, PlayerPrefsHelper.GetInt("FR_ScoresMode_Loc_0_Round"));

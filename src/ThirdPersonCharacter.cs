@@ -323,7 +323,7 @@ public class ThirdPersonCharacter : Character
         fixedHitPoint.y = _transform.position.y + obstcleHeight - m_Capsule.height * .7f;
         fixedHitPoint -= _transform.forward * 0.2f;
         JumpUpPositionObject.position = fixedHitPoint;
-        JumpUpPositionObject.parent = currentHitInfo.transform.CompareTag("Platform") ? currentHitInfo.transform.parent : null;
+        JumpUpPositionObject.parent = currentHitInfo.transform != null && currentHitInfo.transform.CompareTag("Platform") ? currentHitInfo.transform.parent : null;
         Debug.Log("SetHandsObjectPosition");
     }
 
@@ -1137,7 +1137,7 @@ public class ThirdPersonCharacter : Character
     {
         if (_set)
         {
-            if (currentHitInfo.transform.CompareTag("Platform"))
+            if (currentHitInfo.transform != null && currentHitInfo.transform.CompareTag("Platform"))
                 if (_transform.parent == null)
                     _transform.SetParent(currentHitInfo.transform.parent);
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using UnityEngine;
+using UnityEngine.Networking;
 
 /// <summary>
 /// Texts of the game in the player's language, read by Init from the table
@@ -21,7 +22,21 @@ public static class Localizator
 
     public static void Init()
     {
-        string[] lines = File.ReadAllLines(Path.Combine(Application.streamingAssetsPath, FileName));
+        string path = Path.Combine(Application.streamingAssetsPath, FileName);
+        string[] lines;
+        // Where StreamingAssets sit inside a compressed package the path is a URL, read through
+        // UnityWebRequest instead of File.ReadAllLines.
+        if (path.Contains("://"))
+        {
+            UnityWebRequest request = UnityWebRequest.Get(path);
+            request.SendWebRequest();
+            while (!request.isDone) { }
+            lines = request.downloadHandler.text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+        }
+        else
+        {
+            lines = File.ReadAllLines(path);
+        }
         string[] languages = lines[0].Split(';');
         int column = Array.IndexOf(languages, Application.systemLanguage.ToString());
         if (column < 1)

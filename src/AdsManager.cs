@@ -66,9 +66,6 @@ public class AdsManager : GenericSingletonClass<AdsManager>
 
         Application.targetFrameRate = 60;
 
-        // Forces the control option to zero on every enable, overwriting any stored choice.
-        PlayerPrefsHelper.SetInt("ControlOption", 0);
-
         DontDestroyOnLoad(gameObject);
 
         AMEvents.Ad.Interstitial.Ready += Interstitial_Ready;

@@ -105,7 +105,7 @@ public class Collisions : MonoBehaviour {
         if (GAME_CONTROLLER.heartCount < 3) {
             Invoke("RespawnHeroAuto", 3.0f);
         }
-        HeroFall((int)GAME_CONTROLLER.heartCount);
+        HeroFall(GAME_CONTROLLER.heartCount);
 		ScoreChange ();
 	}
 

@@ -590,7 +590,7 @@ public class FREERUN_GAME : MonoBehaviour {
 	/// </summary>
 	void PlayerFirstSpawn(){
 		if(!startPoint) startPoint = GameObject.Find("StartCheckPoint").transform; //Начальная позиция, для мода CheckpointsForOneCombo
-		playerTransform = (Transform)Instantiate(Characters[PlayerPrefsHelper.GetInt("ChosenCharacter")], startPoint.position, startPoint.rotation); // Создание текущего игрока в указанном месте        
+		playerTransform = Instantiate(Characters[PlayerPrefsHelper.GetInt("ChosenCharacter")], startPoint.position, startPoint.rotation); // Создание текущего игрока в указанном месте        
 
 		if(InstantiatePlayer != null) InstantiatePlayer(playerTransform);//Проверка на создания игрока (для админа)
 	}

@@ -631,7 +631,7 @@ public class ResultPanel : BasePanel
 
     void ChangeValue(int lastLevel, int newLevel, int currentExp, int newExp, int maxExp, float time, float delay)
     {
-        LeanTween.value(gameObject, ChangeProgress, (float)((float)currentExp / (float)maxExp), (float)((float)newExp / (float)maxExp), time).setDelay(delay);
+        LeanTween.value(gameObject, ChangeProgress, (float)currentExp / maxExp, (float)newExp / maxExp, time).setDelay(delay);
         LeanTween.value(gameObject, ChangeExp, new Vector2((float)currentExp, (float)maxExp), new Vector2((float)newExp, (float)maxExp), time).setDelay(delay);
         LeanTween.value(gameObject, ChangeLevel, (float)lastLevel, (float)newLevel, time).setDelay(delay);
 

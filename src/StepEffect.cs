@@ -54,7 +54,7 @@ public class StepEffect : MonoBehaviour
    for (int i = 0; i < numberEffects; i++) 
    {
      // Pool objects are parked far away until a step moves them.
-     GameObject currentObj = (GameObject)Instantiate(prefabEffectsSands, new Vector3(1000f, 1000f, 1000f), new Quaternion(0, 0, 0, 0));
+     GameObject currentObj = Instantiate(prefabEffectsSands, new Vector3(1000f, 1000f, 1000f), new Quaternion(0, 0, 0, 0));
      
       objectsEffectsSands.Add(currentObj); 
    }

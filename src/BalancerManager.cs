@@ -508,9 +508,7 @@ public class BalancerManager : GenericSingletonClass<BalancerManager>
         int min_exp = 100;
         int growth = 25;
 
-        int exp = min_exp + growth * (level - 1);
-
-        return exp;
+        return min_exp + growth * (level - 1);
     }
 
     /// <summary>
@@ -521,9 +519,7 @@ public class BalancerManager : GenericSingletonClass<BalancerManager>
         int min_exp = 100;
         int growth = 240;
 
-        int exp = min_exp + growth * (level - 1);
-
-        return exp;
+        return min_exp + growth * (level - 1);
     }
 }
 

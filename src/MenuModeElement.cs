@@ -281,9 +281,7 @@ public class MenuModeElement : MyButton {
     string SetBestTimeValue(float _sec)
     {
         TimeSpan timeSpan = TimeSpan.FromSeconds(_sec);
-        string countFormat = string.Format("{0:D2}:{1:D2}:{2:D2}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
-
-        return countFormat;
+        return string.Format("{0:D2}:{1:D2}:{2:D2}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
     }
 
     string GetInfoBlock(Info _info, int _index)

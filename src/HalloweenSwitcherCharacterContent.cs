@@ -25,7 +25,7 @@ public class HalloweenSwitcherCharacterContent : MonoBehaviour {
     }
 
     private RectTransform GetActiveContentObject() {
-        if (PlayerPrefsHelper.GetInt("ChosenLocation", 0) == 13) {
+        if (PlayerPrefsHelper.GetInt("ChosenLocation", 0) == (int)RoadType.HALLOWEEN) {
             ContentHalloween.SetActive(true);
             ContentNormal   .SetActive(false);
         }
@@ -35,6 +35,6 @@ public class HalloweenSwitcherCharacterContent : MonoBehaviour {
         }
 
         // The returned object is always the one just activated.
-        return PlayerPrefsHelper.GetInt("ChosenLocation", 0) == 13 ? ContentHalloween.GetComponent<RectTransform>() : ContentNormal.GetComponent<RectTransform>();
+        return PlayerPrefsHelper.GetInt("ChosenLocation", 0) == (int)RoadType.HALLOWEEN ? ContentHalloween.GetComponent<RectTransform>() : ContentNormal.GetComponent<RectTransform>();
     }
 }

@@ -776,8 +776,8 @@ public class ThirdPersonCharacter : Character
             {
                 Vector3 crouchRayOrigin = m_Rigidbody.position;
                 Ray crouchRay = new Ray(crouchRayOrigin, Vector3.up);
-                float crouchRayLength = m_CapsuleHeight * .5f - m_Capsule.radius * .5f;
-                if (Physics.SphereCast(crouchRay, m_Capsule.radius * .5f, crouchRayLength, Physics.AllLayers, QueryTriggerInteraction.Ignore))
+                float crouchRayLength = m_CapsuleHeight * k_Half - m_Capsule.radius * k_Half;
+                if (Physics.SphereCast(crouchRay, m_Capsule.radius * k_Half, crouchRayLength, Physics.AllLayers, QueryTriggerInteraction.Ignore))
                 {
                     m_Crouching = true;
                     return;
@@ -794,8 +794,8 @@ public class ThirdPersonCharacter : Character
         {
             Vector3 crouchRayOrigin = m_Rigidbody.position;
             Ray crouchRay = new Ray(crouchRayOrigin, Vector3.up);
-            float crouchRayLength = m_CapsuleHeight * .5f - m_Capsule.radius * .5f;
-            if (Physics.SphereCast(crouchRay, m_Capsule.radius * .5f, crouchRayLength, Physics.AllLayers, QueryTriggerInteraction.Ignore))
+            float crouchRayLength = m_CapsuleHeight * k_Half - m_Capsule.radius * k_Half;
+            if (Physics.SphereCast(crouchRay, m_Capsule.radius * k_Half, crouchRayLength, Physics.AllLayers, QueryTriggerInteraction.Ignore))
             {
                 m_Crouching = true;
             }

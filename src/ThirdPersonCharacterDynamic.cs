@@ -927,11 +927,11 @@ public class ThirdPersonCharacterDynamic : Character
                 Ray crouchRay = new Ray(crouchRayOrigin, Vector3.up);
                 // Half the capsule height minus half the radius: height 1.8 and radius 0.4 give
                 // 0.7 m with a 0.2 sphere.
-                float crouchRayLength = m_CapsuleHeight * 0.5f - m_Capsule.radius * 0.5f;
+                float crouchRayLength = m_CapsuleHeight * k_Half - m_Capsule.radius * k_Half;
 
                 // SphereCast does not report colliders the sphere already overlaps at its start;
                 // ~0 checks all layers, triggers excluded.
-                if (Physics.SphereCast(crouchRay, m_Capsule.radius * 0.5f, crouchRayLength, ~0, QueryTriggerInteraction.Ignore))
+                if (Physics.SphereCast(crouchRay, m_Capsule.radius * k_Half, crouchRayLength, ~0, QueryTriggerInteraction.Ignore))
                 {
                     m_Crouching = true;
                     return;
@@ -952,9 +952,9 @@ public class ThirdPersonCharacterDynamic : Character
         {
             Vector3 crouchRayOrigin = m_Rigidbody.position;
             Ray crouchRay = new Ray(crouchRayOrigin, Vector3.up);
-            float crouchRayLength = m_CapsuleHeight * 0.5f - m_Capsule.radius * 0.5f;
+            float crouchRayLength = m_CapsuleHeight * k_Half - m_Capsule.radius * k_Half;
 
-            if (Physics.SphereCast(crouchRay, m_Capsule.radius * 0.5f, crouchRayLength, ~0, QueryTriggerInteraction.Ignore))
+            if (Physics.SphereCast(crouchRay, m_Capsule.radius * k_Half, crouchRayLength, ~0, QueryTriggerInteraction.Ignore))
             {
                 m_Crouching = true;
             }

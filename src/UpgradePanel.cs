@@ -509,8 +509,8 @@ public Image imageForTweenAlphaPoints;
               // Reached when the point cannot be granted, because the skill is at maxPoints or the
               // balance went negative. Pending points on this skill are refunded, purchased ones
               // first, together with the point just taken by this click.
-              int str = spentExperiencePointForInapp - currentPoint_SpeedRun;                           // Если есть и его хватит на конвертацию назад
-              if (str >= 0) {                                                                           // TO
+              int inappSurplus = spentExperiencePointForInapp - currentPoint_SpeedRun;                           // Если есть и его хватит на конвертацию назад
+              if (inappSurplus >= 0) {                                                                           // TO
                 // With enough spent purchased points to cover the pending ones, they go back to
                 // the purchased pool. The point just taken returns to free if free went negative,
                 // otherwise to purchased.
@@ -524,10 +524,10 @@ public Image imageForTweenAlphaPoints;
               } else {                                                                                  // Если не хватает то
                 // With fewer spent purchased points than pending ones, all spent purchased points
                 // return to the purchased pool and the shortfall plus the click's own point return
-                // to free. Example: spent 1, pending 3 gives str -2, so purchased +1 and free +3.
+                // to free. Example: spent 1, pending 3 gives inappSurplus -2, so purchased +1 and free +3.
                 experiencePointForInapp += spentExperiencePointForInapp;                                // Конвертируем весь остаток в инапп и возвращаем в базу                               
                 spentExperiencePointForInapp = 0;               // Обнуляем потраченные инаппы               // То что не хватило возвращаем назад 
-                currentExperiencePoint += Mathf.Abs (str) + 1;  // За вычетам бесплатного поинта который 
+                currentExperiencePoint += Mathf.Abs (inappSurplus) + 1;  // За вычетам бесплатного поинта который 
               }                                                 // Отдаем в прокачку
             } else {                                            // Если прокачка полностью конверировалась из конвертацию пойнтов
               // Without any purchased spending, every pending point plus the click's own point
@@ -548,8 +548,8 @@ public Image imageForTweenAlphaPoints;
             currentPoint_SpeedRotation++;
           } else {
             if (spentExperiencePointForInapp > 0) {                                                     // Проверяем остаток инаппа
-              int str = spentExperiencePointForInapp - currentPoint_SpeedRotation;                           // Если есть и его хватит на конвертацию назад
-              if (str >= 0) {                                                                           // TO
+              int inappSurplus = spentExperiencePointForInapp - currentPoint_SpeedRotation;                           // Если есть и его хватит на конвертацию назад
+              if (inappSurplus >= 0) {                                                                           // TO
                 experiencePointForInapp += currentPoint_SpeedRotation;                                       // Конвертируем прокачку в инапп
                 spentExperiencePointForInapp -= currentPoint_SpeedRotation;                                  // Отнимаем потраченный инапп
                 if (currentExperiencePoint < 0) {
@@ -560,7 +560,7 @@ public Image imageForTweenAlphaPoints;
               } else {                                                                                  // Если не хватает то
                 experiencePointForInapp += spentExperiencePointForInapp;                                // Конвертируем весь остаток в инапп и возвращаем в базу                               
                 spentExperiencePointForInapp = 0;               // Обнуляем потраченные инаппы               // То что не хватило возвращаем назад 
-                currentExperiencePoint += Mathf.Abs (str) + 1;  // За вычетам бесплатного поинта который 
+                currentExperiencePoint += Mathf.Abs (inappSurplus) + 1;  // За вычетам бесплатного поинта который 
               }                                                 // Отдаем в прокачку
             } else {                                            // Если прокачка полностью конверировалась из конвертацию пойнтов
               currentExperiencePoint += currentPoint_SpeedRotation + 1;                 // Возвращаем  пойнты с ветвления
@@ -578,8 +578,8 @@ public Image imageForTweenAlphaPoints;
             currentPoint_FallHeight++;
           } else {
             if (spentExperiencePointForInapp > 0) {                                                     // Проверяем остаток инаппа
-              int str = spentExperiencePointForInapp - currentPoint_FallHeight;                           // Если есть и его хватит на конвертацию назад
-              if (str >= 0) {                                                                           // TO
+              int inappSurplus = spentExperiencePointForInapp - currentPoint_FallHeight;                           // Если есть и его хватит на конвертацию назад
+              if (inappSurplus >= 0) {                                                                           // TO
                 experiencePointForInapp += currentPoint_FallHeight;                                       // Конвертируем прокачку в инапп
                 spentExperiencePointForInapp -= currentPoint_FallHeight;                                  // Отнимаем потраченный инапп
                 if (currentExperiencePoint < 0) {
@@ -590,7 +590,7 @@ public Image imageForTweenAlphaPoints;
               } else {                                                                                  // Если не хватает то
                 experiencePointForInapp += spentExperiencePointForInapp;                                // Конвертируем весь остаток в инапп и возвращаем в базу                               
                 spentExperiencePointForInapp = 0;               // Обнуляем потраченные инаппы               // То что не хватило возвращаем назад 
-                currentExperiencePoint += Mathf.Abs (str) + 1;  // За вычетам бесплатного поинта который 
+                currentExperiencePoint += Mathf.Abs (inappSurplus) + 1;  // За вычетам бесплатного поинта который 
               }                                                 // Отдаем в прокачку
             } else {                                            // Если прокачка полностью конверировалась из конвертацию пойнтов
               currentExperiencePoint += currentPoint_FallHeight + 1;                 // Возвращаем  пойнты с ветвления
@@ -608,8 +608,8 @@ public Image imageForTweenAlphaPoints;
             currentPoint_Score++;
           } else {
             if (spentExperiencePointForInapp > 0) {                                                     // Проверяем остаток инаппа
-              int str = spentExperiencePointForInapp - currentPoint_Score;                           // Если есть и его хватит на конвертацию назад
-              if (str >= 0) {                                                                           // TO
+              int inappSurplus = spentExperiencePointForInapp - currentPoint_Score;                           // Если есть и его хватит на конвертацию назад
+              if (inappSurplus >= 0) {                                                                           // TO
                 experiencePointForInapp += currentPoint_Score;                                       // Конвертируем прокачку в инапп
                 spentExperiencePointForInapp -= currentPoint_Score;                                  // Отнимаем потраченный инапп
                 if (currentExperiencePoint < 0) {
@@ -620,7 +620,7 @@ public Image imageForTweenAlphaPoints;
               } else {                                                                                  // Если не хватает то
                 experiencePointForInapp += spentExperiencePointForInapp;                                // Конвертируем весь остаток в инапп и возвращаем в базу                               
                 spentExperiencePointForInapp = 0;               // Обнуляем потраченные инаппы               // То что не хватило возвращаем назад 
-                currentExperiencePoint += Mathf.Abs (str) + 1;  // За вычетам бесплатного поинта который 
+                currentExperiencePoint += Mathf.Abs (inappSurplus) + 1;  // За вычетам бесплатного поинта который 
               }                                                 // Отдаем в прокачку
             } else {                                            // Если прокачка полностью конверировалась из конвертацию пойнтов
               currentExperiencePoint += currentPoint_Score + 1;                 // Возвращаем  пойнты с ветвления
@@ -638,8 +638,8 @@ public Image imageForTweenAlphaPoints;
             currentPoint_Tricks++;
           } else {
             if (spentExperiencePointForInapp > 0) {                                                     // Проверяем остаток инаппа
-              int str = spentExperiencePointForInapp - currentPoint_Tricks;                           // Если есть и его хватит на конвертацию назад
-              if (str >= 0) {                                                                           // TO
+              int inappSurplus = spentExperiencePointForInapp - currentPoint_Tricks;                           // Если есть и его хватит на конвертацию назад
+              if (inappSurplus >= 0) {                                                                           // TO
                 experiencePointForInapp += currentPoint_Tricks;                                       // Конвертируем прокачку в инапп
                 spentExperiencePointForInapp -= currentPoint_Tricks;                                  // Отнимаем потраченный инапп
                 if (currentExperiencePoint < 0) {
@@ -650,7 +650,7 @@ public Image imageForTweenAlphaPoints;
               } else {                                                                                  // Если не хватает то
                 experiencePointForInapp += spentExperiencePointForInapp;                                // Конвертируем весь остаток в инапп и возвращаем в базу                               
                 spentExperiencePointForInapp = 0;               // Обнуляем потраченные инаппы               // То что не хватило возвращаем назад 
-                currentExperiencePoint += Mathf.Abs (str) + 1;  // За вычетам бесплатного поинта который 
+                currentExperiencePoint += Mathf.Abs (inappSurplus) + 1;  // За вычетам бесплатного поинта который 
               }                                                 // Отдаем в прокачку
             } else {                                            // Если прокачка полностью конверировалась из конвертацию пойнтов
               currentExperiencePoint += currentPoint_Tricks + 1;                 // Возвращаем  пойнты с ветвления

@@ -30,7 +30,7 @@ public class CheckpointAnimation : MonoBehaviour {
 		}
         Subscribe();
     }
-	void NewPositionToFinish (float nenuzhnayPeremenaya)
+	void NewPositionToFinish (float screenResolution)
     {
 		// This is the popup's end point, in screen pixels relative to the center: for 1920x1080 it
 		// is (-512, 252). It is recomputed whenever graphics settings change.

@@ -52,7 +52,7 @@ public class ThirdPersonAIControl : MonoBehaviour
     private Transform m_transform;
     [Header("Current WayPoint")]
     public Transform currentWayPoint;
-    private Vector3 Vector3direct;
+    private Vector3 localDirection;
 
     [Header("Bot Preferences")]
     public float m_forwardMultiply;           // Bot accuracy
@@ -226,32 +226,32 @@ public class ThirdPersonAIControl : MonoBehaviour
     /// <returns></returns>
     Vector3 CalculateInputs()
     {
-        float hgy = 0;
+        float horizontal = 0;
         float vert = 0;
         // calculate movement vector by pointing in the correct direction
         if (currentWayPoint)
         {
-            Vector3direct = m_transform.InverseTransformDirection(currentWayPoint.position - m_transform.position);// Find direction
-            hgy = Vector3direct.normalized.x;// find sideway direct
+            localDirection = m_transform.InverseTransformDirection(currentWayPoint.position - m_transform.position);// Find direction
+            horizontal = localDirection.normalized.x;// find sideway direct
             if (isAcceleration)
             {
                 vert = 1f;
             }
-            else if (m_animator.GetBool("Climb")) vert = Vector3direct.normalized.y * m_forwardMultiply;
+            else if (m_animator.GetBool("Climb")) vert = localDirection.normalized.y * m_forwardMultiply;
             else if (NeedCheckLeader)
-                vert = CheckPlayerLead() ? 1f : Vector3direct.normalized.z * m_forwardMultiply;
+                vert = CheckPlayerLead() ? 1f : localDirection.normalized.z * m_forwardMultiply;
             else
-                vert = Vector3direct.normalized.z * m_forwardMultiply;
+                vert = localDirection.normalized.z * m_forwardMultiply;
         }
         else
         {
-            Vector3direct = m_transform.InverseTransformDirection(m_transform.position);
-            hgy = 0;
+            localDirection = m_transform.InverseTransformDirection(m_transform.position);
+            horizontal = 0;
             vert = 0;
         }
 
         // Local x and z steer; the result is in world space for ThirdPersonCharacter.Move.
-        return vert * transform.forward + hgy * transform.right;
+        return vert * transform.forward + horizontal * transform.right;
     }
     /// <summary>
     ///  There the same script like CalculateInputs, but using navMesh.path.corners
@@ -259,7 +259,7 @@ public class ThirdPersonAIControl : MonoBehaviour
     /// <returns></returns>
     Vector3 CalculateInputsNavMesh()
     {
-        float hgy = 0;
+        float horizontal = 0;
         float vert = 0;
         // calculate movement vector by pointing in the correct direction
         if (thisAgent.path.corners.Length > 1)
@@ -267,20 +267,20 @@ public class ThirdPersonAIControl : MonoBehaviour
             // corners[0] is the agent's own position, so corners[1] is the next point to steer to;
             // with fewer than two corners the move is zero.
             if (currentNextWayPoint != thisAgent.path.corners[1]) currentNextWayPoint = thisAgent.path.corners[1];
-            Vector3direct = m_transform.InverseTransformDirection(thisAgent.path.corners[1] - m_transform.position);// Find direction
-            hgy = Vector3direct.normalized.x;// find sideway direct
+            localDirection = m_transform.InverseTransformDirection(thisAgent.path.corners[1] - m_transform.position);// Find direction
+            horizontal = localDirection.normalized.x;// find sideway direct
 
             if (isAcceleration)
             {
                 vert = 1.0f;
             }
-            else if (m_animator.GetBool("Climb")) vert = Vector3direct.normalized.y * m_forwardMultiply * 10f;
+            else if (m_animator.GetBool("Climb")) vert = localDirection.normalized.y * m_forwardMultiply * 10f;
             else if (NeedCheckLeader)
-                vert = CheckPlayerLead() ? 1f : Vector3direct.normalized.z * m_forwardMultiply;
+                vert = CheckPlayerLead() ? 1f : localDirection.normalized.z * m_forwardMultiply;
             else
-                vert = Vector3direct.normalized.z * m_forwardMultiply;
+                vert = localDirection.normalized.z * m_forwardMultiply;
         }
-        return vert * transform.forward + hgy * transform.right;
+        return vert * transform.forward + horizontal * transform.right;
     }
 
     public List<Vector3> listPoint = new List<Vector3>();
@@ -467,7 +467,7 @@ public class ThirdPersonAIControl : MonoBehaviour
     /// <returns></returns>
     Vector3 CalculateInputsNavMesh2()
     {
-        float hgy = 0;
+        float horizontal = 0;
         float vert = 0;
         if (listPoint.Count > 0)
         {
@@ -486,7 +486,7 @@ public class ThirdPersonAIControl : MonoBehaviour
 
         // Points are measured from one unit below the transform, matching the one-unit lift sent
         // in NextPointCheck.
-        Vector3direct = m_transform.InverseTransformDirection(currentNextWayPoint - (m_transform.position + Vector3.down));// Find direction
+        localDirection = m_transform.InverseTransformDirection(currentNextWayPoint - (m_transform.position + Vector3.down));// Find direction
         if (!m_animator.GetBool("Climb"))
         {
             // Arrival is within a squared distance of 0.2, about 0.45 units.
@@ -500,29 +500,29 @@ public class ThirdPersonAIControl : MonoBehaviour
                     // bot stops.
                     currentListPoint = 0;
                     listPoint.Clear();
-                    Vector3direct = Vector3.zero;
+                    localDirection = Vector3.zero;
                 }
             }
 
-            if (isStairs) Vector3direct = Vector3.zero;
+            if (isStairs) localDirection = Vector3.zero;
         }
-        else if (Mathf.Abs(Vector3direct.y) < 0.1f)
+        else if (Mathf.Abs(localDirection.y) < 0.1f)
         {
             m_Action = true;
             if (currentListPoint < listPoint.Count - 1)
                 currentListPoint++;
         }
-        hgy = Vector3direct.normalized.x;// find sideway direct
+        horizontal = localDirection.normalized.x;// find sideway direct
 
         if (isAcceleration)
         {
             vert = 1f;
         }
-        else if (m_animator.GetBool("Climb")) vert = Vector3direct.normalized.y * m_forwardMultiply * 10f;
+        else if (m_animator.GetBool("Climb")) vert = localDirection.normalized.y * m_forwardMultiply * 10f;
         else if (NeedCheckLeader)
-            vert = CheckPlayerLead() ? 1f : Vector3direct.normalized.z * m_forwardMultiply;
+            vert = CheckPlayerLead() ? 1f : localDirection.normalized.z * m_forwardMultiply;
         else
-            vert = Vector3direct.normalized.z * m_forwardMultiply;
+            vert = localDirection.normalized.z * m_forwardMultiply;
         // Clinging always pushes full forward; with points left, speed is at least 0.8, and a
         // height gap over 2.3 within 10 units sideways and forward fixes it at 0.6.
         if (m_animator.GetBool("Cling"))
@@ -531,9 +531,9 @@ public class ThirdPersonAIControl : MonoBehaviour
         }
         else if (!m_animator.GetBool("Climb") && listPoint.Count > 0)
         {
-            if (Mathf.Abs(Vector3direct.y) > 2.3f)
+            if (Mathf.Abs(localDirection.y) > 2.3f)
             {
-                if (Mathf.Abs(Vector3direct.x) < 10f && Mathf.Abs(Vector3direct.z) < 10f)
+                if (Mathf.Abs(localDirection.x) < 10f && Mathf.Abs(localDirection.z) < 10f)
                 {
                     vert = 0.6f;
                 }
@@ -541,7 +541,7 @@ public class ThirdPersonAIControl : MonoBehaviour
             }
             else if (vert < 0.8f) vert = 0.8f;
         }
-        return vert * transform.forward + hgy * transform.right;
+        return vert * transform.forward + horizontal * transform.right;
     }
     #endregion
 }

@@ -74,7 +74,7 @@ public class ProfileInformationSubPanel : UIManager.SubPanel
 		int profileLevel = GameStats.GetProfileLevel();
 		int profileExperience = GameStats.GetProfileExp();
 		// Experience needed for the current level, used as the denominator below.
-		int cariableExperience = GameStats.TotalExperience(profileLevel);
+		int levelExperience = GameStats.TotalExperience(profileLevel);
 		if (avatar != null)
 		{
 			avatar.sprite = GameInfoParser.instance.GetSkinIcon((Characters)character, (Skins)skin);
@@ -93,14 +93,14 @@ public class ProfileInformationSubPanel : UIManager.SubPanel
 		{
 			if (experienceCount[i] != null)
 			{
-				experienceCount[i].text = profileExperience + "/" + cariableExperience;
+				experienceCount[i].text = profileExperience + "/" + levelExperience;
 			}
 		}
 		if (experienceCountFill != null)
 		{
 			// Example: 150 of 600 gives 0.25. If the required experience were 0, the float
 			// division would give Infinity or NaN.
-			experienceCountFill.fillAmount = ((float)profileExperience / (float)cariableExperience);
+			experienceCountFill.fillAmount = ((float)profileExperience / (float)levelExperience);
 		}
 	}
     #endregion

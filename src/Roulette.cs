@@ -19,7 +19,7 @@ public class Roulette : MonoBehaviour
     /// </summary>
     public static event SpinEvent SpinChange = (int a, bool b) => { };
     public int fullCircles = 5;
-    private int inc=1;
+    private int elementsPassed=1;
     public delegate void StopSpinEvent(int _score);
     public static event StopSpinEvent StopSpin = (int a) => { };
     private SpinElement[] spinElements;
@@ -94,9 +94,9 @@ public class Roulette : MonoBehaviour
         stopping = false;
         spin = false;
         stepSmooth = stepSmoothOriginal;
-        // inc counts elements passed since stopping began and drives the slowdown curve, so it
+        // elementsPassed counts elements passed since stopping began and drives the slowdown curve, so it
         // must restart at zero for each spin.
-        inc = 0;
+        elementsPassed = 0;
         drumSound = drumSoundOrig;
         plateSound = plateSoundOrig;
         counterSound = counterSoundOrig;
@@ -110,13 +110,13 @@ public class Roulette : MonoBehaviour
             {
                 // Slowdown runs over element count plus 5 steps; e.g. 10 elements gives 15, with
                 // the last 2 steps switching to homing on the cursor.
-                float thenum = (spinElements.Length*1f+5);
+                float slowdownSteps = (spinElements.Length*1f+5);
 
-                if(inc<thenum-2)
+                if(elementsPassed<slowdownSteps-2)
                 {
-                    stepSmooth = Mathf.Lerp(stepSmooth, stepSmoothOriginal - (inc * stepSmoothOriginal) / thenum, Time.deltaTime);
+                    stepSmooth = Mathf.Lerp(stepSmooth, stepSmoothOriginal - (elementsPassed * stepSmoothOriginal) / slowdownSteps, Time.deltaTime);
                 }
-                else if(inc>=thenum-2)
+                else if(elementsPassed>=slowdownSteps-2)
                 {
                     // Near the end the speed follows the remaining distance between the stop
                     // element and the cursor, so the reel eases onto the result.
@@ -248,10 +248,10 @@ public class Roulette : MonoBehaviour
 
         if (stopping)
         {
-            inc++;
+            elementsPassed++;
         }
 
-        if(inc>spinElements.Length-1)
+        if(elementsPassed>spinElements.Length-1)
         {
             if(drumSound) SoundPlayer.Instance.Play("drum_roll", 1f);
         }

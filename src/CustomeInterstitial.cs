@@ -15,8 +15,8 @@ public class CustomeInterstitial : MonoBehaviour
     private int rnd;
 
     float wait = 60f;
-    DateTime dt;
-    DateTime dt2;
+    DateTime rewardTime;
+    DateTime now;
     int seconds;
 
     public delegate void ReadyRewardEvent(bool isReady);
@@ -129,11 +129,11 @@ public class CustomeInterstitial : MonoBehaviour
                 {
                     // Convert.ToDateTime parses with the current culture. A missing or malformed
                     // value throws FormatException.
-                    dt = System.Convert.ToDateTime(PlayerPrefsHelper.GetString("RewardTime", string.Empty));
-                    dt2 = System.DateTime.Now;
+                    rewardTime = System.Convert.ToDateTime(PlayerPrefsHelper.GetString("RewardTime", string.Empty));
+                    now = System.DateTime.Now;
                     // The cast truncates: 59.9 s becomes 59, which is still under a wait of 60. A
                     // clock set backwards gives a negative count and keeps the reward unavailable.
-                    seconds = (int)(dt2 - dt).TotalSeconds;
+                    seconds = (int)(now - rewardTime).TotalSeconds;
                     if (seconds < wait)
                     {
                         ReadyRewardCheck(false);

@@ -27,12 +27,12 @@ public class GetCoinsManager : MonoBehaviour
     private float time;
 	private int min;
 	private int sec;
-	private string str1, str2;
+	private string minutesPad, secondsPad;
 	
-	private DateTime dt;
+	private DateTime rewardTime;
 	private DateTime temp_dt;
 	private DateTime temp_dt2;
-	private DateTime dt2;
+	private DateTime now;
 	private float ticker;
 	private int hour;
 	private int minutes;
@@ -256,16 +256,16 @@ public class GetCoinsManager : MonoBehaviour
 				sec = (int)time - min * 60; 
 				
 				if(min < 10)
-					str1 = "0";
+					minutesPad = "0";
 				else
-					str1 = string.Empty;
+					minutesPad = string.Empty;
 				
 				if(sec < 10)
-					str2 = "0";
+					secondsPad = "0";
 				else
-					str2 = string.Empty;
+					secondsPad = string.Empty;
 				
-				timer.text = "ENERGY COUNTDOWN: " + str1 + min.ToString() + ":" + str2 + sec.ToString();
+				timer.text = "ENERGY COUNTDOWN: " + minutesPad + min.ToString() + ":" + secondsPad + sec.ToString();
 			}
 			else
 			{
@@ -287,16 +287,16 @@ public class GetCoinsManager : MonoBehaviour
 				sec = (int)time - min * 60; 
 				
 				if(min < 10)
-					str1 = "0";
+					minutesPad = "0";
 				else
-					str1 = string.Empty;
+					minutesPad = string.Empty;
 				
 				if(sec < 10)
-					str2 = "0";
+					secondsPad = "0";
 				else
-					str2 = string.Empty;
+					secondsPad = string.Empty;
 				
-				timer.text = "ENERGY COUNTDOWN: " + str1 + min.ToString() + ":" + str2 + sec.ToString();
+				timer.text = "ENERGY COUNTDOWN: " + minutesPad + min.ToString() + ":" + secondsPad + sec.ToString();
 			}
 			else
 			{
@@ -346,9 +346,9 @@ public class GetCoinsManager : MonoBehaviour
 		}
 		else
 		{
-			dt = Convert.ToDateTime(PlayerPrefsHelper.GetString("RewardTime", String.Empty));
-			dt2 = DateTime.Now;
-			seconds = (int)(dt2 - dt).TotalSeconds;
+			rewardTime = Convert.ToDateTime(PlayerPrefsHelper.GetString("RewardTime", String.Empty));
+			now = DateTime.Now;
+			seconds = (int)(now - rewardTime).TotalSeconds;
 			
 			if(seconds < wait)
 			{
@@ -410,16 +410,16 @@ public class GetCoinsManager : MonoBehaviour
 				sec = (int)time - min * 60; 
 				
 				if(min < 10)
-					str1 = "0";
+					minutesPad = "0";
 				else
-					str1 = string.Empty;
+					minutesPad = string.Empty;
 				
 				if(sec < 10)
-					str2 = "0";
+					secondsPad = "0";
 				else
-					str2 = string.Empty;
+					secondsPad = string.Empty;
 				
-				timer.text = "ENERGY COUNTDOWN: " + str1 + min.ToString() + ":" + str2 + sec.ToString();
+				timer.text = "ENERGY COUNTDOWN: " + minutesPad + min.ToString() + ":" + secondsPad + sec.ToString();
 			}
 			else
 			{

@@ -36,7 +36,7 @@ public class PlayerController : MonoBehaviour
     private float rotation = 0;
     private const float speed = 5f;
 	private const float rotationSpeed = 4f;
-    private float val = 1;
+    private float speedBonus = 1;
     private void OnEnable()
     {
         ModelManager.WinEvent += Win;
@@ -73,7 +73,7 @@ public class PlayerController : MonoBehaviour
     private void Start()
     {
         // Character speed stat added to forward input in MovementInput.
-        val = GameInfoParser.instance.GetCharacteristicInfoData((Characters)GameStats.GetCharacter(), CharacterData.Speed);
+        speedBonus = GameInfoParser.instance.GetCharacteristicInfoData((Characters)GameStats.GetCharacter(), CharacterData.Speed);
     }
     private void Update()
     {
@@ -280,8 +280,7 @@ public class PlayerController : MonoBehaviour
         if (priorityAvailableAnimationIndices.Count > 0)
         {
             int ndx = Random.Range(0, priorityAvailableAnimationIndices.Count);
-            int result = priorityAvailableAnimationIndices[ndx];
-            return result;
+            return priorityAvailableAnimationIndices[ndx];
         }
 
         return -1;
@@ -302,7 +301,7 @@ public class PlayerController : MonoBehaviour
                 // Forward input gains the speed stat as a bonus, e.g. 0.5 + 1 = 1.5; backward
                 // input is left as it is.
                 vertical = InputManager.GetAxis("Vertical", PlayerID.One) > 0 ? 
-                    InputManager.GetAxis("Vertical", PlayerID.One)  + val : 
+                    InputManager.GetAxis("Vertical", PlayerID.One)  + speedBonus : 
                     InputManager.GetAxis("Vertical", PlayerID.One) ;
                 horizontal = InputManager.GetAxis("Horizontal", PlayerID.One);
                 rotation = InputManager.GetAxis("LookHorizontal", PlayerID.One);
@@ -312,8 +311,8 @@ public class PlayerController : MonoBehaviour
 			    horizontal = 0f;
 			    rotation = InputManager.GetAxis("Horizontal", PlayerID.One) * rotationSpeed;
                       
-                // Forward is full 1 + val whatever the stick amount, e.g. 2 when val is 1.
-                float updatedVertical = InputManager.GetAxis("Vertical", PlayerID.One) > 0 ? 1 + val : InputManager.GetAxis("Vertical", PlayerID.One);
+                // Forward is full 1 + speedBonus whatever the stick amount, e.g. 2 when speedBonus is 1.
+                float updatedVertical = InputManager.GetAxis("Vertical", PlayerID.One) > 0 ? 1 + speedBonus : InputManager.GetAxis("Vertical", PlayerID.One);
 
                 // Speeding up or backing further happens at once; everything else eases toward the
                 // target at rate 5 per second.

@@ -9,9 +9,9 @@ public class ActivatorConstruction : MonoBehaviour
 {
 	private AudioSource sound;
 	private Animation anima;
-	private Transform fol;
+	private Transform heroTransform;
 	private float soundDist;
-	private float temp;
+	private float distanceAhead;
 	public float onDist;
 	private bool activated;
 	public Transform[] enemyActivatedBefore;
@@ -39,7 +39,7 @@ public class ActivatorConstruction : MonoBehaviour
 				this.onDist += 8f;
 			}
 		}
-		this.fol = GAME_CONTROLLER.HeroTransform;
+		this.heroTransform = GAME_CONTROLLER.HeroTransform;
 		if (base.gameObject.GetComponent<AudioSource>() != null)
 		{
 			this.sound = base.gameObject.GetComponent<AudioSource>();
@@ -87,9 +87,9 @@ public class ActivatorConstruction : MonoBehaviour
 	{
 		if (!this.activated)
 		{
-			this.temp = this._transformPositionZ - this.fol.position.z;
+			this.distanceAhead = this._transformPositionZ - this.heroTransform.position.z;
 			// Blocks without an AudioSource never trigger, so their enemy sets are never swapped.
-			if (this.temp > 0f && this.sound != null && this.temp < this.onDist)
+			if (this.distanceAhead > 0f && this.sound != null && this.distanceAhead < this.onDist)
 			{
 				this.activated = true;
 				this.sound.enabled = true;
@@ -108,12 +108,12 @@ public class ActivatorConstruction : MonoBehaviour
 				}
 			}
 		}
-		// temp keeps its last value after activation stops updating it, so the volume stays fixed.
-		// Example: onDist 10, temp 5, SoundVolume 1 gives (12-5)/10*1.6*1.8 = 2.016, which
+		// distanceAhead keeps its last value after activation stops updating it, so the volume stays fixed.
+		// Example: onDist 10, distanceAhead 5, SoundVolume 1 gives (12-5)/10*1.6*1.8 = 2.016, which
 		// AudioSource clamps to 1.
-		if (this.sound != null && this.sound.isActiveAndEnabled && this.temp > 0f)
+		if (this.sound != null && this.sound.isActiveAndEnabled && this.distanceAhead > 0f)
 		{
-			this.sound.volume = (this.onDist * 1.2f - this.temp) / this.onDist * 1.6f * UserSettings.SoundVolume * 1.8f;
+			this.sound.volume = (this.onDist * 1.2f - this.distanceAhead) / this.onDist * 1.6f * UserSettings.SoundVolume * 1.8f;
 		}
 	}
 }

@@ -6,7 +6,7 @@ public class HelpJump_v2 : MonoBehaviour {
 	private BoxCollider boxCol;
 	private NewBehaviourScript Hero;
 	private Transform _transform;
-	private Transform fol;
+	private Transform heroTransform;
 	private float distance = 16f;
 	
 	// Use this for initialization
@@ -15,17 +15,17 @@ public class HelpJump_v2 : MonoBehaviour {
 		boxCol = gameObject.GetComponent<BoxCollider>();
 		Hero = GameObject.FindGameObjectWithTag("PlayerAnimator").GetComponent<NewBehaviourScript>();
 		_transform = transform;
-		fol = GAME_CONTROLLER.HeroTransform;
+		heroTransform = GAME_CONTROLLER.HeroTransform;
 	}
 	
 	void FixedUpdate () {
 		if(!executeFlag)
 		{
-			if(_transform.position.z > fol.position.z)
+			if(_transform.position.z > heroTransform.position.z)
 			{
 				// Collider turns off once, when this is ahead within 16 units and Hero.mobU is
 				// set.
-				if(_transform.position.z - fol.position.z < distance)
+				if(_transform.position.z - heroTransform.position.z < distance)
 				{
 					if(Hero.mobU)
 					{
@@ -39,7 +39,7 @@ public class HelpJump_v2 : MonoBehaviour {
 		{
 			// Re-arms only after the hero is over 1 unit past this object, so the collider stays
 			// off while crossing it.
-			if(_transform.position.z < fol.position.z - 1f)
+			if(_transform.position.z < heroTransform.position.z - 1f)
 			{
 				boxCol.enabled = true;
 				executeFlag = false;

@@ -228,16 +228,16 @@ public class BonusPanel : BasePanel
         }
     }
 
-    private float MaxUpProbability()
+    private float TotalUpProbability()
     {
-        float max = 0;
+        float total = 0;
 
         for (int i = 0; i < commonBonusUpSettings.bonusSettings.Count; i++)
         {
-            max += commonBonusUpSettings.bonusSettings[i].probability;
+            total += commonBonusUpSettings.bonusSettings[i].probability;
         }
 
-        return max;
+        return total;
     }
 
     /// <summary>
@@ -247,7 +247,7 @@ public class BonusPanel : BasePanel
     /// </summary>
     private BonusUpSettings RandomUpProbability()
     {
-        float weight = UnityEngine.Random.Range(0, MaxUpProbability());
+        float weight = UnityEngine.Random.Range(0, TotalUpProbability());
 
         for (int i = 0; i < commonBonusUpSettings.bonusSettings.Count; i++)
         {
@@ -290,21 +290,21 @@ public class BonusPanel : BasePanel
         }
     }
 
-    private float MaxDownProbability()
+    private float TotalDownProbability()
     {
-        float max = 0;
+        float total = 0;
 
         for (int i = 0; i < commonBonusDownSettings.bonusSettings.Count; i++)
         {
-            max += commonBonusDownSettings.bonusSettings[i].probability;
+            total += commonBonusDownSettings.bonusSettings[i].probability;
         }
 
-        return max;
+        return total;
     }
 
     private BonusDownSettings RandomDownProbability()
     {
-        float weight = UnityEngine.Random.Range(0, MaxDownProbability());
+        float weight = UnityEngine.Random.Range(0, TotalDownProbability());
 
         for (int i = 0; i < commonBonusDownSettings.bonusSettings.Count; i++)
         {

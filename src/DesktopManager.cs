@@ -64,26 +64,26 @@ public class DesktopManager : MonoBehaviour
     {
         AMBuildParams buildParams = AMParseJsonConfig.GetAMBuildParams();
 
-        string localDevision = string.Empty;
+        string innerID = string.Empty;
 
         if(buildParams != null)
         {
-            localDevision = buildParams.innerID;
+            innerID = buildParams.innerID;
         }
 
-        if (localDevision.Contains("amazon"))
+        if (innerID.Contains("amazon"))
         {
             return "amazon";
         }
-        else if (localDevision.Contains("ios"))
+        else if (innerID.Contains("ios"))
         {
             return "ios";
         }
-        else if (localDevision.Contains("google"))
+        else if (innerID.Contains("google"))
         {
             return "google play";
         }
-        else if (localDevision.Contains("windows"))
+        else if (innerID.Contains("windows"))
         {
             // The phone branch can never be taken, so Windows builds always report desktop.
             bool mobile = false;
@@ -97,7 +97,7 @@ public class DesktopManager : MonoBehaviour
 
             return "windows store desktop";
         }
-        else if (localDevision.Contains("mac"))
+        else if (innerID.Contains("mac"))
         {
             return "mac";
         }

@@ -21,7 +21,7 @@ public class EnemyControl : MonoBehaviour
 	/// </summary>
 	public static int way = 2;
 	public static bool lerp = true;
-	Vector3 cur;
+	Vector3 targetPosition;
 	public static float level = 0.064f;
 
 	AnimatorStateInfo stateInfo;
@@ -348,25 +348,25 @@ public class EnemyControl : MonoBehaviour
 			}
 		}
 
-		cur = _transform.position;
+		targetPosition = _transform.position;
 		switch (way)
 		{
 			case 1:
 				// Lanes are 1.4 units apart around startXpos.
-				cur.x = startXpos - 1.4f;
+				targetPosition.x = startXpos - 1.4f;
 				break;
 
 			case 2:
-				cur.x = startXpos;
+				targetPosition.x = startXpos;
 				break;
 
 			case 3:
-				cur.x = startXpos + 1.4f;
+				targetPosition.x = startXpos + 1.4f;
 				break;
 		}
 
 		// Eases toward the lane centre each step instead of snapping, so strafes look smooth.
-		_transform.position = Vector3.Lerp(_transform.position, cur, Time.deltaTime * 2);
+		_transform.position = Vector3.Lerp(_transform.position, targetPosition, Time.deltaTime * 2);
 
 		
 

@@ -440,14 +440,14 @@ public class CustomeBalance : MonoBehaviour
         {
             // Each entry is re-serialised to text and parsed again with JSONObject, so GetField
             // reads it with that library's accessors.
-            var ss = new JSONObject(JSON.Parse(GCCconfigsHandler.GetParamConfigToString("TimeRace"))["Location1"].AsArray[i].ToString());
+            var entryJson = new JSONObject(JSON.Parse(GCCconfigsHandler.GetParamConfigToString("TimeRace"))["Location1"].AsArray[i].ToString());
             var temp = new TimeRace();
             // JSONObject stores numbers as float in n, so "Level" is truncated to int. For
             // example, 3.9 becomes 3.
-            temp.level = (int)ss.GetField("Level").n;
-            temp.addTime = ss.GetField("AddTimeFromCheckPoint").n;
-            temp.time = ss.GetField("Time").n;
-            temp.timer = ss.GetField("Timer").b;
+            temp.level = (int)entryJson.GetField("Level").n;
+            temp.addTime = entryJson.GetField("AddTimeFromCheckPoint").n;
+            temp.time = entryJson.GetField("Time").n;
+            temp.timer = entryJson.GetField("Timer").b;
             timeMode.Add(temp);
         }
         // Sorted by level so that list order follows level number no matter how the config orders

@@ -632,9 +632,10 @@ public class GamePanel : BasePanel
                     }
                     timerPanelInfo.timerAnimator.SetFloat("CurrentTime", currentTime);
 
-                    if (AudioManager.Instance && gameMusicGen(currentModeSettings.locationName).Count > 0 && currentTime <= gameMusicGen(currentModeSettings.locationName)[currentMusicID].startValueForLastMusic)
+                    List<GameMusicGenerator> music = gameMusicGen(currentModeSettings.locationName);
+                    if (AudioManager.Instance && music.Count > 0 && currentTime <= music[currentMusicID].startValueForLastMusic)
                     {
-                        AudioManager.Instance.ApplySnapShot(gameMusicGen(currentModeSettings.locationName)[currentMusicID].lastMusicID);
+                        AudioManager.Instance.ApplySnapShot(music[currentMusicID].lastMusicID);
                     }
                 }
             }

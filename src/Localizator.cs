@@ -28,10 +28,12 @@ public static class Localizator
         // UnityWebRequest instead of File.ReadAllLines.
         if (path.Contains("://"))
         {
-            UnityWebRequest request = UnityWebRequest.Get(path);
-            request.SendWebRequest();
-            while (!request.isDone) { }
-            lines = request.downloadHandler.text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+            using (UnityWebRequest request = UnityWebRequest.Get(path))
+            {
+                request.SendWebRequest();
+                while (!request.isDone) { }
+                lines = request.downloadHandler.text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+            }
         }
         else
         {

@@ -2,11 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// Sits beside the Animator and receives the clip events that BaseAnimation adds ("OnRunAnimation",
-/// "OnEndAnimation"), passing them on to every listener.
+/// "OnEndAnimation"), passing them on to every listener with the animator's object, so each
+/// character's moves can tell their own events from another character's.
 /// </summary>
 public class AnimatorEvents : MonoBehaviour
 {
-    public delegate void AnimatorEventHandler();
+    public delegate void AnimatorEventHandler(GameObject animatorObject);
     public static event AnimatorEventHandler onRunAnimation;
     public static event AnimatorEventHandler onEndAnimation;
 
@@ -14,7 +15,7 @@ public class AnimatorEvents : MonoBehaviour
     {
         if (onRunAnimation != null)
         {
-            onRunAnimation();
+            onRunAnimation(gameObject);
         }
     }
 
@@ -22,7 +23,7 @@ public class AnimatorEvents : MonoBehaviour
     {
         if (onEndAnimation != null)
         {
-            onEndAnimation();
+            onEndAnimation(gameObject);
         }
     }
 }

@@ -259,11 +259,12 @@ public abstract class BaseAnimation : MonoBehaviour
 
     #region Event Functions
     /// <summary>
-    /// The events are static and reach every instance, so only the one that is playing reacts.
+    /// The events are static and reach every instance, so only the one that is playing on the
+    /// animator that sent the event reacts.
     /// </summary>
-    private void RunAnimationEvent()
+    private void RunAnimationEvent(GameObject animatorObject)
     {
-        if (!isPlaying)
+        if (!isPlaying || animatorObject != playerObjectObserver.characterAnimator.gameObject)
         {
             return;
         }
@@ -271,10 +272,10 @@ public abstract class BaseAnimation : MonoBehaviour
         OnRunAnimationEvent();
     }
 
-    private void EndAnimationEvent()
+    private void EndAnimationEvent(GameObject animatorObject)
     {
 
-        if (!isPlaying)
+        if (!isPlaying || animatorObject != playerObjectObserver.characterAnimator.gameObject)
         {
             return;
         }

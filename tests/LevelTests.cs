@@ -146,6 +146,12 @@ public class LevelTests : EngineTest
         Assert.Equal(CharacterState.States.Jump, character.CharState);
         Assert.Equal(6f, character.rb.velocity.y);
         Assert.True(character.anim.GetBool("Jump"));
+
+        // Another character's animator ending its move leaves this jump on; its own ends it.
+        new GameObject("Rival").AddComponent<AnimatorEvents>().OnEndAnimation();
+        Assert.Equal(CharacterState.States.Jump, character.CharState);
+        character.gameObject.AddComponent<AnimatorEvents>().OnEndAnimation();
+        Assert.Equal(CharacterState.States.Idle, character.CharState);
     }
 
     private PanelManager panels;

@@ -227,13 +227,13 @@ public class CustomeSteamAchievement : MonoBehaviour
 
         Debug.Log("SteamAchievement: SceneManager_activeSceneChanged: " + arg0.buildIndex + " -> " + arg1.buildIndex);
 
-        // GetSceneByName finds only loaded scenes; for the others buildIndex is -1, so two
-        // unloaded ones compare equal.
+        // GetSceneByName finds only loaded scenes, so the scenes left behind are looked up by their
+        // build index, which the unloaded previous scene keeps.
         int loading = UnityEngine.SceneManagement.SceneManager.GetSceneByName("loading").buildIndex; //индекс сцены загрузки
-        int FreRun = UnityEngine.SceneManagement.SceneManager.GetSceneByName("FREERUN_GAME_UI").buildIndex; //индекс сцены фрирана
-        int HangarLoc = UnityEngine.SceneManagement.SceneManager.GetSceneByName("hangar_location_UI").buildIndex; //индекс сцены ангара
-        int Depot = UnityEngine.SceneManagement.SceneManager.GetSceneByName("depot_UI").buildIndex; //индекс сцены склада
-        int menu = UnityEngine.SceneManagement.SceneManager.GetSceneByName("menu").buildIndex; //индекс сцены главного меню
+        int FreRun = UnityEngine.SceneManagement.SceneUtility.GetBuildIndexByScenePath("FREERUN_GAME_UI"); //индекс сцены фрирана
+        int HangarLoc = UnityEngine.SceneManagement.SceneUtility.GetBuildIndexByScenePath("hangar_location_UI"); //индекс сцены ангара
+        int Depot = UnityEngine.SceneManagement.SceneUtility.GetBuildIndexByScenePath("depot_UI"); //индекс сцены склада
+        int menu = UnityEngine.SceneManagement.SceneUtility.GetBuildIndexByScenePath("menu"); //индекс сцены главного меню
 
         if (arg1.buildIndex != loading)
         {

@@ -261,7 +261,7 @@ public class FreeRunTests : EngineTest
     }
 
     [Fact]
-    public void AlmostDiedUnlocksOnlyOnALandingNearTheDeathSpeed()
+    public void AlmostDiedUnlocksOnlyOnALandingNearTheDeathSpeedAndAGameRevisitCountsOnce()
     {
         EngineHost.RegisterScene("FREERUN_GAME_UI", () => { player = Make<ThirdPersonCharacter>("hero").gameObject; player.tag = "Player"; });
         var steam = Make<SteamAchievement>();
@@ -277,6 +277,11 @@ public class FreeRunTests : EngineTest
                 Trick(ActionEvents.Actions.JumpDown);
                 Assert.Equal(speed < -12.8f ? 1 : 0, PlayerPrefsHelper.GetInt("almost_died"));
             }
+            // Back into the game through the loading scene: the first visit's handlers are gone.
+            EngineHost.LoadSceneNow("loading");
+            EngineHost.LoadSceneNow("FREERUN_GAME_UI");
+            Trick(ActionEvents.Actions.JumpOnTheSpot);
+            Assert.Equal(1, Get<int>(steam.GetComponent<CustomeSteamAchievement>(), "JumpCount"));
         }
         finally { steam.gameObject.SendMessage("UnSubscribeGame"); }
     }

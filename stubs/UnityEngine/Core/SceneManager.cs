@@ -122,4 +122,10 @@ namespace UnityEngine.SceneManagement
             sceneLoaded?.Invoke(scene, mode);
         }
     }
+
+    public static class SceneUtility
+    {
+        /// <summary>The build index of a scene the host registered, loaded or not; -1 for one it did not.</summary>
+        public static int GetBuildIndexByScenePath(string scenePath) => SceneManager.Find(System.IO.Path.GetFileNameWithoutExtension(scenePath))?.BuildIndex ?? -1;
+    }
 }

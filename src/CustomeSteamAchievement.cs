@@ -442,11 +442,11 @@ public class CustomeSteamAchievement : MonoBehaviour
         if (action == ActionEvents.Actions.JumpOnTheSpot || action == ActionEvents.Actions.Dive || action == ActionEvents.Actions.JumpTrick0 || action == ActionEvents.Actions.JumpTrick1) //если прыжки
         {
             JumpCount++;
-            // Besides the target check below, the achievement is also sent on every 300th jump of
-            // the session.
+            // Besides the target check below, every 300th jump of the session reports the
+            // progress toward the target.
             if (JumpCount % jumpStep == 0)
             {
-                MySteamAchievement.UnlockAchievement("kangaroo"); //кенгуру
+                MySteamAchievement.SetAchievementProgress("kangaroo", PlayerPrefsHelper.GetInt("Achievement_JumpCount", 0) + JumpCount, Achievement_JumpCount); //кенгуру
             }
             //делаем проверку открытия ачивки кенгуру
             if (JumpCount >= JumpCountLast) //сравниваем счетчик прыжков и достижение
@@ -459,11 +459,11 @@ public class CustomeSteamAchievement : MonoBehaviour
         if (action == ActionEvents.Actions.Slide) //если слайды
         {
             SlideCount++;
-            // Besides the target check below, the achievement is also sent on every 100th slide of
-            // the session.
+            // Besides the target check below, every 100th slide of the session reports the
+            // progress toward the target.
             if (SlideCount % slideStep == 0)
             {
-                MySteamAchievement.UnlockAchievement("torn_pants"); //порваные штанины
+                MySteamAchievement.SetAchievementProgress("torn_pants", PlayerPrefsHelper.GetInt("Achievement_SlideCount", 0) + SlideCount, Achievement_SlideCount); //порваные штанины
             }
             //делаем проверку открытия ачивки порваные штанины
             if (SlideCount >= SlideCountLast) //сравниваем счетчик прыжков и достижение

@@ -261,11 +261,12 @@ public class FreeRunTests : EngineTest
     }
 
     [Fact]
-    public void AlmostDiedUnlocksOnlyOnALandingNearTheDeathSpeedAndAGameRevisitCountsOnce()
+    public void AlmostDiedOnAHardLandingJumpsAndSlidesWaitForTheirTargetAndARevisitCountsOnce()
     {
         EngineHost.RegisterScene("FREERUN_GAME_UI", () => { player = Make<ThirdPersonCharacter>("hero").gameObject; player.tag = "Player"; });
         var steam = Make<SteamAchievement>();
-        steam.gameObject.AddComponent<CustomeSteamAchievement>();
+        var achievements = steam.gameObject.AddComponent<CustomeSteamAchievement>();
+        achievements.Achievement_JumpCount = achievements.Achievement_SlideCount = 1000;
         Object.DontDestroyOnLoad(steam.gameObject);
         EngineHost.Frame();
         EngineHost.LoadSceneNow("FREERUN_GAME_UI");
@@ -281,7 +282,14 @@ public class FreeRunTests : EngineTest
             EngineHost.LoadSceneNow("loading");
             EngineHost.LoadSceneNow("FREERUN_GAME_UI");
             Trick(ActionEvents.Actions.JumpOnTheSpot);
-            Assert.Equal(1, Get<int>(steam.GetComponent<CustomeSteamAchievement>(), "JumpCount"));
+            Assert.Equal(1, Get<int>(achievements, "JumpCount"));
+
+            // The 300th jump and the 100th slide report progress; the target is 1000.
+            for (int i = 1; i < 300; i++) Trick(ActionEvents.Actions.JumpOnTheSpot);
+            for (int i = 0; i < 100; i++) Trick(ActionEvents.Actions.Slide);
+            Assert.Equal(0, PlayerPrefsHelper.GetInt("kangaroo") + PlayerPrefsHelper.GetInt("torn_pants"));
+            Assert.Equal(300, PlayerPrefsHelper.GetInt("kangaroo_count"));
+            Assert.Equal(100, PlayerPrefsHelper.GetInt("torn_pants_count"));
         }
         finally { steam.gameObject.SendMessage("UnSubscribeGame"); }
     }

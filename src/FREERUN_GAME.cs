@@ -1534,8 +1534,8 @@ public class FREERUN_GAME : MonoBehaviour {
 	}
 
 	void StopTimer() {
-		if(IsInvoking("DecrementTimer")) {
-			CancelInvoke("DecrementTimer");
+		if(timerCorut != null) {
+			StopCoroutine(timerCorut);
 			
 		}
 		UITimerPanel.SetActive(false);

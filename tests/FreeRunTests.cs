@@ -115,7 +115,7 @@ public class FreeRunTests : EngineTest
     {
         Session(1, g =>
         {
-            g.scoresForWin = 200; g.timeLevel_ForScores = 60;
+            g.scoresForWin = 200; g.timeLevel_ForScores = 2;
             g.scoreForDive = 60; g.scoreForFlip = 70;
             g.isNeedCheckingRecurringTrick = true; g.distToIgnorTrick = 5;
             g.gameObject.AddComponent<BonusControllerFR>();
@@ -124,11 +124,13 @@ public class FreeRunTests : EngineTest
         Assert.Equal(60f, PlayerPrefsHelper.GetFloat("FR_ScoreGlobal"));
         Trick(ActionEvents.Actions.Dive);
         Assert.Equal(60f, PlayerPrefsHelper.GetFloat("FR_ScoreGlobal"));
+        EngineHost.RunSeconds(1.5f); // the winning trick in the last second: the timer stops
         Trick(ActionEvents.Actions.Flip);
         Assert.Equal(200f, PlayerPrefsHelper.GetFloat("FR_ScoreGlobal"));
         Trick(ActionEvents.Actions.Dive);
         EngineHost.RunSeconds(1.1f);
         Assert.Equal(GlobalControllerFR.GlobalControllerFRState.Win, gc.State);
+        Assert.DoesNotContain(EngineHost.Log, l => l.Contains("Result=Lose"));
         Assert.Equal(1, PlayerPrefsHelper.GetInt("FR_ScoresMode_Loc_0_Round"));
         Assert.Equal(100, PlayerPrefsHelper.GetInt("ExperienceForWinCommon"));
         Assert.False(Make<StartWindow>().gameObject.activeSelf);

@@ -945,8 +945,10 @@ public class FREERUN_GAME : MonoBehaviour {
 		//Показ следующего раунда
 		RoundLabel.text = string.Empty;
 		Invoke("RoundVisual", .1f);
+		UITimerPanel.SetActive(false);
 		if(CustomeBalance.timeMode.Count > PlayerPrefsHelper.GetInt("FR_ModeCheckpointForOneCombo_Round")){
 			if(CustomeBalance.timeMode[PlayerPrefsHelper.GetInt("FR_ModeCheckpointForOneCombo_Round")].timer){
+				UITimerPanel.SetActive(true);
 				currentTime = CustomeBalance.timeMode[PlayerPrefsHelper.GetInt("FR_ModeCheckpointForOneCombo_Round")].time;//Время таймера
 				UpdateTimer();
 			}
@@ -984,9 +986,8 @@ public class FREERUN_GAME : MonoBehaviour {
 	void Checkpoint_CheckpointsForOneCombo(){
 		PlayerPrefsHelper.SetInt("FR_ModeCheckpointForOneCombo_CheckpointCurrent", PlayerPrefsHelper.GetInt("FR_ModeCheckpointForOneCombo_CheckpointCurrent") + 1);
 
-		if(CustomeBalance.timeMode.Count > 0){
-			// This looks up timeMode by round and checks only that the list is not empty, so the
-			// list must have an entry for every round used here.
+		// Rounds beyond the timeMode list have no timer and raise no CheckpointCheck here.
+		if(CustomeBalance.timeMode.Count > PlayerPrefsHelper.GetInt("FR_ModeCheckpointForOneCombo_Round")){
 			if(CustomeBalance.timeMode[PlayerPrefsHelper.GetInt("FR_ModeCheckpointForOneCombo_Round")].timer){
 				// With a timer, the final checkpoint adds no time and raises no CheckpointCheck,
 				// because CheckWin finishes the round instead. Without a timer the final one
@@ -1402,12 +1403,12 @@ public class FREERUN_GAME : MonoBehaviour {
 	public static event InstantiateEvent InstantiatePlayer = delegate {};//Создание персонажа / для админа
 
 	/// <summary>
-	/// In mode 3 the countdown starts with the first Run or Action press during Game. timerProgress
-	/// stops it from restarting until FinishTimer clears it.
+	/// In mode 3 the countdown of a round with a timer starts with the first Run or Action press
+	/// during Game. timerProgress stops it from restarting until FinishTimer clears it.
 	/// </summary>
 	void Update() {
 		if(PlayerPrefsHelper.GetInt("ChosenMode") == 3){//Если режим на время
-			if(!timerProgress && GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Normal){
+			if(!timerProgress && GlobalControllerFR.Instance.State == GlobalControllerFR.GlobalControllerFRState.Normal && CustomeBalance.timeMode.Count > PlayerPrefsHelper.GetInt("FR_ModeCheckpointForOneCombo_Round") && CustomeBalance.timeMode[PlayerPrefsHelper.GetInt("FR_ModeCheckpointForOneCombo_Round")].timer){
 				if(InputManager.GetButtonDown("Run", PlayerID.One) || InputManager.GetButtonDown("Action", PlayerID.One)){
 					BeginTimer();
 					timerProgress = true;

@@ -412,7 +412,10 @@ public class FreeRunTests : EngineTest
     [Fact]
     public void OneComboSessionMovesThroughItsTracksAndTheLastTrackWins()
     {
+        // Round 1 has a one-second timer; round 2 lies beyond the list, so it has none.
         CustomeBalance.timeMode.Clear();
+        CustomeBalance.timeMode.Add(new TimeRace());
+        CustomeBalance.timeMode.Add(new TimeRace { time = 1 });
         PlayerPrefsHelper.SetInt("FirstStart", 1);
         PlayerPrefsHelper.SetInt("FR_ModeCheckpointForOneCombo_Round", 1);
         var tracks = new GameObject[3];
@@ -438,6 +441,12 @@ public class FreeRunTests : EngineTest
         Assert.True(!tracks[1].activeSelf && tracks[2].activeSelf);
         Assert.Equal(new Vector3(200, 0, 0), player.transform.position);
         Assert.Equal("( 00/1 )", game.checkpointText.text);
+        // The round without a timer hides the timer, and Run starts no countdown from the time left.
+        Assert.False(Get<GameObject>(game, "UITimerPanel").activeSelf);
+        Input.SetButton("Run", true);
+        EngineHost.Frame();
+        EngineHost.RunSeconds(1.1f);
+        Assert.Equal(1f, Get<float>(game, "currentTime"));
 
         tracks[2].transform.GetChild(1).SendMessage("OnTriggerEnter", PlayerCollider);
         EngineHost.RunSeconds(1.1f);

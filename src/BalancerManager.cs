@@ -179,7 +179,7 @@ public class BalancerManager : GenericSingletonClass<BalancerManager>
 
     private void InitAdsGcc(JSONObject commonJson)
     {
-        JSONObject adsJson = new JSONObject(commonJson.GetField("Ads").ToString());
+        JSONObject adsJson = new JSONObject(commonJson.GetField("Ads")?.ToString());
 
         if (adsJson)
         {
@@ -352,7 +352,7 @@ public class BalancerManager : GenericSingletonClass<BalancerManager>
 
     private void InitTryCharacterGcc(JSONObject commonJson)
     {
-        JSONObject tryCharacterJson = new JSONObject(commonJson.GetField("TryCharacter").ToString());
+        JSONObject tryCharacterJson = new JSONObject(commonJson.GetField("TryCharacter")?.ToString());
 
         if (tryCharacterJson && tryCharacterJson.GetField("NumbersOfGameMin") && tryCharacterJson.GetField("NumbersOfGameMax"))
         {
@@ -366,7 +366,7 @@ public class BalancerManager : GenericSingletonClass<BalancerManager>
 
     private void InitControllersGCC(JSONObject commonJson)
     {
-        JSONObject controlJson = new JSONObject(commonJson.GetField("ControllerParametrs").ToString());
+        JSONObject controlJson = new JSONObject(commonJson.GetField("ControllerParametrs")?.ToString());
 
         if (controlJson && controlJson.GetField("LeftJoystick"))
         {
@@ -391,7 +391,7 @@ public class BalancerManager : GenericSingletonClass<BalancerManager>
 
     private void InitInAppGcc(JSONObject commonJson)
     {
-        JSONObject inAppJson = new JSONObject(commonJson.GetField("InApp").ToString());
+        JSONObject inAppJson = new JSONObject(commonJson.GetField("InApp")?.ToString());
         
         if (inAppJson)
         {
@@ -414,7 +414,7 @@ public class BalancerManager : GenericSingletonClass<BalancerManager>
 
     private void InitRespectForGameGcc(JSONObject commonJson)
     {
-        JSONObject respectJson = new JSONObject(commonJson.GetField("RespectForGame").ToString());
+        JSONObject respectJson = new JSONObject(commonJson.GetField("RespectForGame")?.ToString());
 
         if (respectJson)
         {
@@ -438,7 +438,7 @@ public class BalancerManager : GenericSingletonClass<BalancerManager>
 
     private void InitMissionsPriceGcc(JSONObject commonJson)
     {
-        JSONObject missionsPriceJson = new JSONObject(commonJson.GetField("MissionsPrice").ToString());
+        JSONObject missionsPriceJson = new JSONObject(commonJson.GetField("MissionsPrice")?.ToString());
         
         if (missionsPriceJson)
         {
@@ -463,7 +463,7 @@ public class BalancerManager : GenericSingletonClass<BalancerManager>
 
     private void InitCharactersPriceGcc(JSONObject commonJson)
     {
-        JSONObject respectForPersonalityJson = new JSONObject(commonJson.GetField("CharactersPrice").ToString());
+        JSONObject respectForPersonalityJson = new JSONObject(commonJson.GetField("CharactersPrice")?.ToString());
 
         if (respectForPersonalityJson)
         {

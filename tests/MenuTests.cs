@@ -624,6 +624,17 @@ public class MenuTests : EngineTest, IDisposable
     }
 
     [Fact]
+    public void BalancerReadsTheOtherSectionsOfAConfigThatLacksOne()
+    {
+        Scene(() => { });
+        var json = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "gcc_config.json"));
+        PlayerPrefs.SetString("gcc_configs", json.Replace("\"InApp\"", "\"OldInApp\"").Replace("\"NumbersOfGameMin\": 4", "\"NumbersOfGameMin\": 6"));
+        BalancerManager.Instance.Initialize();
+        EngineHost.RunFrames(5);
+        Assert.Equal(new Vector2Int(6, 10), BalancerManager.Instance.tryCharacterOption.numbersOfGame);
+    }
+
+    [Fact]
     public void BeggarBuysNoAdsThroughTheStore()
     {
         Scene(() => Add<BeggarPanel>(PanelID.BeggarScreen));

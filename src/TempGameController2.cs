@@ -700,8 +700,8 @@ public class TempGameController2 : MonoBehaviour
         // Resets the slowdown the last-ten-seconds ticks built up.
         deltaDecrementTimer = 1f;
         ScaleTimer();
-       // Runs one tick at once and schedules another, giving two pending Invokes when time is
-       // left.
+       // Runs one tick at once; the reward window holds the game out of Play, so that tick does
+       // not reschedule and the Invoke below restarts the one chain.
        DecrementTimer();
         Invoke("DecrementTimer", 1f);
 
